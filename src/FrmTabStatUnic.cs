@@ -1,0 +1,1405 @@
+using DSBarCode;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using ZENTEFEN;
+using ZENTEFEN.GesData;
+using ZENTEFEN.WIN;
+namespace LordeLor
+{
+	/// <summary>
+	/// Report window that puts sub-tables sharing a group key side by side in one grid, with a row
+	/// of buttons to switch between them. The buttons are kept in list_chk_tab.
+	/// </summary>
+	public class FrmTabStatUnic : FrmTabStat
+	{
+		private Panel pnl_lst_btn;
+		private IContainer components;
+		/// <summary>
+		/// Extra height taken off pnlMain on the first layout pass only. FrmTabStatUnic_ResizeEnd
+		/// sets it to 0 afterwards.
+		/// </summary>
+		private int first = 100;
+		private List<Button> list_chk_tab = new List<Button>();
+		public FrmTabStatUnic(win_zentefen conn, FormMain fm, zentefen.TipoProgressione progressione, string idConfronto, string idData, periodi periodo, string paramQuery, string stringQuery) : base(conn, fm, progressione, idConfronto, idData, periodo, paramQuery, stringQuery)
+		{
+			this.progressione = progressione;
+			this.InitializeComponent();
+			this.combo_tooltip_sum.Visible = false;
+			base.ResizeEnd += new System.EventHandler(this.FrmTabStatUnic_ResizeEnd);
+		}
+		/// <summary>
+		/// Lays out the tab buttons left to right and wraps to a new row when the next button would
+		/// pass the panel width. Example: with a 300 px panel and 120 px buttons, the third button
+		/// reaches 360 &gt; 300, so it moves to row 1, column 0. The layout uses each button's own
+		/// width for its column, so it needs all buttons to be the same width, which
+		/// visualizzaTabellaV2 ensures.
+		/// </summary>
+		private void FrmTabStatUnic_ResizeEnd(object sender, System.EventArgs e)
+		{
+            try
+            {
+                // num is the running row width, num3 the row index, num4 the column index within
+                // the row.
+                int num = 0;
+                int num2 = 0;
+                int num3 = 0;
+                int num4 = 0;
+                for (int i = 0; i < this.list_chk_tab.Count; i++)
+                {
+                    num = num + this.list_chk_tab[i].Width;
+                    if (num > this.pnl_lst_btn.Width)
+                    {
+                        num = this.list_chk_tab[i].Width;
+                        num4 = 0;
+                        num3++;
+                    }
+                    this.list_chk_tab[i].Location = new Point(num4 * this.list_chk_tab[i].Width, num3 * this.list_chk_tab[i].Height);
+                    num4++;
+                }
+                // With no buttons, list_chk_tab[0] throws here and the catch leaves the layout as
+                // it was.
+                num2 = (num3 + 1) * this.list_chk_tab[0].Height;
+                int height = this.pnl_lst_btn.Height;
+                this.pnl_lst_btn.Height = num2;
+                // pnlMain starts 30 px below the button rows and grows or shrinks by the change in
+                // button-panel height.
+                this.pnlMain.Location = new Point(this.pnlMain.Location.X, num2 + 30);
+                this.pnlMain.Height += height - num2 - this.first;
+                this.first = 0;
+            }
+            catch
+            {
+                Console.WriteLine("Catch in resize");
+            }
+		}
+		/// <summary>
+		/// Reads the tab headers, column headers and rows from the data source in a fixed order and
+		/// builds one grid per group key (array2[5]). Every sub-table in a group adds its columns
+		/// to the same grid, and row m of each sub-table adds its cells to the same
+		/// DataGridViewRow. The rows are added to the grids only after all tabs are read.
+		/// </summary>
+		public override void visualizzaTabellaV2()
+		{
+			Regex regex = new Regex("\\[.*\\]");
+			Regex regex2 = new Regex("\\$\\[.*\\]");
+			DataGridViewCellStyle dataGridViewCellStyle = new DataGridViewCellStyle();
+			dataGridViewCellStyle.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
+			dataGridViewCellStyle.Padding = new Padding(4, 0, 4, 0);
+			DataGridViewCellStyle dataGridViewCellStyle2 = new DataGridViewCellStyle();
+			dataGridViewCellStyle2.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			dataGridViewCellStyle2.Padding = new Padding(4, 0, 4, 0);
+			DataGridViewCellStyle dataGridViewCellStyle3 = new DataGridViewCellStyle();
+			dataGridViewCellStyle3.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			dataGridViewCellStyle3.Padding = new Padding(0, 4, 0, 4);
+			// Link style for the row header of a level-0 row: bold and underlined.
+			DataGridViewCellStyle dataGridViewCellStyle4 = new DataGridViewCellStyle(dataGridViewCellStyle2);
+			dataGridViewCellStyle4.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Bold | FontStyle.Underline);
+			dataGridViewCellStyle4.Padding = new Padding(0, 4, 0, 4);
+			DataGridViewCellStyle dataGridViewCellStyle5 = new DataGridViewCellStyle(dataGridViewCellStyle);
+			dataGridViewCellStyle5.BackColor = this.fm.Uc.SfondoPrimaColonna.Colore;
+			dataGridViewCellStyle5.Padding = new Padding(0, 4, 0, 4);
+			DataGridViewCellStyle dataGridViewCellStyle6 = new DataGridViewCellStyle(dataGridViewCellStyle5);
+			dataGridViewCellStyle6.ForeColor = Color.Blue;
+			dataGridViewCellStyle6.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Underline);
+			DataGridViewCellStyle dataGridViewCellStyle7 = new DataGridViewCellStyle();
+			dataGridViewCellStyle7.Alignment = DataGridViewContentAlignment.MiddleLeft;
+			DataGridViewCellStyle dataGridViewCellStyle8 = new DataGridViewCellStyle();
+			dataGridViewCellStyle8.Alignment = DataGridViewContentAlignment.MiddleRight;
+			DataGridViewCellStyle dataGridViewCellStyle9 = new DataGridViewCellStyle(dataGridViewCellStyle8);
+			dataGridViewCellStyle9.ForeColor = Color.Red;
+			DataGridViewCellStyle dataGridViewCellStyle10 = new DataGridViewCellStyle();
+			dataGridViewCellStyle10.ForeColor = Color.Blue;
+			dataGridViewCellStyle10.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Underline);
+			// Takes a copy while the style is still plain underline. The next line makes
+			// dataGridViewCellStyle10 bold, so the two end up different.
+			DataGridViewCellStyle dataGridViewCellStyle11 = new DataGridViewCellStyle(dataGridViewCellStyle10);
+			dataGridViewCellStyle10.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Bold | FontStyle.Underline);
+			// Group key -> rows being built for that grid. Row m is shared by every sub-table in
+			// the group.
+			Dictionary<string, List<DataGridViewRow>> dictionary = new Dictionary<string, List<DataGridViewRow>>();
+			// Column offset of the current sub-table inside its shared grid. It goes back to 0
+			// when a new grid is created and is added to graph and button column indices.
+			int num = 0;
+			bool flag = false;
+			// array[0] = number of tabs, array[1..2] = form setup, array[3] = button list. If that
+			// list contains "Grafico", charts are disabled for every tab.
+			string[] array = this.leggiTabsHeader();
+			this.impostaPulsanti(array[3]);
+			this.setupForm(array[1], array[2]);
+			this.numTabs = Convert.ToInt32(array[0]);
+			if (this.numTabs != 0)
+			{
+				for (int i = 0; i < this.numTabs; i++)
+				{
+					if (this.progressione == zentefen.TipoProgressione.immediata)
+					{
+						this.visualizzaProgressione();
+					}
+					string[] array2 = this.leggiTabHeader();
+					string text = array2[1];
+					int num2 = Convert.ToInt32(array2[0]);
+					Hashtable hashtable = new Hashtable();
+					List<string> list = new List<string>();
+					Hashtable hashtable2 = new Hashtable();
+					string[] pulsantiOrdine = null;
+					// Optional field 4 holds the order-button names separated by '|'.
+					if (array2.Length >= 5 && array2[4] != "")
+					{
+						pulsantiOrdine = array2[4].Split(new char[]
+						{
+							'|'
+						});
+					}
+					this.lblProgress.Text = text;
+					if (!this.infoForm.dg_hash.ContainsKey(array2[5]))
+					{
+						// The first sub-table with this group key creates the grid. Later ones
+						// reuse it and continue at offset num.
+						Tabella tabella = this.LTabelle.Add(new Tabella(), FrmGetPer.DataSelez);
+						tabella.TitoloTab = "";
+						this.currentDg = tabella.Grid;
+						this.currentDg.SelectionChanged += new EventHandler(this.grid_SelectionChanged);
+						this.infoForm.dg_hash[array2[5]] = tabella.Grid;
+						dictionary[array2[5]] = new List<DataGridViewRow>();
+						num = 0;
+					}
+					else
+					{
+						this.currentDg = this.infoForm.dg_hash[array2[5]];
+					}
+					if (this.ordinamento_colonne && this.currentDg.Tag == null)
+					{
+						this.currentDg.Tag = true;
+					}
+					// These handlers are attached again for each sub-table that reuses a grid, so
+					// a shared grid gets one subscription per sub-table.
+					this.currentDg.CellMouseEnter += new DataGridViewCellEventHandler(this.grid_CellMouseEnter);
+					this.currentDg.CellMouseLeave += new DataGridViewCellEventHandler(this.grid_CellMouseLeave);
+					this.currentDg.CellClick += new DataGridViewCellEventHandler(this.grid_CellClick);
+					TabInfo tabInfo = new TabInfo(text);
+					this.infoForm.LstTabInfo.Add(tabInfo);
+					tabInfo.tab_appartenenza = array2[5];
+					tabInfo.ConfrontoAttivo = (array2[2] == "1");
+					tabInfo.stringaGrafici = array2[3];
+					if (array[3].Contains("Grafico"))
+					{
+						tabInfo.GraficoDisabilitato = true;
+					}
+					// The graph spec is "name:col|name:col|…". Pairs are read two at a time, and
+					// each column is shifted by the sub-table's offset in the shared grid.
+					if (array2[3].Length > 0)
+					{
+						string[] array3 = array2[3].Split(new char[]
+						{
+							':',
+							'|'
+						});
+						for (int j = 0; j < array3.Length; j += 2)
+						{
+							tabInfo.lstGraph.Add(new GraphInfo(array3[j], Convert.ToInt32(array3[j + 1]) + num));
+						}
+					}
+					this.panelTabs.BackColor = this.fm.Uc.SfondoFinestra.Colore;
+					this.currentDg.TabIndex = i;
+					this.currentDg.BackgroundColor = this.fm.Uc.SfondoParteBiancaTabella.Colore;
+					if (num2 != 0)
+					{
+						string[][] intestazione = this.leggiIntestazioneColonne();
+						string[][] dati;
+						// A header whose first type is "x" already includes the hidden key column.
+						// Otherwise a hidden "x"/"descrizione" column is put in front so that
+						// indices match the row layout.
+						if (intestazione[0][0] == "x")
+						{
+							dati = intestazione;
+						}
+						else
+						{
+							dati = new string[2][];
+							dati[0] = new string[intestazione[0].Length + 1];
+							dati[1] = new string[intestazione[0].Length + 1];
+							dati[0][0] = "x";
+							dati[1][0] = "descrizione";
+							for (int k = 1; k < intestazione[0].Length + 1; k++)
+							{
+								dati[0][k] = intestazione[0][k - 1];
+								dati[1][k] = intestazione[1][k - 1];
+							}
+						}
+						for (int l = 0; l < dati[0].Length; l++)
+						{
+							DataGridViewColumn dataGridViewTextBoxColumn = new DataGridViewColumn();
+							string text2 = "";
+							bool flag2 = true;
+							// Column 0 is a hidden key column.
+							if (l == 0)
+							{
+								dataGridViewTextBoxColumn.Visible = false;
+							}
+							// Column 1 is shown as the row header, not as a column. Its title goes
+							// into the top-left cell, and its cells are dropped when the row is
+							// built.
+							if (l == 1)
+							{
+								this.currentDg.TopLeftHeaderCell.Value = dati[1][l];
+							}
+							else
+							{
+								// A "|x" suffix marks a column that must not be sortable.
+								if (dati[1][l].EndsWith("|x"))
+								{
+									text2 = dati[1][l].Remove(dati[1][l].Length - 2, 2);
+									flag2 = false;
+								}
+								else
+								{
+									text2 = dati[1][l];
+								}
+								// A "$" header has the form "title[sub]$[group]$[V]". The title
+								// gets a sub-button index and a group-button index, and the column
+								// starts hidden unless the last part is "V".
+								if (text2.StartsWith("$"))
+								{
+									Match match = regex2.Match(text2);
+									if (match.Success)
+									{
+										string text3 = text2.Remove(match.Index).TrimStart(new char[]
+										{
+											'$'
+										});
+										Match match2 = regex.Match(text3);
+										if (match2.Success)
+										{
+											string text4 = match2.Groups[0].Value.Replace("[", "").Replace("]", "");
+											if (hashtable2[text4] == null)
+											{
+												hashtable2[text4] = new List<int>();
+											}
+											((List<int>)hashtable2[text4]).Add(num + l);
+										}
+										string[] array4 = match.Groups[0].Value.Split(new string[]
+										{
+											"]$["
+										}, StringSplitOptions.None);
+										string text5 = array4[0].Replace("$[", "").Replace("]", "");
+										string text6 = array4[1].Replace("$[", "").Replace("]", "");
+										if (hashtable[text5] == null)
+										{
+											hashtable[text5] = new List<int>();
+											// list keeps the order in which the groups first
+											// appear, because a Hashtable does not keep order.
+											list.Add(text5);
+										}
+										((List<int>)hashtable[text5]).Add(num + l);
+										// The name becomes "title\n[group]". Export and search
+										// match the "[group]" part with the same bracket pattern.
+										dataGridViewTextBoxColumn.Name = text3 + "\n[" + text5 + "]";
+										if (text6 != "V")
+										{
+											dataGridViewTextBoxColumn.Visible = false;
+										}
+									}
+								}
+								else
+								{
+									dataGridViewTextBoxColumn.Name = text2;
+								}
+								if (dataGridViewTextBoxColumn.Name == "REORDER")
+								{
+									dataGridViewTextBoxColumn.Visible = false;
+								}
+								if (dati[0][l] == "x")
+								{
+									dataGridViewTextBoxColumn.Visible = false;
+								}
+								string a = dati[0][l];
+								if (a == "c")
+								{
+									dataGridViewTextBoxColumn.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
+								}
+								else
+								{
+									dataGridViewTextBoxColumn.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+								}
+								// Chart ("g") columns and "|x" columns are never sortable.
+								if (this.ordinamento_colonne && dati[0][l] != "g" && flag2)
+								{
+									dataGridViewTextBoxColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
+								}
+								else
+								{
+									dataGridViewTextBoxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+								}
+								dataGridViewTextBoxColumn.HeaderCell.ContextMenuStrip = this.generaColMenu(dataGridViewTextBoxColumn);
+								// The real visibility is kept in ColInfo and the column is added
+								// hidden. b_click_col shows only the columns whose ColInfo belongs
+								// to the selected tab.
+								ColInfo colInfo = new ColInfo();
+								colInfo.TitoloTab = tabInfo.TitoloTab;
+								colInfo.visibile = dataGridViewTextBoxColumn.Visible;
+								dataGridViewTextBoxColumn.Tag = colInfo;
+								dataGridViewTextBoxColumn.Visible = false;
+								dataGridViewTextBoxColumn.FillWeight = 1f;
+								this.currentDg.Columns.Add(dataGridViewTextBoxColumn);
+							}
+						}
+						num += dati[0].Length;
+						tabInfo.PulsantiSubColonne = hashtable2;
+						tabInfo.PulsantiColonne = hashtable;
+						tabInfo.OrdinePulsantiColonne = list;
+						tabInfo.PulsantiOrdine = pulsantiOrdine;
+						this.infoForm.LstTab.Add(tabInfo);
+						// Each sub-table ends with a hidden REORDER column whose cells hold the
+						// row index. It is used to go back to the original row order.
+						DataGridViewColumn dataGridViewTextBoxColumn2 = new DataGridViewColumn();
+						dataGridViewTextBoxColumn2.Name = "REORDER";
+						dataGridViewTextBoxColumn2.HeaderCell.Style.BackColor = this.fm.Uc.SfondoPrimaRigaTabella.Colore;
+						if (this.ordinamento_colonne)
+						{
+							dataGridViewTextBoxColumn2.SortMode = DataGridViewColumnSortMode.Automatic;
+						}
+						else
+						{
+							dataGridViewTextBoxColumn2.SortMode = DataGridViewColumnSortMode.Programmatic;
+						}
+						dataGridViewTextBoxColumn2.Visible = false;
+						this.currentDg.Columns.Add(dataGridViewTextBoxColumn2);
+						// A progress bar maximum of 0 is avoided so that Value = m stays in range
+						// when there is a single row.
+						if (num2 > 1)
+						{
+							this.progressBar1.Maximum = num2 - 1;
+						}
+						else
+						{
+							this.progressBar1.Maximum = 1;
+						}
+						int num3 = 0;
+						bool flag3 = false;
+						for (int m = 0; m < num2; m++)
+						{
+							// num3 goes up on the row after each level-0 row. NumID therefore
+							// groups a level-0 row with the rows that follow it until the next
+							// one.
+							if (flag3)
+							{
+								num3++;
+							}
+							flag3 = false;
+							string[] array5 = this.leggiRiga();
+							if (array5.Length != 0)
+							{
+								string[] dati2;
+								// A row without the hidden key column is widened by repeating
+								// field 1. The description then lands at index 2, which is where
+								// the row header is filled.
+								if (array5.Length - 1 != dati[0].Length)
+								{
+									string[] array6 = new string[array5.Length + 1];
+									array6[1] = array5[1];
+									array6[0] = array5[0];
+									for (int n = 2; n < array5.Length + 1; n++)
+									{
+										array6[n] = array5[n - 1];
+									}
+									dati2 = array6;
+								}
+								else
+								{
+									dati2 = array5;
+								}
+								this.progressBar1.Visible = true;
+								this.progressBar1.Value = m;
+								// Keeps the window responsive and the progress bar redrawn during
+								// long loads.
+								Application.DoEvents();
+								// The first sub-table in a group creates row m. Later sub-tables
+								// add their cells to the same row.
+								if (m >= dictionary[tabInfo.tab_appartenenza].Count)
+								{
+									dictionary[tabInfo.tab_appartenenza].Add(new DataGridViewRow());
+								}
+								int num4 = Convert.ToInt32(dati2[0]);
+								DataGridViewCell[] array7 = new DataGridViewCell[dati2.Length - 1 + 1];
+								float[] array8 = new float[dati2.Length - 1 + 1];
+								// dati2[0] is the row level. Level 0 rows are bold totals.
+								if (num4 == 0)
+								{
+									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = dataGridViewCellStyle2;
+									if (dati2[2] != "")
+									{
+										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = dataGridViewCellStyle3;
+									}
+									flag3 = true;
+								}
+								else
+								{
+									if (dati2[2] != "")
+									{
+										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = dataGridViewCellStyle5;
+									}
+									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = dataGridViewCellStyle;
+								}
+								dictionary[tabInfo.tab_appartenenza][m].Tag = num4;
+								for (int num5 = 1; num5 <= dati2.Length - 1; num5++)
+								{
+									string[] array9 = null;
+									// A "|RGB(r,g,b)" suffix sets the cell background. It is
+									// removed from the text here and applied after the cell style
+									// is chosen, so it overrides that style.
+									if (dati2[num5].Contains("|RGB("))
+									{
+										array9 = dati2[num5].Substring(dati2[num5].IndexOf("|RGB(")).Replace("|RGB(", "").Replace(")", "").Split(new char[]
+										{
+											','
+										});
+										dati2[num5] = dati2[num5].Split(new string[]
+										{
+											"|RGB"
+										}, StringSplitOptions.None)[0];
+									}
+									// Index 2 is the description. It goes into the shared row
+									// header instead of a new cell.
+									if (num5 == 2)
+									{
+										array7[num5 - 1] = dictionary[tabInfo.tab_appartenenza][m].HeaderCell;
+									}
+									else
+									{
+										string tipo = dati[0][num5 - 1];
+										if (tipo == "g" || tipo == "t" || tipo == "m")
+										{
+											if (dati2[num5] != "")
+											{
+												array7[num5 - 1] = new DataGridViewImageCell();
+											}
+											else
+											{
+												array7[num5 - 1] = new DataGridViewTextBoxCell();
+											}
+										}
+										else
+										{
+											array7[num5 - 1] = new DataGridViewTextBoxCell();
+										}
+									}
+									cellData cellData = new cellData(num4, dati[0][num5 - 1]);
+									cellData.NumID = num3;
+									// A header cell that already has a value was filled by an
+									// earlier sub-table in the group, so its existing cellData is
+									// reused and its value is not overwritten.
+									if (array7[num5 - 1].Value == null)
+									{
+										array7[num5 - 1].Tag = cellData;
+									}
+									else
+									{
+										cellData = (cellData)array7[num5 - 1].Tag;
+									}
+									if (dati[0][num5 - 1] == "g" || dati[0][num5 - 1] == "m")
+									{
+										cellData.dati_graf = dati2[num5];
+									}
+									// Link cell, written as "$query$param…$[tooltip]text" with
+									// '$', '|' or '#' as separators. The first part is the query,
+									// the middle parts are parameters, the last part is the text
+									// shown, and a bracketed tooltip is taken out of the
+									// next-to-last part. Example: "$Q$p1$[info]$12" gives query Q,
+									// parameters {p1, ""}, tooltip "info" and text "12".
+									if (dati2[num5].StartsWith("$") && array7[num5 - 1].Value == null)
+									{
+										string[] array10 = dati2[num5].Substring(1).Split(new char[]
+										{
+											'$',
+											'|',
+											'#'
+										});
+										if (array10.Length > 2)
+										{
+											cellData.isLink = true;
+											cellData.linkParam = new string[array10.Length - 2];
+											cellData.linkQuery = array10[0];
+											Match match3 = regex.Match(array10[array10.Length - 2]);
+											if (match3.Success)
+											{
+												array7[num5 - 1].ToolTipText = match3.Groups[0].Value.Replace("[", "").Replace("]", "");
+												array10[array10.Length - 2] = array10[array10.Length - 2].Replace(match3.Groups[0].Value, "");
+											}
+											int num6 = 1;
+											while (num6 < array10.Length - 1)
+											{
+												cellData.linkParam[num6 - 1] = array10[num6];
+												num6++;
+											}
+											dati2[num5] = array10[num6];
+										}
+									}
+									// "@text[tooltip]|[w]" sets a weight w that scales the font of
+									// numeric cells.
+									if (dati2[num5].StartsWith("@") && array7[num5 - 1].Value == null)
+									{
+										string[] array11 = dati2[num5].Substring(1).Split(new char[]
+										{
+											'@',
+											'|',
+											'#'
+										});
+										Match match4 = regex.Match(array11[0]);
+										if (match4.Success)
+										{
+											array7[num5 - 1].ToolTipText = match4.Groups[0].Value.Replace("[", "").Replace("]", "");
+											array11[0] = array11[0].Replace(match4.Groups[0].Value, "");
+										}
+										dati2[num5] = array11[0];
+										if (array11.Length > 1)
+										{
+											match4 = regex.Match(array11[1]);
+											if (match4.Success)
+											{
+												array8[num5 - 1] = Convert.ToSingle(match4.Groups[0].Value.Replace("[", "").Replace("]", ""));
+											}
+										}
+									}
+									string a = dati[0][num5 - 1];
+									switch (a)
+									{
+									case "x":
+									case "c":
+										if (array7[num5 - 1].Value == null)
+										{
+											array7[num5 - 1].Value = dati2[num5];
+										}
+										if (num5 != 2)
+										{
+											array7[num5 - 1].Style = dataGridViewCellStyle7;
+										}
+										cellData.valore_f = 0f;
+										break;
+									case "i":
+									case "f":
+									{
+										float num7 = 0f;
+										array7[num5 - 1].Value = dati2[num5];
+										array7[num5 - 1].Style = dataGridViewCellStyle8;
+										if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+										{
+											array7[num5 - 1].Style = dataGridViewCellStyle9;
+										}
+										// Font size = 10 · w · row count, kept between 5 and 30
+										// pt. Example: w = 0.1 with 20 rows gives 20 pt. The last
+										// row always uses 15 pt.
+										if (array8[num5 - 1] != 0f)
+										{
+											if (m != num2 - 1)
+											{
+												array7[num5 - 1].Style = new DataGridViewCellStyle();
+												float num8 = 10f * array8[num5 - 1] * (float)num2;
+												array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", (num8 > 30f) ? 30f : ((num8 < 5f) ? 5f : num8), FontStyle.Regular, GraphicsUnit.Point, 0);
+											}
+											else
+											{
+												array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", 15f, FontStyle.Regular, GraphicsUnit.Point, 0);
+											}
+											if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+											{
+												array7[num5 - 1].Style.ForeColor = Color.Red;
+											}
+										}
+										cellData.valore_f = num7;
+										break;
+									}
+									case "%":
+									{
+										string text7 = dati2[num5];
+										float num7 = 0f;
+										float num9;
+										// "%" is added only to values that parse as numbers, so
+										// text such as "n.d." is left as it is.
+										array7[num5 - 1].Value = text7 + (float.TryParse(text7, out num9) ? "%" : "");
+										array7[num5 - 1].Style = dataGridViewCellStyle8;
+										if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+										{
+											array7[num5 - 1].Style = dataGridViewCellStyle9;
+										}
+										if (array8[num5 - 1] != 0f && m != num2 - 1)
+										{
+											array7[num5 - 1].Style = new DataGridViewCellStyle();
+											float num10 = 10f * array8[num5 - 1] * (float)num2;
+											array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", (num10 > 30f) ? 30f : ((num10 < 5f) ? 5f : num10), FontStyle.Regular, GraphicsUnit.Point, 0);
+											if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+											{
+												array7[num5 - 1].Style.ForeColor = Color.Red;
+											}
+										}
+										cellData.valore_f = num7;
+										break;
+									}
+									// Trend arrow: "1" is green, "-1" is red, anything else is
+									// yellow.
+									case "t":
+										array7[num5 - 1].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+										a = dati2[num5].Trim();
+										if (a == "1")
+										{
+											array7[num5 - 1].Value = global::LordeLor.Properties.Resources.fverde;
+										}
+										else if (a == "-1")
+										{
+											array7[num5 - 1].Value = global::LordeLor.Properties.Resources.frossa;
+										}
+										else
+										{
+											array7[num5 - 1].Value = global::LordeLor.Properties.Resources.fgiallo;
+										}
+										cellData.valore_f = 0f;
+										break;
+									case "g":
+										if (dati2[num5] == "")
+										{
+											array7[num5 - 1].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+											array7[num5 - 1].Value = "n.d.";
+											break;
+										}
+										FrmTabStatUnic.stampa_grafico_cella(dati2, array7, num5, cellData);
+										break;
+									case "m":
+										if (dati2[num5] == "")
+										{
+											array7[num5 - 1].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+											array7[num5 - 1].Value = "";
+											break;
+										}
+										FrmTabStatUnic.stampa_minsan_cella(dati2, array7, num5, cellData);
+										break;
+									default:
+										array7[num5 - 1].Value = dati2[num5];
+										cellData.valore_f = 0f;
+										break;
+									}
+									// Link styles replace the type style. Row headers use the
+									// styles with the coloured background, and level-1 rows use
+									// the lighter link font.
+									if (cellData.isLink && dati2[num5] != "")
+									{
+										if (num5 == 2)
+										{
+											if (num4 == 0)
+											{
+												array7[num5 - 1].Style = dataGridViewCellStyle4;
+											}
+											else
+											{
+												array7[num5 - 1].Style = dataGridViewCellStyle6;
+											}
+										}
+										else if (num4 == 1)
+										{
+											array7[num5 - 1].Style = dataGridViewCellStyle11;
+										}
+										else
+										{
+											array7[num5 - 1].Style = dataGridViewCellStyle10;
+										}
+									}
+									if (array9 != null)
+									{
+										DataGridViewCellStyle dataGridViewCellStyle12 = new DataGridViewCellStyle(array7[num5 - 1].Style);
+										dataGridViewCellStyle12.BackColor = Color.FromArgb(int.Parse(array9[0]), int.Parse(array9[1]), int.Parse(array9[2]));
+										array7[num5 - 1].Style = dataGridViewCellStyle12;
+									}
+								}
+								// Last cell: the row index, for the REORDER column.
+								cellData cellData2 = new cellData(LivelloTabEnum.x, 'f');
+								cellData2.valore_f = (float)m;
+								array7[dati2.Length - 1] = new DataGridViewTextBoxCell();
+								array7[dati2.Length - 1].Tag = cellData2;
+								array7[dati2.Length - 1].Value = m.ToString();
+								dictionary[tabInfo.tab_appartenenza][m].Height = 28;
+								// Index 1 (the header cell) is left out, because it is not a grid
+								// column.
+								DataGridViewCell[] array12 = new DataGridViewCell[array7.Length - 1];
+								int num11 = 0;
+								int num12 = 0;
+								while (num11 < array7.Length)
+								{
+									if (num11 != 1)
+									{
+										array12[num12] = array7[num11];
+										num12++;
+									}
+									num11++;
+								}
+								dictionary[tabInfo.tab_appartenenza][m].Cells.AddRange(array12);
+							}
+						}
+					}
+				}
+				// num13 is meant to carry the button x position across groups.
+				// FrmTabStatUnic_ResizeEnd recalculates every location afterwards.
+				int num13 = 0;
+				int num14 = 0;
+				foreach (string current in this.infoForm.dg_hash.Keys)
+				{
+					List<DataGridViewRow> list2 = new List<DataGridViewRow>();
+					if (dictionary[current].Count > 0)
+					{
+						flag = true;
+						this.currentDg = this.infoForm.dg_hash[current];
+						for (int num15 = 0; num15 < dictionary[current].Count; num15++)
+						{
+							if (dictionary[current][num15] != null)
+							{
+								list2.Add(dictionary[current][num15]);
+							}
+						}
+						this.currentDg.Rows.AddRange(list2.ToArray());
+						this.TbcMain.Visible = false;
+						this.panelTabs.Visible = false;
+						this.currentDg.Dock = DockStyle.Fill;
+						this.currentDg.Location = new Point(104, 0);
+						this.currentDg.Visible = true;
+						this.pnlMain.Controls.Add(this.currentDg);
+						if (this.pnl_lst_btn == null)
+						{
+							this.pnl_lst_btn = new Panel();
+							this.pnl_lst_btn.Anchor = (AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+							this.pnl_lst_btn.Height = 100;
+							this.pnl_lst_btn.Location = this.pnlMain.Location;
+							this.pnl_lst_btn.Width = this.pnlMain.Size.Width;
+						}
+						Button button = new Button();
+						// All buttons share the widest tab title + 10 px as their width. The
+						// layout in FrmTabStatUnic_ResizeEnd depends on equal widths.
+						Graphics graphics = this.pnl_lst_btn.CreateGraphics();
+						float num16 = 0f;
+						for (int num17 = 0; num17 < this.infoForm.LstTabInfo.Count; num17++)
+						{
+							SizeF sizeF = graphics.MeasureString(this.infoForm.LstTabInfo[num17].TitoloTab, button.Font);
+							if (sizeF.Width > num16)
+							{
+								num16 = sizeF.Width;
+							}
+						}
+						int num18 = 0;
+						for (; num18 < this.infoForm.LstTabInfo.Count; num18++)
+						{
+							if (this.infoForm.LstTabInfo[num18].tab_appartenenza == current)
+							{
+								button = new Button();
+								button.Text = this.infoForm.LstTabInfo[num18].TitoloTab;
+								button.Width = (int)num16 + 10;
+								button.Location = new Point(num13 + button.Size.Width * num18, 0);
+								button.Click += new EventHandler(this.b_Click);
+								button.Tag = this.infoForm.LstTabInfo[num18];
+								this.pnl_lst_btn.Controls.Add(button);
+								this.list_chk_tab.Add(button);
+								num14 = button.Size.Width;
+							}
+						}
+						num13 = num14 * (num18 - 1);
+						if (!this.Controls.Contains(this.pnl_lst_btn))
+						{
+							this.Controls.Add(this.pnl_lst_btn);
+						}
+						this.pnlOp.Enabled = true;
+						// Selects the first button so that a grid and its columns are visible,
+						// then lays out the buttons.
+						this.b_Click(this.list_chk_tab[0], null);
+						this.FrmTabStatUnic_ResizeEnd(null, null);
+					}
+				}
+			}
+			else
+			{
+				this.lblInfo.Text = "Dati statistici non esistenti";
+			}
+			this.progressBar1.Visible = false;
+			this.lblProgress.Visible = false;
+			// No group got any rows. The window reports why and closes.
+			if (!flag)
+			{
+				if (this.infoForm.IdConfronto == "Confronto")
+				{
+					MessageBox.Show("E' stato selezionato lo stesso periodo di partenza. Operazione annullata.", "Errore di impostazione date", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				}
+				else
+				{
+					MessageBox.Show("Dati non presenti per il periodo \"" + this.Text + "\"", "Dati non presenti", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				}
+				base.Close();
+			}
+
+		}
+		/// <summary>
+		/// Draws a 54×30 px line chart for a "g" cell. Series are separated by '#' and points by
+		/// '|'. Empty series and "0" series are skipped. Every series shares one scale, and the
+		/// first and last points are marked by comparing them.
+		/// </summary>
+		private static void stampa_grafico_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
+		{
+			int num = 50;
+			int num2 = 20;
+			int num3 = 2;
+			int num4 = 5;
+			int num5 = 0;
+			float num6 = 2f;
+			float num7 = 0f;
+			Bitmap bitmap = new Bitmap(num + num3 * 2, num2 + num4 * 2);
+			((DataGridViewImageCell)tmpCells[t - 1]).Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+			string[] array = rigaTxt[t].Split(new char[]
+			{
+				'#'
+			});
+			Graphics graphics = Graphics.FromImage(bitmap);
+			graphics.CompositingQuality = CompositingQuality.HighQuality;
+			graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+			graphics.SmoothingMode = SmoothingMode.HighQuality;
+			Color[] array2 = new Color[2];
+			array2[0] = Color.Black;
+			array2[1] = Color.Violet;
+			float[][] array3 = new float[array.Length][];
+			float num8 = 0f;
+			float num9 = 0f;
+			for (int i = 0; i < array.Length; i++)
+			{
+				if (!(array[i] == "") && !(array[i] == "0"))
+				{
+					string[] array4 = array[i].Split(new char[]
+					{
+						'|'
+					});
+					array3[i] = new float[array4.Length];
+					tmpCells[t - 1].Value = "";
+					for (int j = 0; j < array4.Length; j++)
+					{
+						// Points use '.' for thousands and ',' for decimals. For example,
+						// "1.234,5" becomes 1234.5 under the current culture. Values that cannot
+						// be parsed become 0.
+						if (!float.TryParse(array4[j].Replace(".", "").Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out array3[i][j]))
+						{
+							array3[i][j] = 0f;
+						}
+					}
+					// The minimum starts at 0, so values are shifted only when some value is
+					// negative. The chart's baseline therefore includes 0.
+					for (int k = 0; k < array3[i].Length; k++)
+					{
+						if (array3[i][k] > num8)
+						{
+							num8 = array3[i][k];
+						}
+						if (array3[i][k] < num9)
+						{
+							num9 = array3[i][k];
+						}
+					}
+				}
+			}
+			for (int l = 0; l < array.Length; l++)
+			{
+				if (!(array[l] == "") && !(array[l] == "0"))
+				{
+					for (int m = 0; m < array3[l].Length; m++)
+					{
+						array3[l][m] += num9 * -1f;
+					}
+					// Integer step across the 50 px width. Example: 6 points give a step of 10 px.
+					num5 = num / (array3[l].Length - 1);
+					// A flat series would divide by zero, so the range is set to 0..2.
+					if (num8 - num9 == 0f)
+					{
+                        num8 = 2;
+						num9 = 0;
+					}
+					// Vertical scale in px per unit. Example: a range of 0..40 gives 0.5 px per
+					// unit over the 20 px height.
+					num7 = (float)(num2 / (num8 - num9));
+				}
+			}
+			num8 += num9 * -1f;
+			num9 = 0f;
+			for (int n = 0; n < array.Length; n++)
+			{
+				if (!(array[n] == "") && !(array[n] == "0"))
+				{
+					for (int num10 = 0; num10 < array3[n].Length; num10++)
+					{
+						if (num10 + 1 < array3[n].Length)
+						{
+							graphics.DrawLine(new Pen(array2[n % array2.Length]), (float)(num10 * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10] - (float)num4, (float)((num10 + 1) * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10 + 1] - (float)num4);
+						}
+						graphics.FillEllipse(new SolidBrush(array2[n % array2.Length]), new RectangleF((float)(num10 * num5 + num3) - num6, (float)bitmap.Height - num7 * array3[n][num10] - (float)num4 - num6, num6 * 2f, num6 * 2f));
+						// Endpoint colours: the end with the higher value is green and the other
+						// is red. Both are gray when the values are equal.
+						if (num10 == 0 || num10 == array3[n].Length - 1)
+						{
+                            System.Drawing.Brush brush;
+                            float num11;
+							if (num10 == 0)
+							{
+								if (array3[n][0] > array3[n][array3[n].Length - 1])
+								{
+									brush = Brushes.Green;
+									num11 = num6 * 2f;
+								}
+								else if (array3[n][0] < array3[n][array3[n].Length - 1])
+								{
+									brush = Brushes.Red;
+									num11 = num6 * 2f;
+								}
+								else
+								{
+									brush = Brushes.Gray;
+									num11 = num6 * 2f;
+								}
+							}
+							else if (array3[n][0] > array3[n][array3[n].Length - 1])
+							{
+								brush = Brushes.Red;
+								num11 = num6 * 2f;
+							}
+							else if (array3[n][0] < array3[n][array3[n].Length - 1])
+							{
+								brush = Brushes.Green;
+								num11 = num6 * 2f;
+							}
+							else
+							{
+								brush = Brushes.Gray;
+								num11 = num6 * 2f;
+							}
+							graphics.FillEllipse(brush, new RectangleF((float)(num10 * num5 + num3) - num11 / 2f, (float)bitmap.Height - (num7 * array3[n][num10] + (float)num4) - num11 / 2f, num11, num11));
+						}
+					}
+				}
+			}
+			tmpCells[t - 1].Value = bitmap;
+			cellInfo.valore_f = 0f;
+		}
+		/// <summary>
+		/// Draws the text of an "m" cell as a barcode on a 124×34 bitmap at 600 dpi, on a white
+		/// background. The CSV export writes the text, not the image.
+		/// </summary>
+		private static void stampa_minsan_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
+		{
+			int num = 120;
+			int num2 = 30;
+			int num3 = 2;
+			int num4 = 2;
+			Bitmap bitmap = new Bitmap(num + num3 * 2, num2 + num4 * 2);
+			bitmap.SetResolution(600f, 600f);
+			((DataGridViewImageCell)tmpCells[t - 1]).Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+			Graphics graphics = Graphics.FromImage(bitmap);
+			graphics.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
+			graphics.CompositingQuality = CompositingQuality.HighQuality;
+			graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+			graphics.SmoothingMode = SmoothingMode.HighQuality;
+			BarCodeCtrl barCodeCtrl = new BarCodeCtrl();
+			barCodeCtrl.VertAlign = BarCodeCtrl.AlignType.CENTER;
+			barCodeCtrl.ShowFooter = false;
+			barCodeCtrl.ShowHeader = false;
+			barCodeCtrl.BarCode = rigaTxt[t];
+			barCodeCtrl.stampa_bar_explorer(ref graphics, new PointF(0f, 5f), new SizeF(120f, 26f), new System.Drawing.Font("Arial", 10f), rigaTxt[t], "", Color.Black, Color.Black, "", new System.Drawing.Font("arial", 10f), new System.Drawing.Font("arial", 10f));
+			tmpCells[t - 1].Value = bitmap;
+			cellInfo.valore_f = 0f;
+		}
+		/// <summary>
+		/// Switches to a sub-table. The selected column button has to be found before
+		/// cancellaPulsanti removes the buttons, so that visualizzaPulsanti can select it again.
+		/// </summary>
+		private void b_Click(object sender, EventArgs e)
+		{
+			Button button = (Button)sender;
+			TabInfo tabInfo = (TabInfo)button.Tag;
+			int num = -1;
+			this.b_click_hide_show(tabInfo);
+			num = this.b_click_find_btn(num);
+			this.cancellaPulsanti();
+			this.btnGrafico.Enabled = (tabInfo.HasGraph && !tabInfo.GraficoDisabilitato);
+			this.b_click_tab(button);
+			this.b_click_col(tabInfo);
+			this.b_click_set_curdg();
+			this.visualizzaPulsanti(tabInfo.PulsantiColonne, tabInfo.OrdinePulsantiColonne, tabInfo.PulsantiOrdine, tabInfo.PulsantiSubColonne, num);
+		}
+		private void b_click_hide_show(TabInfo ti)
+		{
+			// Changes the grid only when the sub-table belongs to another group. Within a group,
+			// only the visible columns change.
+			if (this.infoForm.dg_hash[ti.tab_appartenenza] != this.currentDg)
+			{
+				this.infoForm.dg_hash[ti.tab_appartenenza].Visible = true;
+				this.currentDg.Visible = false;
+				this.currentDg = this.infoForm.dg_hash[ti.tab_appartenenza];
+			}
+		}
+		/// <summary>
+		/// The selected column button is the one with the menu background colour. The method
+		/// returns -1 when none has it.
+		/// </summary>
+		private int b_click_find_btn(int btn_sel)
+		{
+			for (int i = 0; i < this.lstButton.Count; i++)
+			{
+				if (this.lstButton[i].BackColor == this.fm.Uc.SfondoExplorerMenu.Colore)
+				{
+					btn_sel = i;
+					break;
+				}
+			}
+			return btn_sel;
+		}
+		private void b_click_set_curdg()
+		{
+			// Auto-sizing runs once per grid, the first time it is shown. Later clicks keep the
+			// widths the user set.
+			if (this.currentDg.RowHeadersWidthSizeMode != DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders || this.currentDg.ColumnHeadersHeightSizeMode != DataGridViewColumnHeadersHeightSizeMode.AutoSize)
+			{
+				this.currentDg.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders;
+				this.currentDg.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+				this.currentDg.AutoResizeColumns();
+				this.currentDg.AutoResizeColumnHeadersHeight();
+			}
+		}
+		private void b_click_col(TabInfo ti)
+		{
+			for (int i = 0; i < this.currentDg.Columns.Count; i++)
+			{
+				if (this.currentDg.Columns[i].Tag != null)
+				{
+					ColInfo colInfo = (ColInfo)this.currentDg.Columns[i].Tag;
+					if (colInfo.visibile && ti.TitoloTab == colInfo.TitoloTab)
+					{
+						this.currentDg.Columns[i].Visible = true;
+					}
+					else
+					{
+						this.currentDg.Columns[i].Visible = false;
+					}
+				}
+			}
+		}
+		private void b_click_tab(Button ck)
+		{
+			for (int i = 0; i < this.list_chk_tab.Count; i++)
+			{
+				this.list_chk_tab[i].BackColor = this.fm.Uc.SfondoFinestra.Colore;
+				this.list_chk_tab[i].ForeColor = Color.Black;
+			}
+			ck.BackColor = this.fm.Uc.SfondoPulsante.Colore;
+			ck.ForeColor = Color.White;
+		}
+		/// <summary>
+		/// Pages before FromPage are drawn and cleared again so that the printer pagination stays
+		/// in step. ToPage 0 means all pages. Returns true while more pages remain.
+		/// </summary>
+		public override bool printDocument1_PrintPage(object sender, PrintPageEventArgs e)
+		{
+			System.Windows.Forms.Application.DoEvents();
+			bool flag;
+			string str = "";
+			str = this.get_current_button().Text;
+			while (true)
+			{
+				this.samePage = this.n.DrawDataGridView(this.currentDg, e.Graphics, this.samePage, this.infoForm.TitleBar + " - " + str + "\r\n" + this.lblInfo.Text);
+				flag = this.samePage;
+				if (this.currentPage >= e.PageSettings.PrinterSettings.FromPage || e.PageSettings.PrinterSettings.ToPage == 0)
+				{
+					break;
+				}
+				this.currentPage++;
+				e.Graphics.Clear(System.Drawing.Color.White);
+			}
+			if (this.currentPage >= e.PageSettings.PrinterSettings.ToPage && e.PageSettings.PrinterSettings.ToPage != 0)
+			{
+				flag = false;
+			}
+			this.currentPage++;
+			return flag;
+		}
+		/// <summary>
+		/// The active tab button is found by its selected colour. Returns null when none is marked.
+		/// </summary>
+		protected Button get_current_button()
+		{
+			for (int i = 0; i < this.list_chk_tab.Count; i++)
+			{
+				if (this.list_chk_tab[i].BackColor == this.fm.Uc.SfondoPulsante.Colore)
+				{
+					return this.list_chk_tab[i];
+				}
+			}
+			return null;
+		}
+		protected override void visualizzaGrafico()
+		{
+			try
+			{
+				Button button = this.get_current_button();
+				FrmTabStat.frmNuovoGraficoDelegate method = new FrmTabStat.frmNuovoGraficoDelegate(this.fm.nuovoGrafico);
+				this.fm.Invoke(method, new object[]
+				{
+					this.currentDg,
+					this.infoForm.GenSingoloFormInfo((TabInfo)button.Tag)
+				});
+			}
+			catch
+			{
+			}
+		}
+		/// <summary>
+		/// Writes every grid to CSV in turn. Each grid has a line of tab titles, a line of column
+		/// headers, then one line per row that starts with the row header. The separator is the
+		/// culture's list separator.
+		/// </summary>
+		protected override void scriviCSV(string filename)
+		{
+			string text = "";
+			List<string> list = new List<string>();
+			TextWriter textWriter = new StreamWriter(filename);
+			Regex regex = new Regex("\\[.*\\]");
+			foreach (string current in this.infoForm.dg_hash.Keys)
+			{
+				foreach (DataGridViewColumn dataGridViewColumn in this.infoForm.dg_hash[current].Columns)
+				{
+					// Collects the "[group]" names of the columns that are shown. Once any exist,
+					// only shown or matching-group columns are exported instead of every column
+					// with ColInfo.visibile.
+					if (dataGridViewColumn.Tag != null && (dataGridViewColumn.Visible || (regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+					{
+						'['
+					})[1].Replace("]", "")))) && regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success)
+					{
+						string item = dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+						{
+							'['
+						})[1].Replace("]", "");
+						if (!list.Contains(item))
+						{
+							list.Add(item);
+						}
+					}
+				}
+				text = text + "\"" + current + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+				foreach (DataGridViewColumn dataGridViewColumn2 in this.infoForm.dg_hash[current].Columns)
+				{
+					ColInfo colInfo = (ColInfo)dataGridViewColumn2.Tag;
+					if (colInfo != null && ((colInfo.visibile && list.Count == 0) || dataGridViewColumn2.Visible))
+					{
+						text = text + "\"" + colInfo.TitoloTab + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+					}
+				}
+				text += "\r\n";
+				text = text + "\"\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+				foreach (DataGridViewColumn dataGridViewColumn3 in this.infoForm.dg_hash[current].Columns)
+				{
+					ColInfo colInfo2 = (ColInfo)dataGridViewColumn3.Tag;
+					if (colInfo2 != null && ((colInfo2.visibile && list.Count == 0) || dataGridViewColumn3.Visible || (regex.Match(dataGridViewColumn3.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn3.HeaderCell.Value.ToString().Split(new char[]
+					{
+						'['
+					})[1].Replace("]", "")))))
+					{
+						text = string.Concat(new string[]
+						{
+							text,
+							"\"",
+							dataGridViewColumn3.HeaderCell.Value.ToString().Replace("\r", "").Replace("\n", " "),
+							"\"",
+							CultureInfo.CurrentCulture.TextInfo.ListSeparator
+						});
+					}
+				}
+				// Only the separator after the last header is removed. Data lines keep theirs.
+				text = text.TrimEnd(new char[]
+				{
+					CultureInfo.CurrentCulture.TextInfo.ListSeparator[0]
+				});
+				text += "\r\n";
+				try
+				{
+					textWriter.Write(text);
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				}
+				foreach (DataGridViewRow dataGridViewRow in this.infoForm.dg_hash[current].Rows)
+				{
+					DataGridView dataGridView = this.infoForm.dg_hash[current];
+					text = string.Concat(new string[]
+					{
+						"\"",
+						dataGridViewRow.HeaderCell.Value.ToString(),
+						"\"",
+						CultureInfo.CurrentCulture.TextInfo.ListSeparator
+					});
+					textWriter.Write(text);
+					for (int i = 0; i < dataGridViewRow.Cells.Count; i++)
+					{
+						DataGridViewCell dataGridViewCell = dataGridViewRow.Cells[i];
+						cellData cellData = (cellData)dataGridViewCell.Tag;
+						ColInfo colInfo3 = (ColInfo)dataGridView.Columns[i].Tag;
+						if (colInfo3 != null && ((colInfo3.visibile && list.Count == 0) || dataGridView.Columns[i].Visible || (regex.Match(dataGridView.Columns[i].HeaderCell.Value.ToString()).Success && list.Contains(dataGridView.Columns[i].HeaderCell.Value.ToString().Split(new char[]
+						{
+							'['
+						})[1].Replace("]", "")))))
+						{
+							// A barcode cell's value is a bitmap, so the raw code text is written
+							// instead.
+							if (cellData != null && cellData.Tipo == 'm')
+							{
+								text = "\"" + cellData.dati_graf.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+							}
+							else
+							{
+								text = "\"" + dataGridViewCell.Value.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+							}
+							try
+							{
+								textWriter.Write(text);
+							}
+							catch (Exception ex2)
+							{
+								MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex2.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+							}
+						}
+					}
+					text = "\r\n";
+					try
+					{
+						textWriter.Write(text);
+					}
+					catch (Exception ex3)
+					{
+						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex3.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					}
+				}
+				text = "\r\n\r\n";
+				try
+				{
+					textWriter.Write(text);
+				}
+				catch (Exception ex4)
+				{
+					MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex4.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				}
+			}
+			textWriter.Close();
+		}
+		protected override void tbcMain_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+		}
+		protected override void fakePd_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
+		{
+			TabInfo tabInfo = (TabInfo)this.get_current_button().Tag;
+			string srcInfo;
+			if (tabInfo != null)
+			{
+				srcInfo = tabInfo.TitoloTab;
+			}
+			else
+			{
+				srcInfo = "";
+			}
+			this.sceltoOrizzontale = this.fakeDataGridViewPrinter.CalcolaOrientamento(this.currentDg, e.Graphics, this.infoForm.TitleBar + " - " + srcInfo + "\r\n" + this.lblInfo.Text);
+			e.HasMorePages = false;
+		}
+		protected override void visualizzaColonne()
+		{
+			base.visualizzaColonne();
+		}
+		/// <summary>
+		/// Cycles through the matches of str, ignoring case. The match list is built once, scanning
+		/// row headers and visible cells and skipping column 0. Each call moves to the next match
+		/// and goes back to the first after the last one.
+		/// </summary>
+		protected override bool cercaStringa(string str)
+		{
+			if (str != "")
+			{
+				DataGridView dataGridView = this.currentDg;
+				dataGridView.ClearSelection();
+				foreach (object current in dataGridView.SelectedCells)
+				{
+					((DataGridViewCell)current).Selected = false;
+				}
+				if (this.celleTrovate != null)
+				{
+					if (this.posizioneTrovata >= this.celleTrovate.Count)
+					{
+						this.posizioneTrovata = 0;
+						this.lblCercaStatus.Text = "Raggiunta la fine della tabella, ricomincio dall'inizio";
+					}
+					else
+					{
+						this.lblCercaStatus.Text = "";
+					}
+				}
+				else
+				{
+					this.trovatoQualcosa = false;
+					this.posizioneTrovata = 0;
+					this.celleTrovate = new List<DataGridViewCell>();
+					for (int i = 1; i < dataGridView.Columns.Count; i++)
+					{
+						for (int j = 0; j < dataGridView.Rows.Count; j++)
+						{
+							if (dataGridView.Rows[j].HeaderCell.Value.ToString().ToUpper().Contains(str.ToUpper()))
+							{
+								this.celleTrovate.Add(dataGridView.Rows[j].HeaderCell);
+								this.trovatoQualcosa = true;
+							}
+							if (dataGridView.Rows[j].Visible && dataGridView.Rows[j].Cells[i].Value.ToString().ToUpper().Contains(str.ToUpper()))
+							{
+								this.celleTrovate.Add(dataGridView.Rows[j].Cells[i]);
+								this.trovatoQualcosa = true;
+							}
+						}
+					}
+				}
+				if (this.trovatoQualcosa)
+				{
+					// Header cells have ColumnIndex -1, so the whole row is selected instead of a
+					// cell.
+					if (this.celleTrovate[this.posizioneTrovata].ColumnIndex != -1)
+					{
+						this.celleTrovate[this.posizioneTrovata].Selected = true;
+					}
+					else
+					{
+						dataGridView.Rows[this.celleTrovate[this.posizioneTrovata].RowIndex].Selected = true;
+					}
+					if (this.celleTrovate[this.posizioneTrovata].ColumnIndex != -1)
+					{
+						dataGridView.FirstDisplayedScrollingColumnIndex = this.celleTrovate[this.posizioneTrovata].ColumnIndex;
+					}
+					dataGridView.FirstDisplayedScrollingRowIndex = this.celleTrovate[this.posizioneTrovata].RowIndex;
+					this.posizioneTrovata++;
+					return true;
+				}
+			}
+			return false;
+		}
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && this.components != null)
+			{
+				this.components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+		private void InitializeComponent()
+		{
+			this.components = new Container();
+		}
+	}
+}
