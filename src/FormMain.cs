@@ -60,6 +60,7 @@ namespace LordeLor {
 
         private string _temaCorrente;
         public ZENTEFENColor CurrentColor;
+        public ZENTEFENColor Uc { get { return CurrentColor; } }
         private ZENTEFENColors ucs;
         /// <summary>
         /// Setting this has side effects: it looks the colour set up in ucs, repaints the panel and

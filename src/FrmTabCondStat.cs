@@ -1,7 +1,8 @@
 using System;
 using ZENTEFEN.WIN;
 using System.Windows.Forms;
-using ZENTEFEN.zentefen;
+using ZENTEFEN;
+using static ZENTEFEN.zentefen;
 
 namespace LordeLor
 {

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ZENTEFEN;
-using ZENTEFEN.GesData;
+using static ZENTEFEN.GesData;
 using ZENTEFEN.WIN;
 using System.Text.RegularExpressions;
 using System.Threading;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZENTEFEN.WIN;
 using System.Windows.Forms;
-using ZENTEFEN.zentefen;
+using static ZENTEFEN.zentefen;
 using ZENTEFEN;
 using System.Globalization;
 

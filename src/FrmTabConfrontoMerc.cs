@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using ZENTEFEN;
 using ZENTEFEN.WIN;
-using ZENTEFEN.GesData;
+using static ZENTEFEN.GesData;
 
 using XPExplorerBar;
 using ZedGraph;

@@ -12,7 +12,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ZENTEFEN;
-using ZENTEFEN.GesData;
+using static ZENTEFEN.GesData;
 using ZENTEFEN.WIN;
 namespace LordeLor
 {

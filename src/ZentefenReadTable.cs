@@ -10,7 +10,7 @@ using System.Net.Sockets;
 using Microsoft.Win32;
 using System.Runtime.CompilerServices;
 using ZENTEFEN;
-using ZENTEFEN.GesData;
+using static ZENTEFEN.GesData;
 using ZENTEFEN.WIN;
 
 using System.Collections;

@@ -6,12 +6,12 @@ namespace ZENTEFEN.WIN {
     using System.Collections.Generic;
 
     /// <summary>
-    /// Class Name       : DataGridViewPrinterOld
+    /// Class Name       : DataGridViewPrinter
     /// 
     /// Purpose          : Prints the content of a DataGridView on one or more pages
     /// 
     /// </summary>
-    public class DataGridViewPrinterOld {
+    public class DataGridViewPrinter {
 
         private DataGridView theDataGridView; // The DataGridView Control which will be printed
         public PrintDocument thePrintDocument; // The PrintDocument which will be used to print
@@ -64,7 +64,7 @@ namespace ZENTEFEN.WIN {
         /// <param name="aPrintDocument"></param>
         /// <param name="aTitleFont"></param>
         /// <param name="aTitleColor"></param>
-        public DataGridViewPrinterOld(PrintDocument aPrintDocument, System.Drawing.Font aTitleFont, Color aTitleColor, string nome_farmacia) :
+        public DataGridViewPrinter(PrintDocument aPrintDocument, System.Drawing.Font aTitleFont, Color aTitleColor, string nome_farmacia) :
             this(aPrintDocument, aTitleFont, aTitleColor, new System.Drawing.Font("Arial", 8), new System.Drawing.Font("Arial", 8), Color.Black, Color.Silver, Color.Black, Color.White, Color.LightGray, Color.LightSlateGray, nome_farmacia) {
         }
         string farmaString = "";
@@ -83,7 +83,7 @@ namespace ZENTEFEN.WIN {
         /// <param name="aRowForeColor"></param>
         /// <param name="aRowBackColor"></param>
         /// <param name="aRowAlternatingBackColor"></param>
-        public DataGridViewPrinterOld(PrintDocument aPrintDocument, System.Drawing.Font aTitleFont, Color aTitleColor, System.Drawing.Font aRowFont, System.Drawing.Font aHeaderFont, Color aHeaderForeColor, Color aHeaderBackColor, Color aRowForeColor, Color aRowBackColor, Color aRowAlternatingBackColor, Color aRowLastBackColor, string nome_farmacia) {
+        public DataGridViewPrinter(PrintDocument aPrintDocument, System.Drawing.Font aTitleFont, Color aTitleColor, System.Drawing.Font aRowFont, System.Drawing.Font aHeaderFont, Color aHeaderForeColor, Color aHeaderBackColor, Color aRowForeColor, Color aRowBackColor, Color aRowAlternatingBackColor, Color aRowLastBackColor, string nome_farmacia) {
             thePrintDocument = aPrintDocument;
 
             theTitleFont = aTitleFont;

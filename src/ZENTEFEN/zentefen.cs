@@ -1,0 +1,63 @@
+namespace ZENTEFEN
+{
+    public class zentefen
+    {
+        /// <summary>
+        /// How a reply reports its progress: not at all, once before the tables, or before each
+        /// table. Every group of names stands for one behaviour.
+        /// </summary>
+        public enum TipoProgressione
+        {
+            nessuna = 0,
+            NESSUNA = nessuna,
+            UndefinedProgression = nessuna,
+            asCompare = nessuna,
+            layout = 1,
+            SUM = layout,
+            PROGRESSIONE_PARZIALE = layout,
+            righe = 2,
+            RIGHE = righe,
+            PROGRESSIONE_TABS = righe,
+            immediata = righe
+        }
+    }
+
+    /// <summary>
+    /// The level of a table row: 0 is a total row.
+    /// </summary>
+    public enum LivelloTabEnum
+    {
+        x = -1,
+        totale1 = 0
+    }
+
+    /// <summary>
+    /// What a grid cell carries beside its text: its row level, its column type, its number, its
+    /// chart data and its drill-down link.
+    /// </summary>
+    public class cellData
+    {
+        public LivelloTabEnum Livello;
+        public char Tipo;
+        public int NumID;
+        public float valore_f;
+        public string dati_graf = "";
+        public bool isLink;
+        public string linkQuery;
+        public string[] linkParam;
+        public bool Confronto;
+        public int valore;
+        public System.Windows.Forms.DataGridViewCellStyle cell_style;
+
+        public cellData(LivelloTabEnum livello, char tipo)
+        {
+            Livello = livello;
+            Tipo = tipo;
+            Confronto = (tipo == 'i' || tipo == 'f');
+        }
+
+        public cellData(int livello, string tipo) : this((LivelloTabEnum)livello, tipo[0])
+        {
+        }
+    }
+}
