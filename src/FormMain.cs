@@ -587,7 +587,7 @@ namespace LordeLor {
             if (controllaFinestreUguali("SMFVTreale")) {
                 Wait();
 
-                frmTd frm_td = frmList.Add(new FrmStat(cn, this, "SMFVTreale", "", ZENTEFEN.GesData.periodi.tempo_reale, "", ZENTEFEN.WIN.TipoOperazione.statistiche_standard, "SMFVTreale"),
+                frmTd frm_td = frmList.Add(new FrmStat(cn, this, "SMFVTreale", "", ZENTEFEN.GesData.periodi.tempo_reale, "", ZENTEFEN.WIN.TipoOperazione.tempoReale, "SMFVTreale"),
                     new Thread(newThreadNoDialog));
                 // The lock is released before the window's thread starts.
                 cn.RlsLock();
