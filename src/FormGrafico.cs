@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Globalization;
@@ -52,9 +53,9 @@ namespace LordeLor
         /// </summary>
         protected List<Button> lstButton = new List<Button>();
         /// <summary>
-        /// Pulsanti delle sottovoci, per nome della sottovoce
+        /// Pulsanti delle sottovoci, per nome della sottovoce e nell'ordine in cui sono creati
         /// </summary>
-        protected Hashtable lstButtonSub = new Hashtable();
+        protected OrderedDictionary lstButtonSub = new OrderedDictionary();
         /// <summary>
         /// Pannello dei grafici di ogni sottovoce
         /// </summary>
@@ -112,6 +113,7 @@ namespace LordeLor
             lblData.Text = Text;
             lblData.Visible = true;
             generaRdb(dg1);
+            fineLettura();
         }
 
         /// <summary>
@@ -121,8 +123,8 @@ namespace LordeLor
         protected virtual void generaRdb(DataGridView dg)
         {
             Panel pnl = new Panel();
-            pnl.Location = new Point(10, combo_tipo_grafico.Location.Y + combo_tipo_grafico.Size.Height + 15);
-            pnl.Size = new Size(btnPrint.Size.Width - 2, 10);
+            pnl.Location = new Point(combo_tipo_grafico.Location.X, combo_tipo_grafico.Location.Y + combo_tipo_grafico.Size.Height + 15);
+            pnl.Size = new Size(combo_tipo_grafico.Size.Width, 10);
             pnlOp.Controls.Add(pnl);
 
             Label lbl = new Label();
@@ -170,13 +172,8 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// Genera il pulsante di una sottovoce nel pannello p, sotto l'etichetta lbl
+        /// Genera l'i-esimo pulsante di una sottovoce nel pannello p, sotto l'etichetta lbl
         /// </summary>
-        /// <param name="p">Pannello delle sottovoci</param>
-        /// <param name="i">Posizione del pulsante</param>
-        /// <param name="lbl">Etichetta del pannello</param>
-        /// <param name="nome">Sottovoce</param>
-        /// <returns>Il pulsante creato</returns>
         protected Button generaPulsanteSub(Panel p, int i, Label lbl, string nome)
         {
             Button rdbTmp = new Button();
@@ -193,13 +190,9 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// Crea il pannello, nascosto, dei grafici di una sottovoce sotto il pannello p. I pannelli
-        /// delle sottovoci stanno tutti nello stesso punto: se ne vede uno alla volta.
+        /// Crea il pannello, nascosto, dei grafici di una sottovoce (i pulsanti in lstBut) sotto il
+        /// pannello p delle sottovoci. I pannelli stanno tutti nello stesso punto: se ne vede uno.
         /// </summary>
-        /// <param name="p">Pannello delle sottovoci</param>
-        /// <param name="nome">Sottovoce</param>
-        /// <param name="lstBut">Lista dei pulsanti del pannello</param>
-        /// <returns>Il pannello creato</returns>
         protected Panel creaPannello(Panel p, string nome, List<Button> lstBut)
         {
             Panel pnl = new Panel();
@@ -213,11 +206,13 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// Seleziona una sottovoce: mostra solo il suo pannello e ne visualizza il primo grafico
+        /// Seleziona una sottovoce: mostra solo il suo pannello e ne visualizza il primo grafico.
+        /// Senza pulsante (il pulsante selezionato della finestra d'origine non e' una sottovoce)
+        /// seleziona la prima sottovoce.
         /// </summary>
         protected void rdbTmpSub_Click(object sender, EventArgs e)
         {
-            Button rdb = (Button)sender;
+            Button rdb = (Button)(sender ?? lstButtonSub[0]);
             foreach (Button b in lstButtonSub.Values)
             {
                 b.BackColor = fm.Uc.SfondoFinestra.Colore;
@@ -316,9 +311,8 @@ namespace LordeLor
 
             z.MasterPane.PaneList.Clear();
             z.MasterPane.Title.IsVisible = false;
-            z.GraphPane = new GraphPane();
+            z.GraphPane = new GraphPane(z.MasterPane.Rect, titolo, "", "");
             GraphPane pane = z.GraphPane;
-            pane.Title.Text = titolo;
             pane.Border.IsVisible = false;
             pane.Fill = new Fill(uc.SfondoExplorerMenu.Colore);
             pane.Chart.Fill = new Fill(uc.SfondoParteBiancaTabella.Colore);
@@ -337,7 +331,7 @@ namespace LordeLor
                 pane.XAxis.Type = AxisType.Text;
                 pane.XAxis.Scale.TextLabels = etichette.ToArray();
                 pane.XAxis.Scale.FontSpec.Size = 7;
-                pane.XAxis.Scale.IsPreventLabelOverlap = true;
+                pane.XAxis.Scale.FontSpec.Angle = 90;
                 pane.XAxis.Title.Text = Convert.ToString(colDes < 0 ? dg.TopLeftHeaderCell.Value : dg.Columns[colDes].HeaderText);
                 pane.YAxis.Title.Text = nome;
                 pane.YAxis.Scale.MagAuto = false;
@@ -352,10 +346,6 @@ namespace LordeLor
                     line.Line.Width = 2.5F;
                     line.Symbol.Fill = new Fill(Color.White);
                 }
-            }
-            using (Graphics g = z.CreateGraphics())
-            {
-                z.MasterPane.SetLayout(g, PaneLayout.SingleRow);
             }
             z.AxisChange();
             z.Invalidate();
@@ -402,10 +392,6 @@ namespace LordeLor
             return double.TryParse(testo.Replace("%", "").Trim(), NumberStyles.Number, CultureInfo.GetCultureInfo("it-IT"), out v);
         }
 
-        public override void printDocument1_BeginPrint(PrintDocument printDocument1)
-        {
-        }
-
         /// <summary>
         /// Stampa il grafico su una pagina, ingrandito fino ai margini senza deformarlo
         /// </summary>
@@ -442,16 +428,19 @@ namespace LordeLor
             lblTipo = new Label();
 
             zGraph.Dock = DockStyle.Fill;
-            zGraph.IsShowPointValues = true;
+            // Le barre di scorrimento (nascoste) seguono i dati e restano ferme: sotto Mono una
+            // barra che si sposta mentre un altro thread legge gli eventi X blocca la finestra
+            zGraph.IsAutoScrollRange = true;
             pnlMain.Controls.Add(zGraph);
 
+            // Al posto dei pulsanti del periodo e del confronto, nascosti
             lblTipo.Text = "Tipo di grafico:";
-            lblTipo.Location = new Point(10, btnPrint.Location.Y + btnPrint.Size.Height + 15);
+            lblTipo.Location = btnCambiaPeriodo.Location;
             lblTipo.AutoSize = true;
             combo_tipo_grafico.DropDownStyle = ComboBoxStyle.DropDownList;
             combo_tipo_grafico.Items.AddRange(new object[] { "Istogramma", "Torta", "Punti" });
-            combo_tipo_grafico.Location = new Point(10, lblTipo.Location.Y + lblTipo.Height + 2);
-            combo_tipo_grafico.Size = new Size(btnPrint.Size.Width - 2, combo_tipo_grafico.Height);
+            combo_tipo_grafico.Location = new Point(btnCambiaPeriodo.Location.X, lblTipo.Location.Y + lblTipo.Height + 2);
+            combo_tipo_grafico.Size = new Size(btnCambiaPeriodo.Size.Width, combo_tipo_grafico.Height);
             combo_tipo_grafico.SelectedIndexChanged += new EventHandler(combo_tipo_grafico_SelectedIndexChanged);
             pnlOp.Controls.Add(lblTipo);
             pnlOp.Controls.Add(combo_tipo_grafico);

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ZENTEFEN.WIN;
 using ZedGraph;
+using Label = System.Windows.Forms.Label;
 
 namespace LordeLor
 {
@@ -419,7 +420,7 @@ namespace LordeLor
             // panes from the previous chart do not remain.
             zGraph.MasterPane.PaneList.Clear();
             zGraph.MasterPane.Title.IsVisible = false;
-            zGraph.GraphPane = new GraphPane();
+            zGraph.GraphPane = new GraphPane(zGraph.MasterPane.Rect, "", "", "");
             if (gi[0] != null)
             {
                 titoloGrafico = titoloTab + "\r\nPeriodi: " + formInfoPrimo.Periodo + " - " + formInfoSecondo.Periodo + "\r\n" + dg1.Columns[gi[0].NumCol - 1].HeaderCell.Value.ToString().Trim();
@@ -442,7 +443,7 @@ namespace LordeLor
         {
             zGraph.MasterPane.PaneList.Clear();
             zGraph.MasterPane.Title.IsVisible = false;
-            zGraph.GraphPane = new GraphPane();
+            zGraph.GraphPane = new GraphPane(zGraph.MasterPane.Rect, "", "", "");
             if (gi[0] != null)
             {
                 titoloGrafico = titoloTab + "\r\nPeriodi: " + formInfoPrimo.Periodo + " - " + formInfoSecondo.Periodo + "\r\n" + dg1.Columns[gi[0].NumCol - 1].HeaderCell.Value.ToString().Trim();
@@ -761,6 +762,7 @@ namespace LordeLor
             pane.XAxis.Scale.FontSpec.Size = 7;
             pane.XAxis.Scale.IsPreventLabelOverlap = true;
             pane.XAxis.Scale.TextLabels = valStr[0];
+            zGraph.AxisChange();
         }
 
         /// <summary>

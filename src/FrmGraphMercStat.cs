@@ -47,7 +47,7 @@ namespace LordeLor
         {
             try
             {
-                Cursor = Cursors.WaitCursor;
+                formSetup();
                 lblProgress.Text = "Recupero dati";
                 if (progressione == zentefen.TipoProgressione.layout)
                 {
@@ -55,7 +55,6 @@ namespace LordeLor
                 }
                 visualizzaTabelle();
                 cn.RlsLock();
-                Cursor = Cursors.Default;
                 fineLettura();
             }
             catch (Exception exc)
@@ -144,16 +143,13 @@ namespace LordeLor
                 ti.ConfrontoAttivo = (h[2] == "1");
                 ti.stringaGrafici = h[3];
                 ti.GraficoDisabilitato = hTabs[3].Contains("Grafico");
-                if (h.Length > 5)
-                {
-                    ti.tab_appartenenza = h[5];
-                }
                 tab.Tab.Tag = ti;
                 infoForm.LstTab.Add(ti);
 
                 DataGridView dg = tab.Grid;
                 dg.BackgroundColor = fm.Uc.SfondoParteBiancaTabella.Colore;
                 dg.RowHeadersVisible = false;
+                dg.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
                 dg.CellClick += new DataGridViewCellEventHandler(grid_CellClick);
                 for (int c = 0; c < tipi.Count; c++)
                 {
@@ -216,9 +212,6 @@ namespace LordeLor
                 }
                 dg.AutoResizeColumns();
             }
-            progressBar1.Visible = false;
-            lblProgress.Visible = false;
-            pnlOp.Enabled = true;
             TbcMain_SelectedIndexChanged(null, null);
         }
 
@@ -229,6 +222,8 @@ namespace LordeLor
         {
             ZedGraphControl z = new ZedGraphControl();
             z.Dock = DockStyle.Fill;
+            // Come in FormGrafico: barre di scorrimento ferme (Mono)
+            z.IsAutoScrollRange = true;
             ComboBox cbGrafici = new ComboBox();
             cbGrafici.DropDownStyle = ComboBoxStyle.DropDownList;
             cbGrafici.Dock = DockStyle.Top;
@@ -262,26 +257,24 @@ namespace LordeLor
             cellData cd = new cellData(livello, tipo);
             // Le colonne che FrmTabConfrontoMerc riporta nel confronto
             cd.Confronto = "xcif%".Contains(tipo);
-            DataGridViewCell cella = tipo == "t" ? (DataGridViewCell)new DataGridViewImageCell() : new DataGridViewTextBoxCell();
-            cella.Tag = cd;
-            Regex tooltip = new Regex("\\[.*\\]");
+            Regex regTooltip = new Regex("\\[.*\\]");
+            string tooltip = "";
 
-            int rgb = testo.IndexOf("|RGB(");
-            if (rgb >= 0)
+            string[] rgb = null;
+            if (testo.Contains("|RGB("))
             {
-                string[] c = testo.Substring(rgb + 5).TrimEnd(')').Split(',');
-                cella.Style.BackColor = Color.FromArgb(int.Parse(c[0]), int.Parse(c[1]), int.Parse(c[2]));
-                testo = testo.Remove(rgb);
+                rgb = testo.Substring(testo.IndexOf("|RGB(") + 5).TrimEnd(')').Split(',');
+                testo = testo.Remove(testo.IndexOf("|RGB("));
             }
             if (testo.StartsWith("$"))
             {
                 string[] p = testo.Substring(1).Split(new char[] { '$', '|', '#' });
                 if (p.Length > 2)
                 {
-                    Match m = tooltip.Match(p[p.Length - 2]);
+                    Match m = regTooltip.Match(p[p.Length - 2]);
                     if (m.Success)
                     {
-                        cella.ToolTipText = m.Value.Trim('[', ']');
+                        tooltip = m.Value.Trim('[', ']');
                         p[p.Length - 2] = p[p.Length - 2].Replace(m.Value, "");
                     }
                     cd.isLink = true;
@@ -289,21 +282,26 @@ namespace LordeLor
                     cd.linkParam = new string[p.Length - 2];
                     Array.Copy(p, 1, cd.linkParam, 0, p.Length - 2);
                     testo = p[p.Length - 1];
-                    cella.Style.ForeColor = Color.Blue;
-                    cella.Style.Font = new Font(TbcMain.Font, FontStyle.Underline);
                 }
             }
             if (testo.StartsWith("@"))
             {
                 testo = testo.Substring(1).Split(new char[] { '@', '|', '#' })[0];
-                Match m = tooltip.Match(testo);
+                Match m = regTooltip.Match(testo);
                 if (m.Success)
                 {
-                    cella.ToolTipText = m.Value.Trim('[', ']');
+                    tooltip = m.Value.Trim('[', ']');
                     testo = testo.Replace(m.Value, "");
                 }
             }
 
+            DataGridViewCell cella;
+            if ((tipo == "t" || tipo == "g" || tipo == "m") && testo != "")
+                cella = new DataGridViewImageCell();
+            else
+                cella = new DataGridViewTextBoxCell();
+            cella.Tag = cd;
+            cella.ToolTipText = tooltip;
             double v;
             bool num = FormGrafico.numero(testo, out v);
             switch (tipo)
@@ -320,9 +318,18 @@ namespace LordeLor
                     cd.valore_f = num ? (float)v : 0f;
                     break;
                 case "t":
+                case "g":
+                case "m":
+                    // Il testo resta in dati_graf per il CSV
                     cd.dati_graf = testo;
                     cella.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-                    if (testo.Trim() == "1")
+                    if (testo == "")
+                        cella.Value = tipo == "g" ? "n.d." : "";
+                    else if (tipo == "g")
+                        FrmTabStatUnic.stampa_grafico_cella(new string[] { "", testo }, new DataGridViewCell[] { cella }, 1, cd);
+                    else if (tipo == "m")
+                        FrmTabStatUnic.stampa_minsan_cella(new string[] { "", testo }, new DataGridViewCell[] { cella }, 1, cd);
+                    else if (testo.Trim() == "1")
                         cella.Value = global::LordeLor.Properties.Resources.fverde;
                     else if (testo.Trim() == "-1")
                         cella.Value = global::LordeLor.Properties.Resources.frossa;
@@ -332,6 +339,15 @@ namespace LordeLor
                 default:
                     cella.Value = testo;
                     break;
+            }
+            if (cd.isLink && testo != "")
+            {
+                cella.Style.ForeColor = Color.Blue;
+                cella.Style.Font = new Font(TbcMain.Font, FontStyle.Underline);
+            }
+            if (rgb != null)
+            {
+                cella.Style.BackColor = Color.FromArgb(int.Parse(rgb[0]), int.Parse(rgb[1]), int.Parse(rgb[2]));
             }
             return cella;
         }
@@ -348,8 +364,9 @@ namespace LordeLor
             cellData cd = (cellData)((DataGridView)sender).Rows[e.RowIndex].Cells[e.ColumnIndex].Tag;
             if (cd.isLink)
             {
+                // Il lock passa alla finestra nuova, che lo rilascia dopo la lettura
                 cn.AcqLock();
-                fm.Invoke(new Action<string, object[]>(fm.nuovaQuery), cd.linkQuery, cd.linkParam);
+                fm.BeginInvoke(new Action<string, object[]>(fm.nuovaQuery), cd.linkQuery, cd.linkParam);
             }
         }
 
@@ -401,7 +418,7 @@ namespace LordeLor
                     foreach (DataGridViewCell dgvc in dgvr.Cells)
                     {
                         if (dgvc.OwningColumn.Visible)
-                            testo += "\"" + (((cellData)dgvc.Tag).Tipo == 't' ? ((cellData)dgvc.Tag).dati_graf : dgvc.Value.ToString()) + "\"" + sep;
+                            testo += "\"" + (dgvc is DataGridViewImageCell ? ((cellData)dgvc.Tag).dati_graf : dgvc.Value.ToString()) + "\"" + sep;
                     }
                     testo = testo.TrimEnd(sep[0]) + "\r\n";
                 }

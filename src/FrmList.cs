@@ -53,6 +53,9 @@ namespace LordeLor
             lstValori.DoubleClick += new EventHandler(btnOk_Click);
             lstValori.SelectedIndexChanged += new EventHandler(lstValori_SelectedIndexChanged);
 
+            // The panels get the form's width before their anchored children are added.
+            pnlNome.Size = new Size(360, 32);
+            pnlPulsanti.Size = new Size(360, 44);
             lblNome.Text = "Nome:";
             lblNome.Location = new Point(6, 9);
             lblNome.Size = new Size(45, 20);
@@ -62,7 +65,6 @@ namespace LordeLor
             pnlNome.Controls.Add(lblNome);
             pnlNome.Controls.Add(txtNome);
             pnlNome.Dock = DockStyle.Top;
-            pnlNome.Height = 32;
             pnlNome.Visible = false;
 
             btnAnnulla.Text = "Annulla";
@@ -78,7 +80,6 @@ namespace LordeLor
             pnlPulsanti.Controls.Add(btnAnnulla);
             pnlPulsanti.Controls.Add(btnOk);
             pnlPulsanti.Dock = DockStyle.Bottom;
-            pnlPulsanti.Height = 44;
 
             ssMain.Items.Add(pr);
             ssMain.Items.Add(lblStatus);

@@ -249,30 +249,30 @@ namespace LordeLor
             tmp_grid.BackgroundColor = fm.Uc.SfondoParteBiancaTabella.Colore;
 
             //aggiunta di altre colonne (Stampa e modifica)
-            DataGridViewColumn tmp_dvColumn = new DataGridViewColumn();            
+            DataGridViewColumn tmp_dvColumn = new DataGridViewTextBoxColumn();            
             tmp_dvColumn.Name = "Numero";
             tmp_dvColumn.Visible = false;
             tmp_grid.Columns.Add(tmp_dvColumn);
 
-            tmp_dvColumn = new DataGridViewColumn();
+            tmp_dvColumn = new DataGridViewTextBoxColumn();
             tmp_dvColumn.Name = "S";
             tmp_dvColumn.DefaultCellStyle = stMid;
             tmp_grid.Columns.Add(tmp_dvColumn);
 
-            tmp_dvColumn = new DataGridViewColumn();
+            tmp_dvColumn = new DataGridViewTextBoxColumn();
             tmp_dvColumn.Name = "M";
             tmp_grid.Columns.Add(tmp_dvColumn);
 
-            tmp_dvColumn = new DataGridViewColumn();
+            tmp_dvColumn = new DataGridViewTextBoxColumn();
             tmp_dvColumn.Name = "R";
             tmp_grid.Columns.Add(tmp_dvColumn);
 
-            tmp_dvColumn = new DataGridViewColumn();
+            tmp_dvColumn = new DataGridViewTextBoxColumn();
             tmp_dvColumn.DefaultCellStyle = stPrimaColonna;
             tmp_dvColumn.Name = "Descrizione";
             tmp_grid.Columns.Add(tmp_dvColumn);
 
-            tmp_dvColumn = new DataGridViewColumn();
+            tmp_dvColumn = new DataGridViewTextBoxColumn();
             tmp_dvColumn.Name = "Condizione";
             tmp_dvColumn.DefaultCellStyle = stDefLivello0;
             tmp_dvColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
@@ -286,7 +286,7 @@ namespace LordeLor
             //fine aggiunta
 
             //definizione colonna di ordinamento di servizio
-            DataGridViewColumn dvc = new DataGridViewColumn();
+            DataGridViewColumn dvc = new DataGridViewTextBoxColumn();
             dvc.Name = "REORDER";
             dvc.HeaderCell.Style.BackColor = fm.Uc.SfondoPrimaRigaTabella.Colore;
             if (ordinamento_colonne)
@@ -1327,32 +1327,32 @@ namespace LordeLor
 
 
                         //aggiunta di altre colonne (Stampa e modifica)
-                        DataGridViewColumn tmp_dvColumn = new DataGridViewColumn();
+                        DataGridViewColumn tmp_dvColumn = new DataGridViewTextBoxColumn();
                         tmp_dvColumn.Name = "Numero";
                         tmp_dvColumn.Visible = false;
                         tmp_grid.Columns.Add(tmp_dvColumn);
 
-                        tmp_dvColumn = new DataGridViewColumn();
+                        tmp_dvColumn = new DataGridViewTextBoxColumn();
                         tmp_dvColumn.Name = "S";
                         tmp_dvColumn.DefaultCellStyle = stMid;
                         if (rdbCondStat.Checked)
                             tmp_dvColumn.Visible = false;
                         tmp_grid.Columns.Add(tmp_dvColumn);
 
-                        tmp_dvColumn = new DataGridViewColumn();
+                        tmp_dvColumn = new DataGridViewTextBoxColumn();
                         tmp_dvColumn.Name = "M";
                         tmp_grid.Columns.Add(tmp_dvColumn);
 
-                        tmp_dvColumn = new DataGridViewColumn();
+                        tmp_dvColumn = new DataGridViewTextBoxColumn();
                         tmp_dvColumn.Name = "R";
                         tmp_grid.Columns.Add(tmp_dvColumn);
 
-                        tmp_dvColumn = new DataGridViewColumn();
+                        tmp_dvColumn = new DataGridViewTextBoxColumn();
                         tmp_dvColumn.DefaultCellStyle = stPrimaColonna;
                         tmp_dvColumn.Name = "Descrizione";
                         tmp_grid.Columns.Add(tmp_dvColumn);
 
-                        tmp_dvColumn = new DataGridViewColumn();
+                        tmp_dvColumn = new DataGridViewTextBoxColumn();
                         tmp_dvColumn.Name = "Condizione";
                         tmp_dvColumn.DefaultCellStyle = stDefLivello0;
                         tmp_dvColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
@@ -1366,7 +1366,7 @@ namespace LordeLor
                         //fine aggiunta
 
                         //definizione colonna di ordinamento di servizio
-                        DataGridViewColumn dvc = new DataGridViewColumn();
+                        DataGridViewColumn dvc = new DataGridViewTextBoxColumn();
                         dvc.Name = "REORDER";
                         dvc.HeaderCell.Style.BackColor = fm.Uc.SfondoPrimaRigaTabella.Colore;
                         if (ordinamento_colonne)

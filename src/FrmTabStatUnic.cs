@@ -169,6 +169,9 @@ namespace LordeLor
 						tabella.TitoloTab = "";
 						this.currentDg = tabella.Grid;
 						this.currentDg.SelectionChanged += new EventHandler(this.grid_SelectionChanged);
+						this.currentDg.CellMouseEnter += new DataGridViewCellEventHandler(this.grid_CellMouseEnter);
+						this.currentDg.CellMouseLeave += new DataGridViewCellEventHandler(this.grid_CellMouseLeave);
+						this.currentDg.CellClick += new DataGridViewCellEventHandler(this.grid_CellClick);
 						this.infoForm.dg_hash[array2[5]] = tabella.Grid;
 						dictionary[array2[5]] = new List<DataGridViewRow>();
 						num = 0;
@@ -181,11 +184,6 @@ namespace LordeLor
 					{
 						this.currentDg.Tag = true;
 					}
-					// These handlers are attached again for each sub-table that reuses a grid, so
-					// a shared grid gets one subscription per sub-table.
-					this.currentDg.CellMouseEnter += new DataGridViewCellEventHandler(this.grid_CellMouseEnter);
-					this.currentDg.CellMouseLeave += new DataGridViewCellEventHandler(this.grid_CellMouseLeave);
-					this.currentDg.CellClick += new DataGridViewCellEventHandler(this.grid_CellClick);
 					TabInfo tabInfo = new TabInfo(text);
 					this.infoForm.LstTabInfo.Add(tabInfo);
 					tabInfo.tab_appartenenza = array2[5];
@@ -238,7 +236,7 @@ namespace LordeLor
 						}
 						for (int l = 0; l < dati[0].Length; l++)
 						{
-							DataGridViewColumn dataGridViewTextBoxColumn = new DataGridViewColumn();
+							DataGridViewColumn dataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
 							string text2 = "";
 							bool flag2 = true;
 							// Column 0 is a hidden key column.
@@ -361,7 +359,7 @@ namespace LordeLor
 						this.infoForm.LstTab.Add(tabInfo);
 						// Each sub-table ends with a hidden REORDER column whose cells hold the
 						// row index. It is used to go back to the original row order.
-						DataGridViewColumn dataGridViewTextBoxColumn2 = new DataGridViewColumn();
+						DataGridViewColumn dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
 						dataGridViewTextBoxColumn2.Name = "REORDER";
 						dataGridViewTextBoxColumn2.HeaderCell.Style.BackColor = this.fm.Uc.SfondoPrimaRigaTabella.Colore;
 						if (this.ordinamento_colonne)
@@ -845,7 +843,7 @@ namespace LordeLor
 		/// '|'. Empty series and "0" series are skipped. Every series shares one scale, and the
 		/// first and last points are marked by comparing them.
 		/// </summary>
-		private static void stampa_grafico_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
+		internal static void stampa_grafico_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
 		{
 			int num = 50;
 			int num2 = 20;
@@ -990,7 +988,7 @@ namespace LordeLor
 		/// Draws the text of an "m" cell as a barcode on a 124×34 bitmap at 600 dpi, on a white
 		/// background. The CSV export writes the text, not the image.
 		/// </summary>
-		private static void stampa_minsan_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
+		internal static void stampa_minsan_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
 		{
 			int num = 120;
 			int num2 = 30;

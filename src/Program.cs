@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using ZENTEFEN.WIN;
 
@@ -13,6 +15,12 @@ namespace LordeLor
         [STAThread]
         static void Main()
         {
+            // The server sends numbers and dates Italian style, and every window reads them with its
+            // thread's culture.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.GetCultureInfo("it-IT");
+            CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo("it-IT");
+            Thread.CurrentThread.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture;
+            Thread.CurrentThread.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
@@ -20,8 +28,7 @@ namespace LordeLor
             ConfConnessione conf = ConfConnessione.Load();
             while (!cn.ConOpen(conf.Host, conf.Porta))
             {
-                MessageBox.Show("Impossibile connettersi al server " + conf.Host + ":" + conf.Porta.ToString() + "\n\n" + cn.err_msg,
-                    "Errore di connessione", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                MessageBox.Show(cn.err_msg, "Errore di connessione", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 Form_conf frm = new Form_conf();
                 frm.ShowDialogStd();
                 if (frm.ret_type != btnClicked.btnOK)

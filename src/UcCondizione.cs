@@ -25,7 +25,7 @@ namespace LordeLor
         {
             lblNum = new Label();
             lblNum.Location = new Point(3, 11);
-            lblNum.Size = new Size(32, 13);
+            lblNum.AutoSize = true;
             lblNum.Name = "lblNum";
             Controls.Add(lblNum);
             Size = new Size(500, 36);

@@ -58,6 +58,7 @@ namespace LordeLor
             // dt1
             // 
             this.dt1.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dt1.CustomFormat = "dd/MM/yyyy";
             this.dt1.Location = new System.Drawing.Point(165, 9);
             this.dt1.MinDate = new System.DateTime(2000, 1, 1, 0, 0, 0, 0);
             this.dt1.Name = "dt1";
@@ -69,6 +70,7 @@ namespace LordeLor
             // dt2
             // 
             this.dt2.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
+            this.dt2.CustomFormat = "dd/MM/yyyy";
             this.dt2.Location = new System.Drawing.Point(408, 9);
             this.dt2.MinDate = new System.DateTime(2000, 1, 1, 0, 0, 0, 0);
             this.dt2.Name = "dt2";

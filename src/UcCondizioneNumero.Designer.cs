@@ -50,9 +50,9 @@ namespace LordeLor
             // 
             // lblE
             // 
-            this.lblE.Location = new System.Drawing.Point(281, 11);
+            this.lblE.AutoSize = true;
+            this.lblE.Location = new System.Drawing.Point(283, 11);
             this.lblE.Name = "lblE";
-            this.lblE.Size = new System.Drawing.Size(20, 13);
             this.lblE.Text = "e";
             this.lblE.Visible = false;
             // 

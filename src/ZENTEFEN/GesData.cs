@@ -34,7 +34,8 @@ namespace ZENTEFEN
         }
 
         /// <summary>
-        /// Reads a date written by GetDataInizio01; an empty or short text gives today.
+        /// Reads a date written by GetDataInizio01, optionally followed by the end date written by
+        /// GetDataFine01; an empty or short text gives today.
         /// </summary>
         public GesData(string data) : this()
         {
@@ -43,6 +44,8 @@ namespace ZENTEFEN
                 DtInizio = DateTime.ParseExact(data.Substring(0, 8), "yyyyMMdd", CultureInfo.InvariantCulture);
                 DtFine = DtInizio;
             }
+            if (data != null && data.Length >= 16)
+                DtFine = DateTime.ParseExact(data.Substring(8, 8), "yyyyMMdd", CultureInfo.InvariantCulture);
         }
 
         /// <summary>

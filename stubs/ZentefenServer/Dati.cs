@@ -8,9 +8,7 @@ using System.Linq;
 
 namespace ZentefenServer
 {
-    /// <summary>
-    /// A request the server refuses; the client gets its message as err_msg.
-    /// </summary>
+    /// <summary>A request the server refuses; the client gets its message as err_msg.</summary>
     public class Errore : Exception
     {
         public Errore(string msg) : base(msg) { }
@@ -25,9 +23,7 @@ namespace ZentefenServer
         public double CostoMedio;
     }
 
-    /// <summary>
-    /// A sale line or a purchase line (purchases have no receipt, payment or SSN flag).
-    /// </summary>
+    /// <summary>A sale line or a purchase line (purchases have no receipt, payment or SSN flag).</summary>
     public class Mov
     {
         public int Scontrino;
@@ -47,8 +43,8 @@ namespace ZentefenServer
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         /// <summary>
-        /// Reads prodotti.csv, vendite.csv and acquisti.csv (';' separated, first line the names,
-        /// dates yyyyMMdd, times HHmm, decimals with '.').
+        /// Reads prodotti.csv, vendite.csv and acquisti.csv (';' separated, '#' lines are comments,
+        /// the first other line the names, dates yyyyMMdd, times HHmm, decimals with '.').
         /// </summary>
         public Dati(string cartella)
         {
@@ -88,14 +84,11 @@ namespace ZentefenServer
             return p;
         }
 
-        public static DateTime Data(string s)
-        {
-            return DateTime.ParseExact(s, "yyyyMMdd", Inv);
-        }
+        public static DateTime Data(string s) => DateTime.ParseExact(s, "yyyyMMdd", Inv);
 
         private static IEnumerable<string[]> Leggi(string file)
         {
-            return File.ReadAllLines(file).Skip(1).Where(l => l.Trim() != "").Select(l => l.Trim().Split(';'));
+            return File.ReadAllLines(file).Where(l => l.Trim() != "" && !l.StartsWith("#")).Skip(1).Select(l => l.Trim().Split(';'));
         }
     }
 
@@ -159,17 +152,13 @@ namespace ZentefenServer
             return d.Date >= Dal && d.Date <= Al;
         }
 
-        /// <summary>
-        /// The start and end as link parameters, so a drill-down carries its period.
-        /// </summary>
+        /// <summary>The start and end as link parameters, so a drill-down carries its period.</summary>
         public string[] Argomenti()
         {
             return new string[] { Tipo.ToString(), Inizio, Fine };
         }
 
-        /// <summary>
-        /// The first day of every month the period touches, within the data's dates.
-        /// </summary>
+        /// <summary>The first day of every month the period touches, within the data's dates.</summary>
         public List<DateTime> Mesi(Dati d)
         {
             DateTime dal = Dal, al = Al;
@@ -184,9 +173,7 @@ namespace ZentefenServer
             return l;
         }
 
-        /// <summary>
-        /// The period in words, as GesData.GetTxtData writes it.
-        /// </summary>
+        /// <summary>The period in words, as GesData.GetTxtData writes it.</summary>
         public string Testo()
         {
             switch (Tipo)
@@ -212,31 +199,35 @@ namespace ZentefenServer
         }
     }
 
-    /// <summary>
-    /// Numbers as the client shows them: Italian style, 1.234,56.
-    /// </summary>
+    /// <summary>Sums of a list of lines: value, pieces, receipts; the lines of one month.</summary>
+    public static class Somme
+    {
+        public static double Val(this IEnumerable<Mov> l) => l.Sum(m => m.Valore);
+
+        public static int Pz(this IEnumerable<Mov> l) => l.Sum(m => m.Pezzi);
+
+        public static int Sc(this IEnumerable<Mov> l) => l.Select(m => m.Scontrino).Distinct().Count();
+
+        public static List<Mov> Nel(this IEnumerable<Mov> l, DateTime mese)
+        {
+            return l.Where(m => m.Data.Year == mese.Year && m.Data.Month == mese.Month).ToList();
+        }
+    }
+
+    /// <summary>Numbers as the client shows them: Italian style, 1.234,56.</summary>
     public static class F
     {
         public static readonly CultureInfo It = new CultureInfo("it-IT");
 
-        public static string N(double v)
-        {
-            return v.ToString("#,##0", It);
-        }
+        public static string N(double v) => v.ToString("#,##0", It);
 
-        public static string V(double v)
-        {
-            return v.ToString("#,##0.00", It);
-        }
+        public static string V(double v) => v.ToString("#,##0.00", It);
 
         public static string Pc(double parte, double totale)
         {
             return (totale == 0 ? 0 : 100 * parte / totale).ToString("0.00", It);
         }
 
-        public static string Mese(DateTime m)
-        {
-            return m.ToString("MMMM yyyy", It);
-        }
+        public static string Mese(DateTime m) => m.ToString("MMMM yyyy", It);
     }
 }
