@@ -464,8 +464,11 @@ namespace LordeLor
             this.lblInfo.AutoSize = true;
             this.lblInfo.Location = new Point(4, 15);
             this.lblInfo.Name = "lblInfo";
-            this.lblData.AutoSize = true;
-            this.lblData.Location = new Point(300, 8);
+            this.lblData.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.lblData.AutoEllipsis = true;
+            this.lblData.Location = new Point(230, 8);
+            this.lblData.Size = new Size(280, 15);
+            this.lblData.TextAlign = ContentAlignment.TopCenter;
             this.lblData.Name = "lblData";
             this.lblData.Visible = false;
             this.lblCerca.Anchor = AnchorStyles.Top | AnchorStyles.Right;
@@ -554,6 +557,7 @@ namespace LordeLor
             // pnlMain
             // 
             this.pnlMain.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.pnlMain.AutoScroll = true;
             this.pnlMain.Location = new Point(104, 30);
             this.pnlMain.Name = "pnlMain";
             this.pnlMain.Size = new Size(696, 548);

@@ -490,10 +490,10 @@ namespace LordeLor
                         lstRighe.Add(riga);
                     }
                     grid.Rows.AddRange(lstRighe.ToArray());
-                    grid.RowHeadersWidthSizeMode = DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders;
                     grid.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
                     TbcMain.TabPages.Add(tabella.Tab);
                     grid.AutoResizeColumns();
+                    grid.AutoResizeRowHeadersWidth(DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders);
                 }
             }
             if (numTabs == 0)
@@ -1091,8 +1091,9 @@ namespace LordeLor
 
         #region Cerca testo
         /// <summary>
-        /// Le celle trovate si raccolgono una volta per testo (righe e colonne visibili, senza la
-        /// colonna 0); ogni chiamata seleziona la successiva e dopo l'ultima ricomincia.
+        /// Le celle trovate si raccolgono una volta per testo (intestazioni di riga e celle
+        /// visibili, senza la colonna 0); ogni chiamata seleziona la successiva e dopo l'ultima
+        /// ricomincia.
         /// </summary>
         protected override bool cercaStringa(string str)
         {
@@ -1117,16 +1118,18 @@ namespace LordeLor
                     trovatoQualcosa = false;
                     posizioneTrovata = 0;
                     celleTrovate = new List<DataGridViewCell>();
-                    for (int j = 0; j < dg.Rows.Count; j++)
+                    foreach (DataGridViewRow dgvr in dg.Rows)
                     {
-                        if (!dg.Rows[j].Visible)
+                        if (!dgvr.Visible)
                             continue;
-                        for (int i1 = 1; i1 < dg.Columns.Count; i1++)
+                        for (int i1 = -1; i1 < dg.Columns.Count; i1++)
                         {
-                            if (dg.Columns[i1].Visible && dg.Rows[j].Cells[i1].Value != null &&
-                                dg.Rows[j].Cells[i1].Value.ToString().ToUpper().Contains(str.ToUpper()))
+                            if (i1 == 0 || (i1 > 0 && !dg.Columns[i1].Visible))
+                                continue;
+                            DataGridViewCell cella = (i1 < 0) ? (DataGridViewCell)dgvr.HeaderCell : dgvr.Cells[i1];
+                            if (cella.Value != null && cella.Value.ToString().ToUpper().Contains(str.ToUpper()))
                             {
-                                celleTrovate.Add(dg.Rows[j].Cells[i1]);
+                                celleTrovate.Add(cella);
                                 trovatoQualcosa = true;
                             }
                         }
@@ -1135,8 +1138,18 @@ namespace LordeLor
 
                 if (trovatoQualcosa)
                 {
-                    celleTrovate[posizioneTrovata].Selected = true;
-                    dg.FirstDisplayedCell = celleTrovate[posizioneTrovata];
+                    // L'intestazione di riga non si seleziona: si seleziona la riga.
+                    DataGridViewCell trovata = celleTrovate[posizioneTrovata];
+                    if (trovata.ColumnIndex != -1)
+                    {
+                        trovata.Selected = true;
+                        dg.FirstDisplayedScrollingColumnIndex = trovata.ColumnIndex;
+                    }
+                    else
+                    {
+                        dg.Rows[trovata.RowIndex].Selected = true;
+                    }
+                    dg.FirstDisplayedScrollingRowIndex = trovata.RowIndex;
                     posizioneTrovata++;
                     return true;
                 }

@@ -45,7 +45,7 @@ namespace ZENTEFEN
         public bool isLink;
         public string linkQuery;
         public string[] linkParam;
-        public bool Confronto;
+        public bool Confronto = true;
         public int valore;
         public System.Windows.Forms.DataGridViewCellStyle cell_style;
 
@@ -53,7 +53,6 @@ namespace ZENTEFEN
         {
             Livello = livello;
             Tipo = tipo;
-            Confronto = (tipo == 'i' || tipo == 'f');
         }
 
         public cellData(int livello, string tipo) : this((LivelloTabEnum)livello, tipo[0])
