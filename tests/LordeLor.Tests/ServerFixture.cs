@@ -86,7 +86,7 @@ namespace LordeLor.Tests
             throw new FileNotFoundException("Non trovato: " + nome + " (costruire stubs/ZentefenServer prima dei test)");
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             try
             {
