@@ -8,6 +8,9 @@ using Xunit;
 using ZENTEFEN;
 using ZENTEFEN.WIN;
 
+// One panel at a time: its dialogs and windows are found among the process's open forms.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace LordeLor.Tests
 {
     /// <summary>
@@ -21,7 +24,11 @@ namespace LordeLor.Tests
         public FormMain fm;
         private readonly Thread ui;
 
-        public Pannello()
+        public Pannello() : this("dati")
+        {
+        }
+
+        protected Pannello(string cartellaDati) : base(cartellaDati)
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.GetCultureInfo("it-IT");
             CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo("it-IT");
