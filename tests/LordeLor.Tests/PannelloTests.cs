@@ -153,6 +153,29 @@ namespace LordeLor.Tests
         }
     }
 
+    public class UscitaTests : IClassFixture<Pannello>
+    {
+        private readonly Pannello p;
+
+        public UscitaTests(Pannello p)
+        {
+            this.p = p;
+        }
+
+        [Fact]
+        public void EsciChiudeIlPannelloConLeSueFinestre()
+        {
+            p.Clic("tskComposizioneVendite");
+            p.Periodo("rdbMese", new DateTime(2025, 3, 1), new DateTime(2025, 3, 31));
+            FrmTabStatUnic f = p.Finestra<FrmTabStatUnic>();
+            p.Clic("tskChiudi");
+            Thread ui = (Thread)Pannello.Campo(p, "ui");
+            Assert.True(ui.Join(10000), "Il pannello resta aperto");
+            for (DateTime fine = DateTime.Now.AddSeconds(10); !f.IsDisposed && DateTime.Now < fine; Thread.Sleep(100)) ;
+            Assert.True(f.IsDisposed, "La finestra resta aperta");
+        }
+    }
+
     public class AvvioTests : IClassFixture<ServerFixture>
     {
         private readonly ServerFixture server;
