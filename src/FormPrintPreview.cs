@@ -201,6 +201,8 @@ namespace LordeLor
 						return;
 				}
 
+				// Mono's preview control leaves its preview controller on the document.
+				pd.PrintController = new StandardPrintController();
 				pd.Print();
 				// The preview closes only after Print has been called; if the dialog or the range
 				// prompt is cancelled, it stays open.

@@ -54,8 +54,8 @@ namespace LordeLor
                         AddCondizione(cond[i]);
                         break;
                     // "/a/b" splits into "", "a", "b": "a" becomes "/a" (contiene), "b" becomes
-                    // "\b" (contiene anche), empty pieces are dropped. A lone "/a" has two parts
-                    // and is kept whole.
+                    // "\b" (contiene anche), empty pieces are dropped; "a/b/c" gives "a" (inizia
+                    // per), "\b", "\c". A lone "/a" has two parts and is kept whole.
                     case "C":
                         if (cond[i].Contains("/"))
                         {
@@ -66,13 +66,13 @@ namespace LordeLor
                                 {
                                     if (dd[j] != "")
                                     {
-                                        if (j == 1)
+                                        if (j == 1 && dd[0] == "")
                                         {
                                             AddCondizione("/" + dd[j]);
                                         }
                                         else
                                         {
-                                            AddCondizione("\\" + dd[j]);
+                                            AddCondizione((j == 0 ? "" : "\\") + dd[j]);
                                         }
                                     }
                                 }

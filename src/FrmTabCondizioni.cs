@@ -588,7 +588,7 @@ namespace LordeLor
 
                 // Products mode uses "EERD|3|", statistics mode uses "EERD|2|". Both end with "|"
                 // and the window number, so each search opens in a separate window.
-                fm.Invoke(tmp_del, new object[] { "EERD|3|" + queryParam + "|" + cur_tabinfo.numero_finestra, FrmGetPerTrick, this });
+                fm.Invoke(tmp_del, new object[] { "EERD|3|" + queryParam + "|" + cur_tabinfo.numero_finestra, FrmGetPerTrick, null });
             }
             else
             {
@@ -1591,6 +1591,7 @@ namespace LordeLor
             tmpCell.Tag = cd;
             // Edit-on-enter lets the condition cell be typed into as soon as it is clicked.
             grid.EditMode = DataGridViewEditMode.EditOnEnter;
+            grid.ReadOnly = false;
             tmpRow.Cells.Add(tmpCell);
             //Indice
             tmpCell = new DataGridViewTextBoxCell();

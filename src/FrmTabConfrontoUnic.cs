@@ -104,11 +104,11 @@ namespace LordeLor
             string[] tabsHeader = new string[4];
 
             int iTab = 0;
-            foreach (ZENTEFEN.WIN.TabInfo ti_prima in infoFormPrima.LstTabInfo)
+            foreach (ZENTEFEN.WIN.TabInfo ti_prima in infoFormPrima.LstTab)
             {
                 if (ti_prima.ConfrontoAttivo)
                 {
-                    foreach (ZENTEFEN.WIN.TabInfo ti_seconda in infoFormSeconda.LstTabInfo)
+                    foreach (ZENTEFEN.WIN.TabInfo ti_seconda in infoFormSeconda.LstTab)
                     {
                         if (ti_prima.TitoloTab == ti_seconda.TitoloTab)
                             iTab++;
@@ -158,8 +158,8 @@ namespace LordeLor
 
             string[] pag = new string[6];
 
-            ZENTEFEN.WIN.TabInfo i = infoFormPrima.LstTabInfo[tabp];
-            ZENTEFEN.WIN.TabInfo g2 = infoFormSeconda.LstTabInfo[tabs];
+            ZENTEFEN.WIN.TabInfo i = infoFormPrima.LstTab[tabp];
+            ZENTEFEN.WIN.TabInfo g2 = infoFormSeconda.LstTab[tabs];
 
             // Rows from both grids are matched on the text of cell 0. The count is the size of the
             // union. For example, keys {x,y} in A and {y,z} in B give 3 rows.
@@ -221,12 +221,12 @@ namespace LordeLor
             for (int a = 0; a < dg_a.Columns.Count; a++)
             {
                 ZENTEFEN.WIN.ColInfo c1 = (ZENTEFEN.WIN.ColInfo)dg_a.Columns[a].Tag;
-                if (c1 != null && c1.TitoloTab == infoFormPrima.LstTabInfo[tabp].TitoloTab)
+                if (c1 != null && c1.TitoloTab == infoFormPrima.LstTab[tabp].TitoloTab)
                 {
                     for (int b = 0; b < dg_b.Columns.Count; b++)
                     {
                         ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[b].Tag;
-                        if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTabInfo[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
+                        if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
                         {
                             cc++;
                             b = dg_b.Columns.Count;
@@ -248,13 +248,13 @@ namespace LordeLor
             for (int a = 0; a < dg_a.Columns.Count; a++)
             {
                 ZENTEFEN.WIN.ColInfo c1 = (ZENTEFEN.WIN.ColInfo)dg_a.Columns[a].Tag;
-                if (c1 != null && c1.TitoloTab == infoFormPrima.LstTabInfo[tabp].TitoloTab) //controllo che non sia il tag della tabella ma della colonna
+                if (c1 != null && c1.TitoloTab == infoFormPrima.LstTab[tabp].TitoloTab) //controllo che non sia il tag della tabella ma della colonna
                 {
                     bool sd = false;
                     for (int b = 0; b < dg_b.Columns.Count; b++)
                     {
                         ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[b].Tag;
-                        if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTabInfo[tabs].TitoloTab && c1.TitoloTab == c2.TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
+                        if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && c1.TitoloTab == c2.TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
                         {
                               sd = true;
 
@@ -477,7 +477,7 @@ namespace LordeLor
                 else
                     c1 = null;
 
-                if (c1 != null && c1.TitoloTab == infoFormPrima.LstTabInfo[tabp].TitoloTab) //controllo che non sia il tag della tabella ma della colonna
+                if (c1 != null && c1.TitoloTab == infoFormPrima.LstTab[tabp].TitoloTab) //controllo che non sia il tag della tabella ma della colonna
                 {
                     aa = -1;
                     if (a != -1)
@@ -488,7 +488,7 @@ namespace LordeLor
                             for (int b = 0; b < dg_b.Columns.Count; b++)
                             {
                                 ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[b].Tag;
-                                if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTabInfo[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
+                                if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
                                 {
                                     aa = b;
                                     b = dg_b.Columns.Count;
@@ -553,7 +553,7 @@ namespace LordeLor
                             for (ss = 0; ss < dg_b.Columns.Count; ss++)
                             {
                                 ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[ss].Tag;
-                                if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTabInfo[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[ss].HeaderCell.Value.ToString())
+                                if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[ss].HeaderCell.Value.ToString())
                                 {
                                     aa = ss;
                                     ss = dg_b.Columns.Count; //esce
@@ -766,7 +766,7 @@ namespace LordeLor
         #region attiva grafico
         /// <summary>
         /// Opens the comparison chart for the table of the current button through the main form's
-        /// Invoke. A table title not found in a list falls back to index 0.
+        /// Invoke. Each period's grid is the one of the table's group.
         /// </summary>
         protected override void visualizzaGrafico()
         {
@@ -775,28 +775,9 @@ namespace LordeLor
             {
                 FrmTabConfronto.frmNuovoGraficoConfrontoDelegate o = new FrmTabConfronto.frmNuovoGraficoConfrontoDelegate(this.fm.nuovoGraficoConfronto);
                 String nomeTabella = get_current_button().Text;
-                int tabellaPrima = 0;
-                int tabellaSeconda = 0;
+                string gruppo = ((ZENTEFEN.WIN.TabInfo)get_current_button().Tag).tab_appartenenza;
 
-                for (int a = 0; a < prima.Count; a++)
-                {
-                    if (prima[a].TitoloTab == nomeTabella)
-                    {
-                        tabellaPrima = a;
-                        break;
-                    }
-                }
-
-                for (int b = 0; b < seconda.Count; b++)
-                {
-                    if (seconda[b].TitoloTab == nomeTabella)
-                    {
-                        tabellaSeconda = b;
-                        break;
-                    }
-                }
-
-                fm.Invoke(o, prima[tabellaPrima].Grid, seconda[tabellaSeconda].Grid, infoFormPrima.GenSingoloFormInfo(nomeTabella), infoFormSeconda.GenSingoloFormInfo(nomeTabella), lstButtonSubStr);
+                fm.Invoke(o, infoFormPrima.dg_hash[gruppo], infoFormSeconda.dg_hash[gruppo], infoFormPrima.GenSingoloFormInfo(nomeTabella), infoFormSeconda.GenSingoloFormInfo(nomeTabella), lstButtonSubStr);
             }
             catch
             {

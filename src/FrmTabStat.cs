@@ -98,6 +98,9 @@ namespace LordeLor
             // legare currentDg alla prima scheda.
             TbcMain.SelectedIndexChanged += new EventHandler(this.tbcMain_SelectedIndexChanged);
             calcolaPeriodo();
+            // Mono non manda a CellClick i click sulle intestazioni delle colonne.
+            foreach (Tabella t in LTabelle)
+                t.Grid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(grid_ColumnHeaderMouseClick);
             tbcMain_SelectedIndexChanged(null, null);
         }
 
@@ -808,7 +811,7 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// Mostra nella barra di stato, per ogni colonna con celle numeriche selezionate, il valore
+        /// Mostra nella barra di stato, per ogni colonna visibile con celle numeriche selezionate, il valore
         /// scelto in combo_tooltip_sum: somma, media, media ponderata (pesi nella prima colonna
         /// selezionata), deviazione standard, valore per pezzo (somma della colonna / somma della
         /// prima colonna, per esempio valore / pezzi) o la somma in percentuale di quella della
@@ -821,7 +824,7 @@ namespace LordeLor
             foreach (DataGridViewCell c in dg.SelectedCells)
             {
                 cellData cd = c.Tag as cellData;
-                if (cd != null && (cd.Tipo == 'i' || cd.Tipo == 'f' || cd.Tipo == '%'))
+                if (cd != null && c.Visible && (cd.Tipo == 'i' || cd.Tipo == 'f' || cd.Tipo == '%'))
                 {
                     if (!colonne.ContainsKey(c.ColumnIndex))
                         colonne[c.ColumnIndex] = new Dictionary<int, float>();
@@ -880,8 +883,8 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// Un click sull'intestazione di una colonna ordinabile la ordina; un click su un
-        /// collegamento apre la sua statistica.
+        /// Un click su un collegamento apre la sua statistica (le intestazioni le ordina
+        /// grid_ColumnHeaderMouseClick).
         /// </summary>
         protected void grid_CellClick(object sender, DataGridViewCellEventArgs e)
         {
@@ -889,11 +892,7 @@ namespace LordeLor
                 return;
             DataGridView dg = (DataGridView)sender;
             if (e.RowIndex == -1)
-            {
-                if (e.ColumnIndex >= 0 && dg.Tag != null && dg.Columns[e.ColumnIndex].SortMode != DataGridViewColumnSortMode.NotSortable)
-                    OrdinaColonna(e.ColumnIndex, dg);
                 return;
-            }
             cellData cd = getCell(dg, e.RowIndex, e.ColumnIndex).Tag as cellData;
             if (cd != null && cd.isLink)
             {
@@ -906,6 +905,16 @@ namespace LordeLor
                 }
                 catch { }
             }
+        }
+
+        /// <summary>
+        /// Un click sull'intestazione di una colonna ordinabile la ordina.
+        /// </summary>
+        private void grid_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            DataGridView dg = (DataGridView)sender;
+            if (!running && e.Button == MouseButtons.Left && dg.Tag != null && dg.Columns[e.ColumnIndex].SortMode != DataGridViewColumnSortMode.NotSortable)
+                OrdinaColonna(e.ColumnIndex, dg);
         }
 
         private void newThreadNuovaQuery(object o)

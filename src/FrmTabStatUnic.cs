@@ -1066,6 +1066,16 @@ namespace LordeLor
 				this.currentDg.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 				this.currentDg.AutoResizeColumns();
 				this.currentDg.AutoResizeColumnHeadersHeight();
+				// Mono sizes the row headers only when asked, and leaves the cells' padding out of
+				// the column widths.
+				this.currentDg.AutoResizeRowHeadersWidth(DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders);
+				if (Type.GetType("Mono.Runtime") != null)
+				{
+					foreach (DataGridViewColumn c in this.currentDg.Columns)
+					{
+						c.Width += 8;
+					}
+				}
 			}
 		}
 		private void b_click_col(TabInfo ti)

@@ -319,7 +319,7 @@ namespace ZentefenServer
 
         /// <summary>
         /// EESG: month by month the value and pieces of every category, with the trend against the
-        /// month before.
+        /// month before (on the total, the last month against the first).
         /// </summary>
         static void Macroanalisi(Dati d, Risposta r)
         {
@@ -341,7 +341,8 @@ namespace ZentefenServer
                 List<string> c = new List<string> { i < mesi.Count ? "M" + (i + 1).ToString("00") : "TOTALE", i < mesi.Count ? F.Mese(mesi[i]) : "Totale" };
                 foreach (string k in cat)
                     c.AddRange(new[] { F.V(m.Where(x => x.P.Categoria == k).Val()), F.N(m.Where(x => x.P.Categoria == k).Pz()) });
-                c.AddRange(new[] { F.V(m.Val()), F.N(m.Sc()), i == 0 ? "0" : i == mesi.Count ? "" : Tendenza(movs.Nel(mesi[i - 1]).Val(), m.Val()) });
+                c.AddRange(new[] { F.V(m.Val()), F.N(m.Sc()), i == 0 ? "0" : i < mesi.Count ? Tendenza(movs.Nel(mesi[i - 1]).Val(), m.Val())
+                    : Tendenza(movs.Nel(mesi[0]).Val(), movs.Nel(mesi[i - 1]).Val()) });
                 t.Riga(i < mesi.Count ? 1 : 0, c.ToArray());
             }
         }

@@ -12,7 +12,8 @@ namespace ZentefenServer
         /// <summary>
         /// A condition the client offers (a CondizioneRicerca record). Tipo: C text, T date, A yes
         /// or no, L/S number. Valore gives the product's value for it: a string, a bool, the sale
-        /// dates or a number. Help 1 means EERD|5 has a list of values for it.
+        /// dates or a number. Help 1 means EERD|5 has a list of values for it (the client picks
+        /// MAG_RIORD's from a menu).
         /// </summary>
         class Cond
         {
@@ -30,7 +31,11 @@ namespace ZentefenServer
             C(6, "PEZZI", "Pezzi", "Pezzi venduti nel periodo", "L", 0, 0, (p, v, t) => (double)v.Sum(m => m.Pezzi)),
             C(7, "SSN", "SSN", "Venduto con ricetta SSN", "A", 0, 0, (p, v, t) => v.Any(m => m.Ssn != 'N')),
             C(8, "GIACENZA", "Giacenza", "Giacenza in magazzino", "S", 1, 0, (p, v, t) => (double)p.Giacenza),
-            C(9, "CATEGORIA", "Categoria", "Categoria", "C", 0, 1, (p, v, t) => p.Categoria) };
+            C(9, "CATEGORIA", "Categoria", "Categoria", "C", 0, 1, (p, v, t) => p.Categoria),
+            C(10, "MAG_RIORD", "Riordino", "Da riordinare", "S", 1, 1, (p, v, t) => p.Giacenza < SottoScorta ? 1.0 : 0.0) };
+
+        /// <summary>Below this stock a product is to be reordered (MAG_RIORD 1).</summary>
+        const int SottoScorta = 10;
 
         // Saved searches (name -> conditions) and the searches run ([mode, conditions, period
         // number, start, end]; the index is the id the client sends back as F<id>).
@@ -190,8 +195,9 @@ namespace ZentefenServer
             Risposta r = Nuova(a, 2, 0, 0, "Valori di " + c.Descr.ToLower());
             Tabella t = r.Nuova("Valori", "VAL");
             t.Col("x", "Chiave").Col("c", "Valore").Col("c", "Descrizione");
-            foreach (var g in d.Prodotti.GroupBy(p => (string)c.Valore(p, null, null)).OrderBy(g => g.Key))
-                t.Riga(1, g.Key, g.Key, (c.Nome == "CATEGORIA" ? Report.NomeCategoria(g.Key) + ", " : "") + g.Count() + (g.Count() == 1 ? " prodotto" : " prodotti"));
+            foreach (var g in d.Prodotti.GroupBy(p => Convert.ToString(c.Valore(p, null, null), CultureInfo.InvariantCulture)).OrderBy(g => g.Key))
+                t.Riga(1, g.Key, g.Key, (c.Nome == "CATEGORIA" ? Report.NomeCategoria(g.Key) + ", " : c.Nome == "MAG_RIORD" ? (g.Key == "1" ? "Sotto scorta, " : "Scorta sufficiente, ") : "")
+                    + g.Count() + (g.Count() == 1 ? " prodotto" : " prodotti"));
             return r;
         }
 

@@ -125,6 +125,15 @@ namespace LordeLor.Tests
         {
             try
             {
+                // The window list's refresh runs on a worker that Invokes onto the panel: it is
+                // stopped, and a pass in flight (it holds the connection) is waited for.
+                for (int i = 0; i < 2; i++)
+                {
+                    fm.Invoke((Action)(() => ((System.Windows.Forms.Timer)Campo(fm, "tmrFinestre")).Stop()));
+                    Thread.Sleep(1200);
+                    cn.AcqLock();
+                    cn.RlsLock();
+                }
                 fm.Invoke((Action)(() => { fm.frmMainClose(); fm.Close(); }));
             }
             catch { }

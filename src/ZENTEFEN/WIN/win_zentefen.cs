@@ -106,11 +106,13 @@ namespace ZENTEFEN.WIN
 
         /// <summary>
         /// Waits for the connection. On a thread with a message loop it keeps pumping messages while
-        /// it waits, so a holder that Invokes onto this thread cannot deadlock with it.
+        /// it waits, so a holder that Invokes onto this thread cannot deadlock with it. (Mono clears
+        /// Application.MessageLoop when any modal dialog of the thread closes, so the thread's
+        /// WinForms context tells instead.)
         /// </summary>
         public void AcqLock()
         {
-            if (Application.MessageLoop)
+            if (SynchronizationContext.Current is WindowsFormsSynchronizationContext)
             {
                 while (!blocco.Wait(20))
                     Application.DoEvents();
