@@ -146,7 +146,8 @@ namespace LordeLor {
                     kk.CustomSettings.HotLinkColor = System.Drawing.Color.Navy;
                     kk.CustomSettings.LinkColor = System.Drawing.Color.Black;
 
-                    ContextMenuStrip cs = new ContextMenuStrip();
+                    // The menu is made on the panel's thread, where Mono shows it.
+                    ContextMenuStrip cs = (ContextMenuStrip)c.Invoke((Func<ContextMenuStrip>)(() => new ContextMenuStrip()));
                     ToolStripMenuItem cus = new ToolStripMenuItem("Chiudi");
                     cus.Tag = kk;
                     cus.Click += new EventHandler(chiudiToolStripMenuItem_Click);

@@ -100,7 +100,11 @@ namespace LordeLor
             calcolaPeriodo();
             // Mono non manda a CellClick i click sulle intestazioni delle colonne.
             foreach (Tabella t in LTabelle)
+            {
                 t.Grid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(grid_ColumnHeaderMouseClick);
+                if (Type.GetType("Mono.Runtime") != null)
+                    t.Grid.MouseClick += new MouseEventHandler(grid_MouseClick);
+            }
             tbcMain_SelectedIndexChanged(null, null);
         }
 
@@ -915,6 +919,21 @@ namespace LordeLor
             DataGridView dg = (DataGridView)sender;
             if (!running && e.Button == MouseButtons.Left && dg.Tag != null && dg.Columns[e.ColumnIndex].SortMode != DataGridViewColumnSortMode.NotSortable)
                 OrdinaColonna(e.ColumnIndex, dg);
+        }
+
+        /// <summary>
+        /// Solo sotto Mono, che non manda i click sulle intestazioni delle righe e non mostra i
+        /// menu delle intestazioni delle colonne: il nome di una riga apre il suo collegamento,
+        /// il tasto destro su una colonna ne mostra il menu.
+        /// </summary>
+        private void grid_MouseClick(object sender, MouseEventArgs e)
+        {
+            DataGridView dg = (DataGridView)sender;
+            DataGridView.HitTestInfo hit = dg.HitTest(e.X, e.Y);
+            if (hit.Type == DataGridViewHitTestType.RowHeader && e.Button == MouseButtons.Left)
+                grid_CellClick(dg, new DataGridViewCellEventArgs(-1, hit.RowIndex));
+            else if (hit.Type == DataGridViewHitTestType.ColumnHeader && e.Button == MouseButtons.Right && dg.Columns[hit.ColumnIndex].HeaderCell.ContextMenuStrip != null)
+                dg.Columns[hit.ColumnIndex].HeaderCell.ContextMenuStrip.Show(dg, e.Location);
         }
 
         private void newThreadNuovaQuery(object o)
