@@ -74,6 +74,8 @@ namespace LordeLor
 			pd.DocumentName = frmCaller.Text;
 			pd.BeginPrint += new PrintEventHandler(pd_BeginPrint);
 			pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
+			if (Type.GetType("Mono.Runtime") != null)
+				pd.QueryPageSettings += new QueryPageSettingsEventHandler(pd_QueryPageSettings);
 			// Only sets the starting orientation; the buttons change it later and call
 			// setupPreview again.
 			pd.DefaultPageSettings.Landscape = meglioLandscape;
@@ -133,6 +135,20 @@ namespace LordeLor
 			frmCaller.printDocument1_BeginPrint(pd);
 		}
 
+		/// <summary>
+		/// Under Mono only: its preview draws every page on the paper in portrait, so a landscape
+		/// page is previewed on the paper turned round. Printing keeps the page settings.
+		/// </summary>
+		private void pd_QueryPageSettings(object sender, QueryPageSettingsEventArgs e)
+		{
+			if (e.PageSettings.Landscape && !(pd.PrintController is StandardPrintController))
+			{
+				PaperSize carta = e.PageSettings.PaperSize;
+				e.PageSettings.PaperSize = new PaperSize(carta.PaperName, carta.Height, carta.Width);
+				e.PageSettings.Landscape = false;
+			}
+		}
+
 		private void pd_PrintPage(object sender, PrintPageEventArgs e)
 		{
 			noOfPages++;
@@ -152,6 +168,9 @@ namespace LordeLor
 				pnlMain.Controls.Remove(printPreControl);
 
 			printPreControl = new PrintPreviewControl();
+			// Mono's preview control leaves its print controller on the document, which would
+			// render the new control's pages into the old one.
+			pd.PrintController = null;
 			printPreControl.Document = pd;
 			printPreControl.Location = new System.Drawing.Point(0, 0);
 			printPreControl.Dock = DockStyle.Fill;
