@@ -175,6 +175,15 @@ namespace LordeLor
             // set back after the bitmap is taken.
             UcStats.DeColora();
 			UcStats.DrawToBitmap(img, new Rectangle(new Point(0, 0), UcStats.Size));
+			// Mono's DrawToBitmap paints the control alone, without its labels and boxes; they are
+			// drawn enabled, as the window shows them (Mono disables it under the preview).
+			if (Type.GetType("Mono.Runtime") != null)
+			{
+				bool attiva = Enabled;
+				Enabled = true;
+				disegnaControlli(UcStats, img, new Point(0, 0));
+				Enabled = attiva;
+			}
 			
 			//calcola le dimensioni dello screenshot
 			float percent; //percentuale di ingrossamento o rimpicciolimento
@@ -205,6 +214,23 @@ namespace LordeLor
 			
 			// Returning false means no further pages are printed.
 			return false;
+		}
+
+		/// <summary>
+		/// Draws the children of c on img, each over its place and the last one first, as they
+		/// stand in the window.
+		/// </summary>
+		private static void disegnaControlli(Control c, Bitmap img, Point origine)
+		{
+			for (int i = c.Controls.Count - 1; i >= 0; i--)
+			{
+				Control figlio = c.Controls[i];
+				if (!figlio.Visible)
+					continue;
+				Point posto = new Point(origine.X + figlio.Left, origine.Y + figlio.Top);
+				figlio.DrawToBitmap(img, new Rectangle(posto, figlio.Size));
+				disegnaControlli(figlio, img, posto);
+			}
 		}
 
 		protected override bool meglioOrizzontale()

@@ -488,7 +488,7 @@ namespace LordeLor
 
         /// <summary>
         /// Clears every condition value. Row 0 keeps its print tick, and all other rows are
-        /// unticked.
+        /// unticked. The tab counts as changed, so the next search is built from the cleared grid.
         /// </summary>
         void btnCondAzzera_Click(object sender, EventArgs e)
         {
@@ -501,6 +501,7 @@ namespace LordeLor
                     ((cellData)currentDg.Rows[j].Cells[COL_STAMPA].Tag).valore = 0;
                 }
             }
+            ImpostaModifiche(true);
         }
 
         void rdbCondStat_CheckedChanged(object sender, EventArgs e)

@@ -64,7 +64,8 @@ namespace ZENTEFEN.WIN
             {
                 client = new TcpClient();
                 IAsyncResult ar = client.BeginConnect(host, porta, null, null);
-                if (!ar.AsyncWaitHandle.WaitOne(5000) || !client.Connected)
+                // A refused connection ends at once: EndConnect then throws with the reason.
+                if (!ar.AsyncWaitHandle.WaitOne(5000))
                 {
                     client.Close();
                     client = null;
