@@ -201,6 +201,7 @@ namespace LordeLor.Tests
                 t.Start();
 
                 Form errore = Attendi<Form>(x => x.Text == "Errore di connessione");
+                Assert.Equal("Impossibile collegarsi al server 127.0.0.1:" + chiusa + ": Connection refused", Pannello.Campo(errore, "msgbox_text"));
                 errore.Invoke((Action)(() => errore.Close()));
                 Form_conf conf = Attendi<Form_conf>(x => true);
                 conf.Invoke((Action)(() =>

@@ -46,6 +46,29 @@ namespace LordeLor.Tests
             Finito();
         }
 
+        /// <summary>
+        /// After a search the tab keeps its query; Azzera clears the conditions and the next
+        /// search is built from them, not the previous one sent again.
+        /// </summary>
+        [Fact]
+        public void DopoAzzeraLaRicercaCercaTuttiIProdotti()
+        {
+            FrmTabCondizioni f = Apri();
+            Scrivi(f, PRODUTTORE, "alfa");
+            Premi(f, "btnCondEseguiRicerca");
+            p.Periodo("rdbMese", new DateTime(2025, 3, 1), new DateTime(2025, 3, 31));
+            FrmTabStatUnic alfa = p.Finestra<FrmTabStatUnic>(x => x.Text.StartsWith("Ricerca dati - statistiche"));
+            Finito();
+
+            Premi(f, "btnCondAzzera");
+            Vale(f, PRODUTTORE, "");
+            Premi(f, "btnCondEseguiRicerca");
+            FrmTabStatUnic tutti = p.Finestra<FrmTabStatUnic>(x => x != alfa && x.Text.StartsWith("Ricerca dati - statistiche"));
+            Assert.Equal("Totale  5 28,00 100,00% 3 15", p.Su(tutti, () => Righe(tutti)).Last());
+            Chiudi(tutti, alfa, f);
+            Finito();
+        }
+
         [Fact]
         public void UnaRicercaSenzaProdottiLoDice()
         {

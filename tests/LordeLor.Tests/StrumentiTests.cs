@@ -228,7 +228,15 @@ namespace LordeLor.Tests
             Assert.Equal("Farmaci classe A[Valore],Parafarmaco[Valore],Senza obbligo di prescrizione[Valore],Totale valore,Scontrini,Andamento", colonne());
             Pulsante(m, "lstButton", "Pezzi");
             Assert.Equal("Farmaci classe A[Pezzi],Parafarmaco[Pezzi],Senza obbligo di prescrizione[Pezzi],Totale valore,Scontrini,Andamento", colonne());
-            ContextMenuStrip menu = p.Su(m, () => dg.Columns.Cast<DataGridViewColumn>().First(x => x.HeaderText == "Scontrini").HeaderCell.ContextMenuStrip);
+            DataGridViewColumn scontrini = p.Su(m, () => dg.Columns.Cast<DataGridViewColumn>().First(x => x.HeaderText == "Scontrini"));
+            ContextMenuStrip menu = p.Su(m, () => scontrini.HeaderCell.ContextMenuStrip);
+            MethodInfo clic = typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            p.Su(m, () =>
+            {
+                System.Drawing.Rectangle r = dg.GetColumnDisplayRectangle(scontrini.Index, false);
+                clic.Invoke(dg, new object[] { new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, dg.ColumnHeadersHeight / 2, 0) });
+            });
+            Assert.True(p.Su(m, () => menu.Visible), "Il menu della colonna non si apre");
             p.Su(m, () => menu.Items[0].PerformClick());
             Assert.DoesNotContain("Scontrini", colonne());
             p.Su(m, () => menu.Items[1].PerformClick());
@@ -245,6 +253,16 @@ namespace LordeLor.Tests
             FrmTabStatUnic d = p.Finestra<FrmTabStatUnic>(x => x != marzo);
             Assert.Equal("Dettaglio categoria Senza obbligo di prescrizione - mese di marzo 2025", p.Su(d, () => d.Text));
             Assert.Equal("PRODOTTO UNO=ALFA 3 15,00 100,00% 2 10", Righe(d)[0]);
+
+            // A row's name is a link too: the grid gets the click as a user makes it.
+            MethodInfo mouse = typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
+            p.Su(marzo, () =>
+            {
+                System.Drawing.Rectangle r = dg.GetRowDisplayRectangle(1, false);
+                mouse.Invoke(dg, new object[] { new MouseEventArgs(MouseButtons.Left, 1, dg.RowHeadersWidth / 2, r.Y + r.Height / 2, 0) });
+            });
+            FrmTabStatUnic a = p.Finestra<FrmTabStatUnic>(x => x != marzo && x != d);
+            Assert.Equal("Dettaglio categoria Farmaci classe A - mese di marzo 2025", p.Su(a, () => a.Text));
         }
 
         private FrmTabStatUnic Apri(string voce, DateTime mese)
