@@ -90,6 +90,11 @@ namespace LordeLor.Tests
             p.Su(p.fm, () => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pulsante, new object[] { EventArgs.Empty }));
             Assert.True(Aspetta(() => p.Su(f, () => f.WindowState) == FormWindowState.Normal));
 
+            // A right click on the button opens its menu where the pointer is.
+            p.Su(p.fm, () => typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(pulsante, new object[] { Message.Create(pulsante.Handle, 0x205, IntPtr.Zero, (IntPtr)((4 << 16) | 6)) }));
+            Assert.True(Aspetta(() => p.Su(p.fm, () => pulsante.ContextMenuStrip.Visible)), "Il menu del pulsante non si apre");
+            Assert.Equal(p.Su(p.fm, () => pulsante.PointToScreen(new System.Drawing.Point(6, 4))), p.Su(p.fm, () => pulsante.ContextMenuStrip.Location));
             p.Su(p.fm, () => pulsante.ContextMenuStrip.Items[0].PerformClick());
             Assert.True(Aspetta(() => !Finestre().Contains(titolo)), "Il pulsante resta dopo Chiudi");
             Assert.Empty(p.fm.frmList.ListActFrm());

@@ -176,12 +176,35 @@ namespace LordeLor.Tests
             Premi(marzo, "btnPrint");
             FormPrintPreview a = p.Attendi<FormPrintPreview>(x => x.Visible);
             Aspetta(() => (int)Pannello.Campo(a, "noOfPages") == 1);
+            // Each orientation shows its page: a sheet wider than tall, then taller than wide.
+            p.Su(a, () => ((Button)Pannello.Campo(a, "btnOrizzontale")).PerformClick());
+            System.Drawing.Rectangle foglio = Foglio(a);
+            Assert.True(foglio.Width > foglio.Height, "Orizzontale: " + foglio);
+            p.Su(a, () => ((Button)Pannello.Campo(a, "btnVerticale")).PerformClick());
+            foglio = Foglio(a);
+            Assert.True(foglio.Width < foglio.Height, "Verticale: " + foglio);
             int lavori = Lavori();
             Premi(a, "btnStampaStampa");
             Form d = p.Attendi<Form>(x => x.Visible && x.Text == "Print");
             p.Su(d, () => Tutti(d).OfType<Button>().First(x => x.Text == "OK").PerformClick());
             Aspetta(() => !p.Su(marzo, () => a.Visible));
             Aspetta(() => Lavori() > lavori);
+        }
+
+        /// <summary>
+        /// The Riepilogo page shows the figures under its title, not the title alone.
+        /// </summary>
+        [Fact]
+        public void LaStampaDelRiepilogoMostraLeCifre()
+        {
+            FrmStat f = Apri<FrmStat>("tskStatVenditeImpostaPeriodo", MARZO);
+            Premi(f, "btnPrint");
+            FormPrintPreview a = p.Attendi<FormPrintPreview>(x => x.Visible);
+            Aspetta(() => (int)Pannello.Campo(a, "noOfPages") == 1);
+            System.Drawing.Rectangle foglio = Foglio(a);
+            System.Drawing.Rectangle cifre = new System.Drawing.Rectangle(foglio.X, foglio.Y + foglio.Height / 3, foglio.Width, foglio.Height / 3);
+            Assert.True(Scuri(a, cifre) > 20, "Nessuna cifra sotto il titolo");
+            p.Su(a, () => a.Close());
         }
 
         [Fact]
@@ -355,6 +378,41 @@ namespace LordeLor.Tests
         private static IEnumerable<Control> Tutti(Control c)
         {
             return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Tutti(x)));
+        }
+
+        /// <summary>The preview as it is drawn.</summary>
+        private System.Drawing.Bitmap Anteprima(FormPrintPreview a)
+        {
+            return p.Su(a, () =>
+            {
+                PrintPreviewControl c = (PrintPreviewControl)Pannello.Campo(a, "printPreControl");
+                System.Drawing.Bitmap b = new System.Drawing.Bitmap(c.Width, c.Height);
+                c.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, c.Width, c.Height));
+                return b;
+            });
+        }
+
+        /// <summary>Where the preview shows the (white) sheet.</summary>
+        private System.Drawing.Rectangle Foglio(FormPrintPreview a)
+        {
+            using (System.Drawing.Bitmap b = Anteprima(a))
+            {
+                int x0 = b.Width, y0 = b.Height, x1 = -1, y1 = -1;
+                for (int y = 0; y < b.Height; y++)
+                    for (int x = 0; x < b.Width; x++)
+                        if (b.GetPixel(x, y).ToArgb() == System.Drawing.Color.White.ToArgb())
+                        {
+                            x0 = Math.Min(x0, x); y0 = Math.Min(y0, y); x1 = Math.Max(x1, x); y1 = Math.Max(y1, y);
+                        }
+                return System.Drawing.Rectangle.FromLTRB(x0, y0, x1 + 1, y1 + 1);
+            }
+        }
+
+        /// <summary>The dark points of the preview in r.</summary>
+        private int Scuri(FormPrintPreview a, System.Drawing.Rectangle r)
+        {
+            using (System.Drawing.Bitmap b = Anteprima(a))
+                return Enumerable.Range(r.Y, r.Height).Sum(y => Enumerable.Range(r.X, r.Width).Count(x => b.GetPixel(x, y).GetBrightness() < 0.5f));
         }
 
         /// <summary>The jobs the print server has had, done or not.</summary>
