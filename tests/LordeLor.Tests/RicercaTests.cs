@@ -174,7 +174,7 @@ namespace LordeLor.Tests
             Aspetta(() => f.TbcMain.TabCount == 2);
             string[] visibili = p.Su(f, () =>
             {
-                Assert.Equal(new[] { "Produttore Beta", "Produttore Beta" }, f.TbcMain.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
+                Assert.Equal(new[] { "Produttore Beta *", "Produttore Beta" }, f.TbcMain.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray());
                 Assert.Equal(1, f.TbcMain.SelectedIndex);
                 return Griglia(f).Rows.Cast<DataGridViewRow>().Where(r => r.Visible)
                     .Select(r => r.Cells[4].Value + "=" + r.Cells[COL_CONDIZIONE].Value).ToArray();
