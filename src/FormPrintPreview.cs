@@ -74,7 +74,7 @@ namespace LordeLor
 			pd.DocumentName = frmCaller.Text;
 			pd.BeginPrint += new PrintEventHandler(pd_BeginPrint);
 			pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);
-			if (Type.GetType("Mono.Runtime") != null)
+			if (sottoMono)
 				pd.QueryPageSettings += new QueryPageSettingsEventHandler(pd_QueryPageSettings);
 			// Only sets the starting orientation; the buttons change it later and call
 			// setupPreview again.

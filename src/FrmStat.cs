@@ -177,7 +177,7 @@ namespace LordeLor
 			UcStats.DrawToBitmap(img, new Rectangle(new Point(0, 0), UcStats.Size));
 			// Mono's DrawToBitmap paints the control alone, without its labels and boxes; they are
 			// drawn enabled, as the window shows them (Mono disables it under the preview).
-			if (Type.GetType("Mono.Runtime") != null)
+			if (sottoMono)
 			{
 				bool attiva = Enabled;
 				Enabled = true;

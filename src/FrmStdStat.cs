@@ -32,6 +32,10 @@ namespace LordeLor
         /// </summary>
         protected bool running = false;
         protected bool ordinamento_colonne = true;
+        /// <summary>
+        /// true sotto Mono, dove le finestre suppliscono a cio' che il suo WinForms non fa.
+        /// </summary>
+        protected static readonly bool sottoMono = Type.GetType("Mono.Runtime") != null;
 
         #region Variabili stampa
         protected DataGridViewPrinter n;

@@ -102,7 +102,7 @@ namespace LordeLor
             foreach (Tabella t in LTabelle)
             {
                 t.Grid.ColumnHeaderMouseClick += new DataGridViewCellMouseEventHandler(grid_ColumnHeaderMouseClick);
-                if (Type.GetType("Mono.Runtime") != null)
+                if (sottoMono)
                     t.Grid.MouseClick += new MouseEventHandler(grid_MouseClick);
             }
             tbcMain_SelectedIndexChanged(null, null);

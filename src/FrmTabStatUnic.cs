@@ -1069,7 +1069,7 @@ namespace LordeLor
 				// Mono sizes the row headers only when asked, and leaves the cells' padding out of
 				// the column widths.
 				this.currentDg.AutoResizeRowHeadersWidth(DataGridViewRowHeadersWidthSizeMode.AutoSizeToAllHeaders);
-				if (Type.GetType("Mono.Runtime") != null)
+				if (sottoMono)
 				{
 					foreach (DataGridViewColumn c in this.currentDg.Columns)
 					{
