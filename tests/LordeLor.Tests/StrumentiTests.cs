@@ -201,9 +201,12 @@ namespace LordeLor.Tests
             Premi(f, "btnPrint");
             FormPrintPreview a = p.Attendi<FormPrintPreview>(x => x.Visible);
             Aspetta(() => (int)Pannello.Campo(a, "noOfPages") == 1);
-            System.Drawing.Rectangle foglio = Foglio(a);
-            System.Drawing.Rectangle cifre = new System.Drawing.Rectangle(foglio.X, foglio.Y + foglio.Height / 3, foglio.Width, foglio.Height / 3);
-            Assert.True(Scuri(a, cifre) > 20, "Nessuna cifra sotto il titolo");
+            using (System.Drawing.Bitmap b = Anteprima(a))
+            {
+                System.Drawing.Rectangle foglio = Foglio(b);
+                System.Drawing.Rectangle cifre = new System.Drawing.Rectangle(foglio.X, foglio.Y + foglio.Height / 3, foglio.Width, foglio.Height / 3);
+                Assert.True(Scuri(b, cifre) > 20, "Nessuna cifra sotto il titolo");
+            }
             p.Su(a, () => a.Close());
         }
 
@@ -227,11 +230,10 @@ namespace LordeLor.Tests
         {
             FrmTabStatUnic marzo = Apri("tskStatVendite", MARZO);
             DataGridView dg = marzo.LTabelle[0].Grid;
-            MethodInfo clic = typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
             string[] ordini = p.Su(marzo, () => Enumerable.Range(0, 3).Select(i =>
             {
                 System.Drawing.Rectangle r = dg.GetColumnDisplayRectangle(2, false);
-                clic.Invoke(dg, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, dg.ColumnHeadersHeight / 2, 0) });
+                ClicGriglia(dg, MouseButtons.Left, r.X + r.Width / 2, dg.ColumnHeadersHeight / 2);
                 return string.Join(",", Righe(dg).Select(x => x.Split('=')[0].Substring(0, 3)));
             }).ToArray());
             // Value: descending, ascending, then the order read, the total hidden while sorted.
@@ -253,11 +255,10 @@ namespace LordeLor.Tests
             Assert.Equal("Farmaci classe A[Pezzi],Parafarmaco[Pezzi],Senza obbligo di prescrizione[Pezzi],Totale valore,Scontrini,Andamento", colonne());
             DataGridViewColumn scontrini = p.Su(m, () => dg.Columns.Cast<DataGridViewColumn>().First(x => x.HeaderText == "Scontrini"));
             ContextMenuStrip menu = p.Su(m, () => scontrini.HeaderCell.ContextMenuStrip);
-            MethodInfo clic = typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
             p.Su(m, () =>
             {
                 System.Drawing.Rectangle r = dg.GetColumnDisplayRectangle(scontrini.Index, false);
-                clic.Invoke(dg, new object[] { new MouseEventArgs(MouseButtons.Right, 1, r.X + r.Width / 2, dg.ColumnHeadersHeight / 2, 0) });
+                ClicGriglia(dg, MouseButtons.Right, r.X + r.Width / 2, dg.ColumnHeadersHeight / 2);
             });
             Assert.True(p.Su(m, () => menu.Visible), "Il menu della colonna non si apre");
             p.Su(m, () => menu.Items[0].PerformClick());
@@ -278,14 +279,20 @@ namespace LordeLor.Tests
             Assert.Equal("PRODOTTO UNO=ALFA 3 15,00 100,00% 2 10", Righe(d)[0]);
 
             // A row's name is a link too: the grid gets the click as a user makes it.
-            MethodInfo mouse = typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
             p.Su(marzo, () =>
             {
                 System.Drawing.Rectangle r = dg.GetRowDisplayRectangle(1, false);
-                mouse.Invoke(dg, new object[] { new MouseEventArgs(MouseButtons.Left, 1, dg.RowHeadersWidth / 2, r.Y + r.Height / 2, 0) });
+                ClicGriglia(dg, MouseButtons.Left, dg.RowHeadersWidth / 2, r.Y + r.Height / 2);
             });
             FrmTabStatUnic a = p.Finestra<FrmTabStatUnic>(x => x != marzo && x != d);
             Assert.Equal("Dettaglio categoria Farmaci classe A - mese di marzo 2025", p.Su(a, () => a.Text));
+        }
+
+        /// <summary>A click at (x, y) of the grid, as the grid gets a user's click; on its thread.</summary>
+        private static void ClicGriglia(DataGridView dg, MouseButtons tasto, int x, int y)
+        {
+            typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(dg, new object[] { new MouseEventArgs(tasto, 1, x, y, 0) });
         }
 
         private FrmTabStatUnic Apri(string voce, DateTime mese)
@@ -396,23 +403,25 @@ namespace LordeLor.Tests
         private System.Drawing.Rectangle Foglio(FormPrintPreview a)
         {
             using (System.Drawing.Bitmap b = Anteprima(a))
-            {
-                int x0 = b.Width, y0 = b.Height, x1 = -1, y1 = -1;
-                for (int y = 0; y < b.Height; y++)
-                    for (int x = 0; x < b.Width; x++)
-                        if (b.GetPixel(x, y).ToArgb() == System.Drawing.Color.White.ToArgb())
-                        {
-                            x0 = Math.Min(x0, x); y0 = Math.Min(y0, y); x1 = Math.Max(x1, x); y1 = Math.Max(y1, y);
-                        }
-                return System.Drawing.Rectangle.FromLTRB(x0, y0, x1 + 1, y1 + 1);
-            }
+                return Foglio(b);
+        }
+
+        private static System.Drawing.Rectangle Foglio(System.Drawing.Bitmap b)
+        {
+            int x0 = b.Width, y0 = b.Height, x1 = -1, y1 = -1;
+            for (int y = 0; y < b.Height; y++)
+                for (int x = 0; x < b.Width; x++)
+                    if (b.GetPixel(x, y).ToArgb() == System.Drawing.Color.White.ToArgb())
+                    {
+                        x0 = Math.Min(x0, x); y0 = Math.Min(y0, y); x1 = Math.Max(x1, x); y1 = Math.Max(y1, y);
+                    }
+            return System.Drawing.Rectangle.FromLTRB(x0, y0, x1 + 1, y1 + 1);
         }
 
         /// <summary>The dark points of the preview in r.</summary>
-        private int Scuri(FormPrintPreview a, System.Drawing.Rectangle r)
+        private static int Scuri(System.Drawing.Bitmap b, System.Drawing.Rectangle r)
         {
-            using (System.Drawing.Bitmap b = Anteprima(a))
-                return Enumerable.Range(r.Y, r.Height).Sum(y => Enumerable.Range(r.X, r.Width).Count(x => b.GetPixel(x, y).GetBrightness() < 0.5f));
+            return Enumerable.Range(r.Y, r.Height).Sum(y => Enumerable.Range(r.X, r.Width).Count(x => b.GetPixel(x, y).GetBrightness() < 0.5f));
         }
 
         /// <summary>The jobs the print server has had, done or not.</summary>
