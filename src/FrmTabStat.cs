@@ -1047,7 +1047,9 @@ namespace LordeLor
 
         public override bool printDocument1_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
-            Application.DoEvents();
+            // L'anteprima di Mono fa le pagine dal suo paint: DoEvents le ricomincerebbe dentro questa pagina.
+            if (!sottoMono)
+                Application.DoEvents();
             bool print_other_page;
             for (; ; )
             {

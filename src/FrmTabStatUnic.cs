@@ -1112,7 +1112,9 @@ namespace LordeLor
 		/// </summary>
 		public override bool printDocument1_PrintPage(object sender, PrintPageEventArgs e)
 		{
-			System.Windows.Forms.Application.DoEvents();
+			// Mono's preview control makes its pages from its paint: DoEvents would start them again inside this page.
+			if (!sottoMono)
+				System.Windows.Forms.Application.DoEvents();
 			bool flag;
 			string str = "";
 			str = this.get_current_button().Text;
