@@ -180,6 +180,7 @@ namespace LordeLor
                 UcCondizione uc = lista_condizioni[lista_condizioni.Count - 1];
                 pnlCondizioni.Controls.Remove(uc);
                 lista_condizioni.Remove(uc);
+                uc.Dispose();
                 AggiornaCampo();
             }
         }

@@ -214,9 +214,10 @@ namespace LordeLor
             InizializzaVariabili(out stDefLivello0, out stPrimaColonna, out dgStyle, out stMid, out condizioni);            
 
             string tmp_titolo = titolo;
-            // The row count is the standard condition list, not the saved table. Conditions
-            // missing from the saved table appear with an empty value.
-            int righe = condizioni_std.Count;            
+            // The row count is every record kept by the first load, empty ones included (they
+            // are skipped below), not the saved table. Conditions missing from the saved table
+            // appear with an empty value.
+            int righe = righe_std.Count;            
 
             lblProgress.Text = tmp_titolo;
             Tabella tmp_tabella = LTabelle.Add(new Tabella(), FrmGetPer.DataSelez);            
@@ -396,6 +397,7 @@ namespace LordeLor
                 TbcMain.Controls.Add(tmp_tab);
                 tmp_grid.AutoResizeColumns();
                 tmp_grid.CellEndEdit += new DataGridViewCellEventHandler(grid_CellEndEdit);
+                tmp_grid.CellBeginEdit += new DataGridViewCellCancelEventHandler(grid_CellBeginEdit);
             }
             try
             {
@@ -429,8 +431,8 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// Raw record i as read from the server. Its index matches condizioni_std and the grid
-        /// rows.
+        /// Raw record i as read from the server, empty records included. Its index is the load
+        /// position i that visualizzaTabellaV2 gives the row.
         /// </summary>
         private string[] leggiRigaFromStd(int i)
         {
@@ -575,9 +577,9 @@ namespace LordeLor
 
         private void newThreadEseguiRicerca()
         {
-            // This reads the grid from a non-UI thread, before any Invoke.
-            String queryParam = EstraiCondizioni();
-            if (rdbCondProdotti.Checked)
+            // The grid and the option are read on the window's thread.
+            String queryParam = (String)Invoke(new Func<string>(EstraiCondizioni));
+            if ((bool)Invoke(new Func<bool>(() => rdbCondProdotti.Checked)))
             {
                 frmEseguiRicercaDelegate tmp_del = new frmEseguiRicercaDelegate(fm.frmEseguiRicerca);
                 // Products mode does not ask for a period. It passes a form fixed to the
@@ -1708,8 +1710,9 @@ namespace LordeLor
                 }
             }
             // When upper is 0 the entered value is converted to upper case. Empty values are left
-            // as they are.
-            if (condizioni_std[e.RowIndex].upper == 0)
+            // as they are. The condition is found by its number, as in grid_CellClick, so this
+            // still holds after sorting.
+            if (condizioni_std[Int32.Parse(getCell(dg, e.RowIndex, COL_NUMERO).Value.ToString()) - 1].upper == 0)
             {
                 if (cell.Value != null && (string)cell.Value != "")
                 {
@@ -2153,6 +2156,8 @@ namespace LordeLor
             Controls.Add(ppc);
             System.Windows.Forms.Application.DoEvents();
             Controls.Remove(ppc);
+            ppc.Dispose();
+            PD.Dispose();
 
 
             return sceltoOrizzontale;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace LordeLor
 {
@@ -18,6 +19,9 @@ namespace LordeLor
             qualsiasi_data,
             assenza_data
         }
+        // Dates are written and read day first, dd/MM/yyyy, whatever the thread's culture.
+        private static readonly CultureInfo formato = CultureInfo.GetCultureInfo("it-IT");
+
         public UcCondizioneData()
         {
             InitializeComponent();
@@ -48,9 +52,9 @@ namespace LordeLor
                     cmbAzione.SelectedIndex = 3;
                     try
                     {
-                        // Parsed with the current culture. Unparsable text, or a date before
+                        // Parsed day first (formato). Unparsable text, or a date before
                         // MinDate that the setter rejects, lands in the catch and becomes now.
-                        dt1.Value = DateTime.Parse(cond.Substring(1));
+                        dt1.Value = DateTime.Parse(cond.Substring(1), formato);
                     }
                     catch
                     {
@@ -62,7 +66,7 @@ namespace LordeLor
                     cmbAzione.SelectedIndex = 2;
                     try
                     {
-                        dt1.Value = DateTime.Parse(cond.Substring(1));
+                        dt1.Value = DateTime.Parse(cond.Substring(1), formato);
                     }
                     catch
                     {
@@ -74,7 +78,7 @@ namespace LordeLor
                     cmbAzione.SelectedIndex = 1;
                     try
                     {
-                        dt1.Value = DateTime.Parse(cond.Substring(1));
+                        dt1.Value = DateTime.Parse(cond.Substring(1), formato);
                     }
                     catch
                     {
@@ -87,7 +91,7 @@ namespace LordeLor
                     cmbAzione.SelectedIndex = 4;
                     try
                     {
-                        dt1.Value = DateTime.Parse(dts[0]);
+                        dt1.Value = DateTime.Parse(dts[0], formato);
                     }
                     catch
                     {
@@ -95,7 +99,7 @@ namespace LordeLor
                     }
                     try
                     {
-                        dt2.Value = DateTime.Parse(dts[1]);
+                        dt2.Value = DateTime.Parse(dts[1], formato);
                     }
                     catch
                     {
@@ -120,7 +124,7 @@ namespace LordeLor
                             cmbAzione.SelectedIndex = 0;
                             try
                             {
-                                dt1.Value = DateTime.Parse(cond);
+                                dt1.Value = DateTime.Parse(cond, formato);
                             }
                             catch
                             {
@@ -164,8 +168,8 @@ namespace LordeLor
         }
 
         /// <summary>
-        /// '/' in a custom format is the current culture's date separator, matching the
-        /// constructor's parse. Example: prima_del writes "&lt;" plus dt1; dal writes dt1 + "-" +
+        /// Written with formato, as the constructor parses, so '/' stays '/' whatever the
+        /// thread's culture. Example: prima_del writes "&lt;" plus dt1; dal writes dt1 + "-" +
         /// dt2.
         /// </summary>
         private void AggiornaStrCondizione()
@@ -175,19 +179,19 @@ namespace LordeLor
             switch (ops)
             {
                 case Cond.uguale_a:
-                    str_condizione = dt1.Value.ToString("dd/MM/yyyy");
+                    str_condizione = dt1.Value.ToString("dd/MM/yyyy", formato);
                     break;
                 case Cond.diversa_da:
-                    str_condizione = "!" + dt1.Value.ToString("dd/MM/yyyy");
+                    str_condizione = "!" + dt1.Value.ToString("dd/MM/yyyy", formato);
                     break;
                 case Cond.dopo_il:
-                    str_condizione = ">" + dt1.Value.ToString("dd/MM/yyyy");
+                    str_condizione = ">" + dt1.Value.ToString("dd/MM/yyyy", formato);
                     break;
                 case Cond.prima_del:
-                    str_condizione = "<" + dt1.Value.ToString("dd/MM/yyyy");
+                    str_condizione = "<" + dt1.Value.ToString("dd/MM/yyyy", formato);
                     break;
                 case Cond.dal:
-                    str_condizione = dt1.Value.ToString("dd/MM/yyyy") + "-" + dt2.Value.ToString("dd/MM/yyyy");
+                    str_condizione = dt1.Value.ToString("dd/MM/yyyy", formato) + "-" + dt2.Value.ToString("dd/MM/yyyy", formato);
                     break;
                 case Cond.assenza_data:
                     str_condizione = "#";

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -84,8 +85,9 @@ namespace LordeLor.Tests
         /// <summary>
         /// Rows build the condition; removing a row drops its piece; the dialog reopens on the
         /// same rows, and a text starting with one value and containing two others keeps its
-        /// meaning. Dates are written and read back dd/MM/yyyy; numbers and the menu write their
-        /// operators; a yes/no condition cycles Si, No, empty.
+        /// meaning. Dates are written and read back dd/MM/yyyy, also where the culture puts the
+        /// month first; numbers and the menu write their operators; a yes/no condition cycles
+        /// Si, No, empty.
         /// </summary>
         [Fact]
         public void LeCondizioniSiCostruisconoDalleRigheESiRiaprono()
@@ -116,9 +118,12 @@ namespace LordeLor.Tests
             });
             Ok(d);
             Vale(f, DATA, "02/03/2025-30/04/2025");
+            // The click that reopens the dialog carries the test thread's culture to the window.
+            Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
             d = Modifica(f, DATA);
             Assert.Equal("02/03/2025-30/04/2025", p.Su(d, () => d.str_condizione));
             Ok(d);
+            Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("it-IT");
 
             d = Modifica(f, PEZZI);
             Riga(d, 0, 4, "2");
