@@ -477,7 +477,8 @@ namespace LordeLor
 										string tipo = dati[0][num5 - 1];
 										if (tipo == "g" || tipo == "t" || tipo == "m")
 										{
-											if (dati2[num5] != "")
+											// A trend cell shows an arrow even when empty (yellow).
+											if (dati2[num5] != "" || tipo == "t")
 											{
 												array7[num5 - 1] = new DataGridViewImageCell();
 											}
@@ -606,6 +607,8 @@ namespace LordeLor
 											}
 											else
 											{
+												// A copy, so that the shared numeric style keeps its font.
+												array7[num5 - 1].Style = new DataGridViewCellStyle(array7[num5 - 1].Style);
 												array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", 15f, FontStyle.Regular, GraphicsUnit.Point, 0);
 											}
 											if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
@@ -788,6 +791,7 @@ namespace LordeLor
 								num16 = sizeF.Width;
 							}
 						}
+						graphics.Dispose();
 						int num18 = 0;
 						for (; num18 < this.infoForm.LstTabInfo.Count; num18++)
 						{
@@ -912,7 +916,8 @@ namespace LordeLor
 						array3[l][m] += num9 * -1f;
 					}
 					// Integer step across the 50 px width. Example: 6 points give a step of 10 px.
-					num5 = num / (array3[l].Length - 1);
+					// A single point has no step and is drawn at the left edge.
+					num5 = (array3[l].Length > 1) ? num / (array3[l].Length - 1) : 0;
 					// A flat series would divide by zero, so the range is set to 0..2.
 					if (num8 - num9 == 0f)
 					{
@@ -934,9 +939,15 @@ namespace LordeLor
 					{
 						if (num10 + 1 < array3[n].Length)
 						{
-							graphics.DrawLine(new Pen(array2[n % array2.Length]), (float)(num10 * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10] - (float)num4, (float)((num10 + 1) * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10 + 1] - (float)num4);
+							using (Pen pen = new Pen(array2[n % array2.Length]))
+							{
+								graphics.DrawLine(pen, (float)(num10 * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10] - (float)num4, (float)((num10 + 1) * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10 + 1] - (float)num4);
+							}
 						}
-						graphics.FillEllipse(new SolidBrush(array2[n % array2.Length]), new RectangleF((float)(num10 * num5 + num3) - num6, (float)bitmap.Height - num7 * array3[n][num10] - (float)num4 - num6, num6 * 2f, num6 * 2f));
+						using (SolidBrush solidBrush = new SolidBrush(array2[n % array2.Length]))
+						{
+							graphics.FillEllipse(solidBrush, new RectangleF((float)(num10 * num5 + num3) - num6, (float)bitmap.Height - num7 * array3[n][num10] - (float)num4 - num6, num6 * 2f, num6 * 2f));
+						}
 						// Endpoint colours: the end with the higher value is green and the other
 						// is red. Both are gray when the values are equal.
 						if (num10 == 0 || num10 == array3[n].Length - 1)
@@ -981,6 +992,7 @@ namespace LordeLor
 					}
 				}
 			}
+			graphics.Dispose();
 			tmpCells[t - 1].Value = bitmap;
 			cellInfo.valore_f = 0f;
 		}
@@ -1177,133 +1189,144 @@ namespace LordeLor
 			List<string> list = new List<string>();
 			TextWriter textWriter = new StreamWriter(filename);
 			Regex regex = new Regex("\\[.*\\]");
-			foreach (string current in this.infoForm.dg_hash.Keys)
+			// The file is closed also when writing fails, so that it is not left locked.
+			try
 			{
-				foreach (DataGridViewColumn dataGridViewColumn in this.infoForm.dg_hash[current].Columns)
+				foreach (string current in this.infoForm.dg_hash.Keys)
 				{
-					// Collects the "[group]" names of the columns that are shown. Once any exist,
-					// only shown or matching-group columns are exported instead of every column
-					// with ColInfo.visibile.
-					if (dataGridViewColumn.Tag != null && (dataGridViewColumn.Visible || (regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+					foreach (DataGridViewColumn dataGridViewColumn in this.infoForm.dg_hash[current].Columns)
 					{
-						'['
-					})[1].Replace("]", "")))) && regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success)
-					{
-						string item = dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+						// Collects the "[group]" names of the columns that are shown. Once any exist,
+						// only shown or matching-group columns are exported instead of every column
+						// with ColInfo.visibile.
+						if (dataGridViewColumn.Tag != null && (dataGridViewColumn.Visible || (regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
 						{
 							'['
-						})[1].Replace("]", "");
-						if (!list.Contains(item))
+						})[1].Replace("]", "")))) && regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success)
 						{
-							list.Add(item);
+							string item = dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+							{
+								'['
+							})[1].Replace("]", "");
+							if (!list.Contains(item))
+							{
+								list.Add(item);
+							}
 						}
 					}
-				}
-				text = text + "\"" + current + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-				foreach (DataGridViewColumn dataGridViewColumn2 in this.infoForm.dg_hash[current].Columns)
-				{
-					ColInfo colInfo = (ColInfo)dataGridViewColumn2.Tag;
-					if (colInfo != null && ((colInfo.visibile && list.Count == 0) || dataGridViewColumn2.Visible))
+					text = text + "\"" + current + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+					foreach (DataGridViewColumn dataGridViewColumn2 in this.infoForm.dg_hash[current].Columns)
 					{
-						text = text + "\"" + colInfo.TitoloTab + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-					}
-				}
-				text += "\r\n";
-				text = text + "\"\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-				foreach (DataGridViewColumn dataGridViewColumn3 in this.infoForm.dg_hash[current].Columns)
-				{
-					ColInfo colInfo2 = (ColInfo)dataGridViewColumn3.Tag;
-					if (colInfo2 != null && ((colInfo2.visibile && list.Count == 0) || dataGridViewColumn3.Visible || (regex.Match(dataGridViewColumn3.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn3.HeaderCell.Value.ToString().Split(new char[]
-					{
-						'['
-					})[1].Replace("]", "")))))
-					{
-						text = string.Concat(new string[]
-						{
-							text,
-							"\"",
-							dataGridViewColumn3.HeaderCell.Value.ToString().Replace("\r", "").Replace("\n", " "),
-							"\"",
-							CultureInfo.CurrentCulture.TextInfo.ListSeparator
-						});
-					}
-				}
-				// Only the separator after the last header is removed. Data lines keep theirs.
-				text = text.TrimEnd(new char[]
-				{
-					CultureInfo.CurrentCulture.TextInfo.ListSeparator[0]
-				});
-				text += "\r\n";
-				try
-				{
-					textWriter.Write(text);
-				}
-				catch (Exception ex)
-				{
-					MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				}
-				foreach (DataGridViewRow dataGridViewRow in this.infoForm.dg_hash[current].Rows)
-				{
-					DataGridView dataGridView = this.infoForm.dg_hash[current];
-					text = string.Concat(new string[]
-					{
-						"\"",
-						dataGridViewRow.HeaderCell.Value.ToString(),
-						"\"",
-						CultureInfo.CurrentCulture.TextInfo.ListSeparator
-					});
-					textWriter.Write(text);
-					for (int i = 0; i < dataGridViewRow.Cells.Count; i++)
-					{
-						DataGridViewCell dataGridViewCell = dataGridViewRow.Cells[i];
-						cellData cellData = (cellData)dataGridViewCell.Tag;
-						ColInfo colInfo3 = (ColInfo)dataGridView.Columns[i].Tag;
-						if (colInfo3 != null && ((colInfo3.visibile && list.Count == 0) || dataGridView.Columns[i].Visible || (regex.Match(dataGridView.Columns[i].HeaderCell.Value.ToString()).Success && list.Contains(dataGridView.Columns[i].HeaderCell.Value.ToString().Split(new char[]
+						ColInfo colInfo = (ColInfo)dataGridViewColumn2.Tag;
+						// The same columns as the header and data lines below.
+						if (colInfo != null && ((colInfo.visibile && list.Count == 0) || dataGridViewColumn2.Visible || (regex.Match(dataGridViewColumn2.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn2.HeaderCell.Value.ToString().Split(new char[]
 						{
 							'['
 						})[1].Replace("]", "")))))
 						{
-							// A barcode cell's value is a bitmap, so the raw code text is written
-							// instead.
-							if (cellData != null && cellData.Tipo == 'm')
-							{
-								text = "\"" + cellData.dati_graf.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-							}
-							else
-							{
-								text = "\"" + dataGridViewCell.Value.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-							}
-							try
-							{
-								textWriter.Write(text);
-							}
-							catch (Exception ex2)
-							{
-								MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex2.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-							}
+							text = text + "\"" + colInfo.TitoloTab + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 						}
 					}
-					text = "\r\n";
+					text += "\r\n";
+					text = text + "\"\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+					foreach (DataGridViewColumn dataGridViewColumn3 in this.infoForm.dg_hash[current].Columns)
+					{
+						ColInfo colInfo2 = (ColInfo)dataGridViewColumn3.Tag;
+						if (colInfo2 != null && ((colInfo2.visibile && list.Count == 0) || dataGridViewColumn3.Visible || (regex.Match(dataGridViewColumn3.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn3.HeaderCell.Value.ToString().Split(new char[]
+						{
+							'['
+						})[1].Replace("]", "")))))
+						{
+							text = string.Concat(new string[]
+							{
+								text,
+								"\"",
+								dataGridViewColumn3.HeaderCell.Value.ToString().Replace("\r", "").Replace("\n", " "),
+								"\"",
+								CultureInfo.CurrentCulture.TextInfo.ListSeparator
+							});
+						}
+					}
+					// Only the separator after the last header is removed. Data lines keep theirs.
+					text = text.TrimEnd(new char[]
+					{
+						CultureInfo.CurrentCulture.TextInfo.ListSeparator[0]
+					});
+					text += "\r\n";
 					try
 					{
 						textWriter.Write(text);
 					}
-					catch (Exception ex3)
+					catch (Exception ex)
 					{
-						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex3.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					}
+					foreach (DataGridViewRow dataGridViewRow in this.infoForm.dg_hash[current].Rows)
+					{
+						DataGridView dataGridView = this.infoForm.dg_hash[current];
+						text = string.Concat(new string[]
+						{
+							"\"",
+							dataGridViewRow.HeaderCell.Value.ToString(),
+							"\"",
+							CultureInfo.CurrentCulture.TextInfo.ListSeparator
+						});
+						textWriter.Write(text);
+						for (int i = 0; i < dataGridViewRow.Cells.Count; i++)
+						{
+							DataGridViewCell dataGridViewCell = dataGridViewRow.Cells[i];
+							cellData cellData = (cellData)dataGridViewCell.Tag;
+							ColInfo colInfo3 = (ColInfo)dataGridView.Columns[i].Tag;
+							if (colInfo3 != null && ((colInfo3.visibile && list.Count == 0) || dataGridView.Columns[i].Visible || (regex.Match(dataGridView.Columns[i].HeaderCell.Value.ToString()).Success && list.Contains(dataGridView.Columns[i].HeaderCell.Value.ToString().Split(new char[]
+							{
+								'['
+							})[1].Replace("]", "")))))
+							{
+								// A barcode cell's value is a bitmap, so the raw code text is written
+								// instead.
+								if (cellData != null && cellData.Tipo == 'm')
+								{
+									text = "\"" + cellData.dati_graf.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+								}
+								else
+								{
+									text = "\"" + dataGridViewCell.Value.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+								}
+								try
+								{
+									textWriter.Write(text);
+								}
+								catch (Exception ex2)
+								{
+									MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex2.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								}
+							}
+						}
+						text = "\r\n";
+						try
+						{
+							textWriter.Write(text);
+						}
+						catch (Exception ex3)
+						{
+							MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex3.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						}
+					}
+					text = "\r\n\r\n";
+					try
+					{
+						textWriter.Write(text);
+					}
+					catch (Exception ex4)
+					{
+						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex4.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 				}
-				text = "\r\n\r\n";
-				try
-				{
-					textWriter.Write(text);
-				}
-				catch (Exception ex4)
-				{
-					MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex4.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-				}
 			}
-			textWriter.Close();
+			finally
+			{
+				textWriter.Close();
+			}
 		}
 		protected override void tbcMain_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
@@ -1363,12 +1386,13 @@ namespace LordeLor
 					{
 						for (int j = 0; j < dataGridView.Rows.Count; j++)
 						{
-							if (dataGridView.Rows[j].HeaderCell.Value.ToString().ToUpper().Contains(str.ToUpper()))
+							// Row headers once per row, on the first column's pass.
+							if (i == 1 && dataGridView.Rows[j].HeaderCell.Value.ToString().ToUpper().Contains(str.ToUpper()))
 							{
 								this.celleTrovate.Add(dataGridView.Rows[j].HeaderCell);
 								this.trovatoQualcosa = true;
 							}
-							if (dataGridView.Rows[j].Visible && dataGridView.Rows[j].Cells[i].Value.ToString().ToUpper().Contains(str.ToUpper()))
+							if (dataGridView.Rows[j].Visible && dataGridView.Columns[i].Visible && dataGridView.Rows[j].Cells[i].Value.ToString().ToUpper().Contains(str.ToUpper()))
 							{
 								this.celleTrovate.Add(dataGridView.Rows[j].Cells[i]);
 								this.trovatoQualcosa = true;

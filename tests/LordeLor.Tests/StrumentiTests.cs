@@ -219,6 +219,17 @@ namespace LordeLor.Tests
             ToolStripStatusLabel stato = (ToolStripStatusLabel)Pannello.Campo(marzo, "lblCercaStatus");
             p.Su(marzo, () => cerca.Text = "classe");
             Assert.Equal(new object[] { "Farmaci classe A" }, p.Su(marzo, () => dg.SelectedRows.Cast<DataGridViewRow>().Select(r => r.HeaderCell.Value).ToArray()));
+            // A row's name is found once, not once per column: Trova starts over.
+            Button trova = (Button)Pannello.Campo(marzo, "btnCerca");
+            p.Su(marzo, () => trova.PerformClick());
+            Assert.Equal("Raggiunta la fine della tabella, ricomincio dall'inizio", p.Su(marzo, () => stato.Text));
+            // Hidden columns (the key, the row order) are not searched: after Pezzi, % Valore and Scontrini it starts over.
+            p.Su(marzo, () => cerca.Text = "3");
+            Assert.Equal(new[] { "% Valore:53,57%", "Scontrini:3", "Pezzi:3" }, p.Su(marzo, () => Enumerable.Range(0, 3).Select(i =>
+            {
+                trova.PerformClick();
+                return string.Join(",", dg.SelectedCells.Cast<DataGridViewCell>().Select(x => x.OwningColumn.HeaderText + ":" + x.Value));
+            }).ToArray()));
             p.Su(marzo, () => cerca.Text = "28,57");
             Assert.Equal(new object[] { "28,57%" }, p.Su(marzo, () => dg.SelectedCells.Cast<DataGridViewCell>().Select(x => x.Value).ToArray()));
             p.Su(marzo, () => cerca.Text = "zzz");
