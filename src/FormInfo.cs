@@ -54,7 +54,7 @@ namespace LordeLor
                 TitleBar = this.TitleBar,
                 IdConfronto = this.IdConfronto + tInfo.TitoloTab,
                 StringQuery = this.StringQuery + tInfo.TitoloTab,
-                idData = this.idData,
+                IdData = this.IdData,
                 LstTab = { tInfo },
                 pulsanteSelezionato = this.pulsanteSelezionato
             };

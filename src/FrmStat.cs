@@ -76,11 +76,17 @@ namespace LordeLor
             if (tmrRealTimeStat.Interval < 100)
                 tmrRealTimeStat.Interval = 2000;
 
-            // Every live refresh takes the connection lock and gives it back at once, so other
-            // windows can use the connection between ticks.
+            // Every live refresh takes the connection lock and gives it back at once, even when it
+            // fails, so other windows can use the connection between ticks.
             cn.AcqLock();
-            UcStats.SetStatsRealTime();
-            cn.RlsLock();
+            try
+            {
+                UcStats.SetStatsRealTime();
+            }
+            finally
+            {
+                cn.RlsLock();
+            }
         }
 
         private void FrmStat_Shown(object sender, System.EventArgs e)
@@ -188,9 +194,9 @@ namespace LordeLor
 			//calcola le dimensioni dello screenshot
 			float percent; //percentuale di ingrossamento o rimpicciolimento
 			float destX, destY, destWidth;
-			destWidth = (e.PageBounds.Width - e.PageSettings.Margins.Right);
-			// Height-to-width ratio of the image. Example: 760x600 gives 0.789, so on a 1069-wide
-			// area the height is about 844.
+			destWidth = (e.PageBounds.Width - e.PageSettings.Margins.Left - e.PageSettings.Margins.Right);
+			// Height-to-width ratio of the image. Example: 760x600 gives 0.789, so on a 969-wide
+			// area the height is about 765.
 			percent = (float)img.Size.Height / (float)img.Size.Width;
 			destY = destWidth * percent;
 			// If the image fitted to the width is too tall for the space under the header, it is
@@ -209,6 +215,7 @@ namespace LordeLor
 										destWidth,
 										destY),
 										new RectangleF(new Point(0, 0), UcStats.Size), GraphicsUnit.Pixel);
+			img.Dispose();
 
             UcStats.BackColor = fm.Uc.SfondoFinestra.Colore;
 			
@@ -262,6 +269,7 @@ namespace LordeLor
 			if (nome_farmacia != "")
 				{
 					RectangleF rect;
+					Font farmaciaFont = new Font(titoloFont.Name, titoloFont.Size - titoloFont.Size * 20 / 100, FontStyle.Regular);
 					StringFormat sFormatLeft = new StringFormat();
 					sFormatLeft.Trimming = StringTrimming.Word;
 					sFormatLeft.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit | StringFormatFlags.NoClip;
@@ -271,18 +279,15 @@ namespace LordeLor
 											(float)x,
 											(float)y,
 											(float)width - (float)right - (float)x,
-											g.MeasureString(nome_farmacia,
-																new Font(titoloFont.Name,
-																		titoloFont.Size - titoloFont.Size * 20 / 100,
-																		FontStyle.Regular)).Height);
+											g.MeasureString(nome_farmacia, farmaciaFont).Height);
 
 					g.DrawString(nome_farmacia,
-									new Font(titoloFont.Name,
-											titoloFont.Size - titoloFont.Size * 20 / 100,
-											FontStyle.Regular),
-									new SolidBrush(Color.Black),
+									farmaciaFont,
+									Brushes.Black,
 									rect,
 									sFormatLeft);
+					farmaciaFont.Dispose();
+					sFormatLeft.Dispose();
 				}
 
 			StringFormat stringFormat = new StringFormat();
@@ -304,11 +309,13 @@ namespace LordeLor
 
 			g.DrawString(title,
 							titoloFont,
-							new SolidBrush(Color.Black),
+							Brushes.Black,
 							r, 
 							stringFormat);
 
 			currTop += g.MeasureString(title,titoloFont).Height;
+			titoloFont.Dispose();
+			stringFormat.Dispose();
 
 			return currTop;
 		}

@@ -61,10 +61,16 @@ namespace LordeLor
 				TextReader r = new StreamReader(fname);
 			
 				//carico la classe in una variabile locale
-				LordeLorCfg zentefenCfgTmp = (LordeLorCfg)serializer.Deserialize(r);
-
-				//chiudo
-				r.Close();
+				LordeLorCfg zentefenCfgTmp;
+				try
+				{
+					zentefenCfgTmp = (LordeLorCfg)serializer.Deserialize(r);
+				}
+				finally
+				{
+					//chiudo
+					r.Close();
+				}
 
 				return zentefenCfgTmp;
 			}

@@ -40,8 +40,11 @@ namespace LordeLor
             lblStatus.Visible = true;
             Application.DoEvents();
 
-            // The lock is held for the whole read and released only just before returning.
+            // The lock is held for the whole read and released when it ends, also when the read
+            // fails.
             cn.AcqLock();
+            try
+            {
 
             cn.inviaQuery(query);
 
@@ -120,7 +123,7 @@ namespace LordeLor
                             // become values.
                             string key = tmp[2];
 
-                            string[] val = new string[tmp.Length - 2];
+                            string[] val = new string[tmp.Length - 3];
 
                             for (int z = 3; z < tmp.Length; z++)
                             {
@@ -137,10 +140,11 @@ namespace LordeLor
 
             }
 
-
-
-
-            cn.RlsLock();
+            }
+            finally
+            {
+                cn.RlsLock();
+            }
             lblStatus.Visible = false;
             lblStatus.Text = "";
             return true;

@@ -251,11 +251,15 @@ namespace LordeLor
                 }
                 this.Lecommerce.Text = this.cn.statvend.ecommerce.ToString("##,##0.00");
                 this.Lnumero_ricette.Text = String.Format("{0:##,##0}", (this.cn.statvend.numero_ricette - this.cn.statvend.numero_ricette_int));
-                // The count excludes integrativa prescriptions, and a zero count skips the
-                // average. In that case Lmedia_ricetta keeps whatever text it had before.
+                // The count excludes integrativa prescriptions; with a zero count the average is
+                // shown as zero instead of dividing.
                 if ((this.cn.statvend.numero_ricette - this.cn.statvend.numero_ricette_int) != 0)
                 {
                     this.Lmedia_ricetta.Text = String.Format("{0:##,##0.00}", ((this.cn.statvend.valore_mutua - this.cn.statvend.valore_mutua_int + this.cn.statvend.valore_sconto_SSN + this.cn.statvend.valore_sconto_mutua_DL + this.cn.statvend.ticket) / (this.cn.statvend.numero_ricette - this.cn.statvend.numero_ricette_int)));
+                }
+                else
+                {
+                    this.Lmedia_ricetta.Text = String.Format("{0:##,##0.00}", 0);
                 }
                 this.Lnumero_ricette_int.Text = String.Format("{0:##,##0}", this.cn.statvend.numero_ricette_int);
                 // With no integrativa prescriptions, the average is shown as zero instead of
@@ -307,12 +311,7 @@ namespace LordeLor
                 this.Lecommerce.Text = "0";
                 this.Lincasso_crediti.Text = "0";
                 this.Lnumero_ricette.Text = "0";
-                // Lmedia_ricetta is reset here only when numero_ricette is non-zero; otherwise it
-                // keeps its previous text.
-                if (this.cn.statvend.numero_ricette != 0)
-                {
-                    this.Lmedia_ricetta.Text = "0";
-                }
+                this.Lmedia_ricetta.Text = "0";
                 this.Lrientri_pezzi.Text = "0";
                 this.Lrientri_valore.Text = "0";
                 this.Lsconto_otc.Text = "0";

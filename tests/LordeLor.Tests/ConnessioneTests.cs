@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 using ZENTEFEN.WIN;
@@ -45,6 +49,34 @@ namespace LordeLor.Tests
             Assert.Equal("3 5 28,00", Valori(pag, "Totale"));
             DataTable tipo = (DataTable)zr.tables["Tipo di vendita"];
             Assert.Equal("1 1 8,00", Valori(tipo, "Ricetta SSN"));
+        }
+
+        [Fact]
+        public void UnaLetturaInterrottaRestituisceLaConnessione()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            // A server that answers the reply's header and then goes away.
+            Task.Run(() =>
+            {
+                using (TcpClient s = l.AcceptTcpClient())
+                {
+                    StreamReader r = new StreamReader(s.GetStream());
+                    r.ReadLine();
+                    byte[] risposta = System.Text.Encoding.UTF8.GetBytes("OK\nINFO\t0\t0\tEECV\t1\t20250301\tEECV\n");
+                    s.GetStream().Write(risposta, 0, risposta.Length);
+                }
+            });
+            win_zentefen c = new win_zentefen();
+            Assert.True(c.ConOpen("127.0.0.1", ((IPEndPoint)l.LocalEndpoint).Port), c.err_msg);
+            ZentefenReadTable zr = new ZentefenReadTable(c, new ToolStripProgressBar(), new ToolStripStatusLabel());
+            Assert.Throws<IOException>(() => zr.LeggiTabella("EECV|1|20250301|20250331"));
+            // The next reader gets the connection instead of waiting for ever.
+            System.Threading.Thread t = new System.Threading.Thread(c.AcqLock) { IsBackground = true };
+            t.Start();
+            Assert.True(t.Join(5000), "La connessione resta bloccata");
+            c.ConClose();
+            l.Stop();
         }
 
         [Fact]

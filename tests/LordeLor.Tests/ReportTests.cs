@@ -34,16 +34,18 @@ namespace LordeLor.Tests
         }
 
         [Theory]
-        [InlineData("rdbGiorno", 11, "Riepilogo Vendite - 11/03/2025", "1", "5,00", "1")]
-        [InlineData("rdbMese", 1, "Riepilogo Vendite - 01/03/2025", "3", "22,00", "5")]
-        [InlineData("rdbAnno", 1, "Riepilogo Vendite - 01/01/2025", "4", "37,00", "8")]
-        public void RiepilogoVenditeMostraLeVenditeDelPeriodo(string opzione, int giorno, string titolo, string vendite, string incasso, string pezzi)
+        [InlineData("rdbGiorno", 11, "Riepilogo Vendite - 11/03/2025", "1", "5,00", "1", "0,00")]
+        [InlineData("rdbGiorno", 12, "Riepilogo Vendite - 12/03/2025", "0", "0", "0", "0")]
+        [InlineData("rdbMese", 1, "Riepilogo Vendite - 01/03/2025", "3", "22,00", "5", "8,00")]
+        [InlineData("rdbAnno", 1, "Riepilogo Vendite - 01/01/2025", "4", "37,00", "8", "8,00")]
+        public void RiepilogoVenditeMostraLeVenditeDelPeriodo(string opzione, int giorno, string titolo, string vendite, string incasso, string pezzi, string mediaRicetta)
         {
             p.Clic("tskStatVenditeImpostaPeriodo");
             p.Periodo(opzione, new DateTime(2025, 3, giorno), new DateTime(2025, 3, giorno));
             FrmStat f = p.Finestra<FrmStat>();
             Assert.Equal(titolo, p.Su(f, () => f.Text));
-            Assert.Equal(new[] { vendite, incasso, pezzi }, new[] { "Ltotale_numero_vendite", "Lincasso_totale", "Ltotale_pezzi" }.Select(c => Testo(f.UcStats, c)));
+            // A period without prescriptions shows a zero average too.
+            Assert.Equal(new[] { vendite, incasso, pezzi, mediaRicetta }, new[] { "Ltotale_numero_vendite", "Lincasso_totale", "Ltotale_pezzi", "Lmedia_ricetta" }.Select(c => Testo(f.UcStats, c)));
             p.Su(f, f.frmClose);
         }
 

@@ -17,6 +17,10 @@ namespace LordeLor.Tests
             Assert.Equal("07/03/2026", d.GetDataInizioInv("/"));
             Assert.Equal(new DateTime(2026, 3, 7), new GesData(d.GetDataInizio01()).DtInizio);
             Assert.Equal(DateTime.Today, new GesData("").DtInizio);
+            // A window limited to one of its tables keeps the window's date.
+            FormInfo fi = new FormInfo { IdData = d.GetDataInizio01() };
+            fi.LstTab.Add(new TabInfo("Categorie"));
+            Assert.Equal(new DateTime(2026, 3, 7), fi.GenSingoloFormInfo(0).DataObj.DtInizio);
         }
 
         [Fact]
