@@ -384,7 +384,8 @@ namespace LordeLor
                                 if (testo != "")
                                     cella.Style = (livello == 0) ? stIntTotale : stIntestazione;
                             }
-                            else if ((tipo == "g" || tipo == "t" || tipo == "m") && testo != "")
+                            // Una cella di tendenza mostra la freccia anche se vuota (gialla).
+                            else if ((tipo == "g" || tipo == "t" || tipo == "m") && (testo != "" || tipo == "t"))
                                 cella = new DataGridViewImageCell();
                             else
                                 cella = new DataGridViewTextBoxCell();
