@@ -165,7 +165,10 @@ namespace LordeLor
 			// The control is rebuilt rather than refreshed, so an orientation change re-renders
 			// and re-counts the pages.
 			if (printPreControl != null)
+			{
 				pnlMain.Controls.Remove(printPreControl);
+				printPreControl.Dispose();
+			}
 
 			printPreControl = new PrintPreviewControl();
 			// Mono's preview control leaves its print controller on the document, which would

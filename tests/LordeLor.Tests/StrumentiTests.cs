@@ -210,6 +210,27 @@ namespace LordeLor.Tests
             p.Su(a, () => a.Close());
         }
 
+        /// <summary>
+        /// A printed row is as tall as its tallest cell: here the Andamento chart, not the first
+        /// column's text.
+        /// </summary>
+        [Fact]
+        public void LaStampaDaAOgniRigaLAltezzaDellaSuaCellaPiuAlta()
+        {
+            p.Clic("tskCategorieZentefenStat");
+            p.Periodo(null, MARZO, APRILE);
+            FrmTabStatUnic f = p.Finestra<FrmTabStatUnic>();
+            Premi(f, "btnPrint");
+            FormPrintPreview a = p.Attendi<FormPrintPreview>(x => x.Visible);
+            Aspetta(() => (int)Pannello.Campo(a, "noOfPages") == 1);
+            List<float> altezze = (List<float>)Pannello.Campo(Pannello.Campo(f, "n"), "rowsHeight");
+            string[] basse = p.Su(f, () => f.LTabelle[0].Grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()
+                .Where(c => c.Visible && c.Value is System.Drawing.Bitmap && altezze[r.Index] < ((System.Drawing.Bitmap)c.Value).Height + 10)
+                .Select(c => r.HeaderCell.Value + ": " + altezze[r.Index])).ToArray());
+            p.Su(a, () => a.Close());
+            Assert.Empty(basse);
+        }
+
         [Fact]
         public void CercaSelezionaIlTestoTrovatoODiceCheNonCE()
         {

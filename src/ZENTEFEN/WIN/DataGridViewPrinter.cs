@@ -164,31 +164,33 @@ namespace ZENTEFEN.WIN {
                     f = headerFont;
                     size = g.MeasureString(theDataGridView.Columns[cindex].HeaderText.Contains("[")? theDataGridView.Columns[cindex].HeaderText.Replace("\n", " ").Replace("[", "\r\n[") : theDataGridView.Columns[cindex].HeaderText.Replace("\n", "\r\n"), f);
                     float theWidth = size.Width;
-                    // Overwritten for every column, so the header band is twice the height of the
-                    // last measured header text.
-                    rowHeaderHeight = size.Height * 2;
+                    // The header band is twice the height of the tallest header text.
+                    if (dgvc == 0 || size.Height * 2 > rowHeaderHeight)
+                        rowHeaderHeight = size.Height * 2;
 
                     foreach (DataGridViewRow GridRow in theDataGridView.Rows) {
                         f = rowFont;
 
-                        ZENTEFEN.cellData dtv_tag = (ZENTEFEN.cellData)GridRow.Cells[dgvc].Tag;
+                        ZENTEFEN.cellData dtv_tag = (ZENTEFEN.cellData)GridRow.Cells[cindex].Tag;
                         if(dtv_tag != null && dtv_tag.Livello == LivelloTabEnum.totale1) {
                             f = new Font(f.Name, f.Size, FontStyle.Bold);
                         }
-                        // A null cell Value throws here; DrawDataGridView catches it, shows a
-                        // message and stops printing.
-                        if(GridRow.Cells[dgvc].Value.GetType().ToString().Contains("Bitmap")) {
-                            Bitmap img = (Bitmap)GridRow.Cells[dgvc].Value;
+                        if(GridRow.Cells[cindex].Value is Bitmap) {
+                            Bitmap img = (Bitmap)GridRow.Cells[cindex].Value;
                             // Ten extra units around an image match the 2.5 inset on each side
                             // when it is drawn.
                             size = new SizeF(img.Size.Width + 10, img.Size.Height + 10);
                         } else {
-                            size = g.MeasureString(GridRow.Cells[dgvc].EditedFormattedValue.ToString(), f);
+                            size = g.MeasureString(Convert.ToString(GridRow.Cells[cindex].EditedFormattedValue), f);
                         }
-                        // Rows are measured once per column, so rowsHeight ends up with
-                        // Columns.Count × Rows.Count entries. DrawRows reads it by currentRow, so
-                        // only the pass over column 0 sets the printed row heights.
-                        rowsHeight.Add(size.Height + padding_y);
+                        if (f != rowFont)
+                            f.Dispose();
+                        // One entry per row, added on the first column: a row is as tall as its
+                        // tallest visible cell.
+                        if (dgvc == 0)
+                            rowsHeight.Add(size.Height + padding_y);
+                        else if (theDataGridView.Columns[cindex].Visible && size.Height + padding_y > rowsHeight[GridRow.Index])
+                            rowsHeight[GridRow.Index] = size.Height + padding_y;
                         theDataGridViewHeight += size.Height + padding_y;
 
                         if (size.Width > theWidth) {
@@ -221,7 +223,7 @@ namespace ZENTEFEN.WIN {
                 for (int i = 0; i < theDataGridView.Columns.Count; i++) {
                     int thisIndex = get_displayed(theDataGridView.Columns, i);
                     if (theDataGridView.Columns[thisIndex].Visible) {
-                        initIndex = thisIndex;
+                        initIndex = i;
                         break;
                     }
                 }
@@ -232,7 +234,7 @@ namespace ZENTEFEN.WIN {
 
                     int thisIndex = get_displayed(theDataGridView.Columns, i);
                     if (theDataGridView.Columns[thisIndex].Visible) {
-                        NColumns = thisIndex + 1;
+                        NColumns = i + 1;
                         break;
                     }
                 }
@@ -245,10 +247,10 @@ namespace ZENTEFEN.WIN {
                     for (int i = 0; i < theDataGridView.Columns.Count; i++) {
                         int thisIndex = get_displayed(theDataGridView.Columns, i);
                         if (theDataGridView.Columns[thisIndex].Visible) {
-                            tmpColumnsWidth += columnsWidth[thisIndex];
+                            tmpColumnsWidth += columnsWidth[i];
 
                             if (tmpColumnsWidth > theBoundsWidth) {
-                                tmpColumnsWidth -= columnsWidth[thisIndex];
+                                tmpColumnsWidth -= columnsWidth[i];
                                 // NColumns still holds the previous position plus one here, so the
                                 // stored range ends just before the column that overflowed, which
                                 // opens the next block.
@@ -309,8 +311,10 @@ namespace ZENTEFEN.WIN {
                     aStringFormat.Alignment = StringAlignment.Near;
                     // The shop name uses half the title size: a 12 pt title gives 6 pt. currentY
                     // is not advanced for it.
-                    RectangleF aRectangle = new RectangleF(leftMargin, topMargin, pageWidth - rightMargin- leftMargin,  g.MeasureString(farmaString, new Font(theTitleFont.Name, theTitleFont.Size- (theTitleFont.Size*50/100), FontStyle.Regular)).Height);
-                    g.DrawString(farmaString , new Font(theTitleFont.Name, theTitleFont.Size - (theTitleFont.Size * 50 / 100), FontStyle.Regular), new SolidBrush(Color.Black), aRectangle, aStringFormat);
+                    Font farmaFont = new Font(theTitleFont.Name, theTitleFont.Size - (theTitleFont.Size * 50 / 100), FontStyle.Regular);
+                    RectangleF aRectangle = new RectangleF(leftMargin, topMargin, pageWidth - rightMargin- leftMargin,  g.MeasureString(farmaString, farmaFont).Height);
+                    g.DrawString(farmaString , farmaFont, Brushes.Black, aRectangle, aStringFormat);
+                    farmaFont.Dispose();
                 }
                 if (isWithPaging) {
                     pageNumber++;
@@ -323,8 +327,9 @@ namespace ZENTEFEN.WIN {
                     // The page number sits at the bottom edge of the paper, yet currentY still
                     // moves down by its height, leaving that much space at the top.
                     RectangleF aRectangle = new RectangleF(leftMargin, pageHeight - g.MeasureString(pageString, font).Height, pageWidth - rightMargin- leftMargin, g.MeasureString(pageString, font).Height);
-                    g.DrawString(pageString, font, new SolidBrush(Color.Black), aRectangle, aStringFormat);
+                    g.DrawString(pageString, font, Brushes.Black, aRectangle, aStringFormat);
                     currentY += g.MeasureString(pageString, font).Height;
+                    font.Dispose();
                 }
 
 
@@ -374,13 +379,13 @@ namespace ZENTEFEN.WIN {
             // order built in Calculate.
             for (int i = (int)mColumnPoints[mColumnPoint].GetValue(0); i < (int)mColumnPoints[mColumnPoint].GetValue(1); i++) {
                 
-                int thisIndex = get_displayed(theDataGridView.Columns, i);
-
                 if (mColumnPoint > 0 && zzz == 0) {
                     zzz = i;
                     i = 1;
                 } else if (mColumnPoint > 0 && i == 2)
                     i = zzz - 1;
+
+                int thisIndex = get_displayed(theDataGridView.Columns, i);
 
                 if (theDataGridView.Columns[thisIndex].Visible) {
                     float theWidth = (float)columnsWidth[i];
@@ -402,7 +407,7 @@ namespace ZENTEFEN.WIN {
 
                     g.DrawString(headerText, f, HeaderForeBrush, rect, stringFormat);
 
-                    if (theDataGridView.RowHeadersBorderStyle != DataGridViewHeaderBorderStyle.None)
+                    if (theDataGridView.ColumnHeadersBorderStyle != DataGridViewHeaderBorderStyle.None)
                         g.DrawRectangle(TheLinePen, tmpWidth, currentY, theWidth, rowHeaderHeight);
 
                     tmpWidth = tmpWidth + theWidth;
@@ -439,11 +444,13 @@ namespace ZENTEFEN.WIN {
                     RowBackBrush = new SolidBrush(rowBackColor);
                     RowAlternatingBackBrush = new SolidBrush(rowAlternatingBackColor);
 
-                    // The second cell's Tag decides whether the whole row is a total row, so the
-                    // grid needs at least two columns; with fewer, the exception ends printing.
-                    ZENTEFEN.cellData dtv_tag = (ZENTEFEN.cellData)theDataGridView.Rows[currentRow].Cells[1].Tag;
+                    // The second cell's Tag decides whether the whole row is a total row; a grid
+                    // with one column uses its only cell.
+                    ZENTEFEN.cellData dtv_tag = (ZENTEFEN.cellData)theDataGridView.Rows[currentRow].Cells[theDataGridView.Columns.Count > 1 ? 1 : 0].Tag;
 
                     if (dtv_tag != null && dtv_tag.Livello == LivelloTabEnum.totale1) {
+                        RowBackBrush.Dispose();
+                        RowAlternatingBackBrush.Dispose();
                         RowBackBrush = new SolidBrush(rowLastBackColor);
                         RowAlternatingBackBrush = RowBackBrush;
                         TheCurrentFont = new Font(TheCurrentFont.Name, TheCurrentFont.Size, FontStyle.Bold);
@@ -487,7 +494,7 @@ namespace ZENTEFEN.WIN {
                             float targetcolumnWidth = (float)columnsWidth[i];
                              r = new RectangleF(tmpWidth, currentY + 1, targetcolumnWidth, rowsHeight[currentRow]);
                             stringFormat.LineAlignment = StringAlignment.Center;
-                            if (theDataGridView.Rows[currentRow].Cells[j].Value.GetType().ToString().Contains("Bitmap")) {
+                            if (theDataGridView.Rows[currentRow].Cells[j].Value is Bitmap) {
                                 g.DrawImage((Bitmap)theDataGridView.Rows[currentRow].Cells[j].Value, new RectangleF(r.X + 2.5f, r.Y + 2.5f, r.Width - 5, r.Height - 5));
                             } else {
                                 // A styled cell paints its own back colour over the row
@@ -495,11 +502,15 @@ namespace ZENTEFEN.WIN {
                                 if (theDataGridView.Rows[currentRow].Cells[j].HasStyle) {
                                     Brush back_col = new SolidBrush(theDataGridView.Rows[currentRow].Cells[j].Style.BackColor);
                                     g.FillRectangle(back_col, new RectangleF(r.X, r.Y, r.Width, r.Height));
+                                    back_col.Dispose();
                                 }
                                 // The row fore colour is used when the cell has no fore colour of
                                 // its own, the row has no tag, or the tag is a link; otherwise the
                                 // cell's own fore colour applies.
-                                g.DrawString(theDataGridView.Rows[currentRow].Cells[j].EditedFormattedValue.ToString(), TheCurrentFont, (theDataGridView.Rows[currentRow].Cells[j].Style.ForeColor.IsEmpty || dtv_tag == null || dtv_tag.isLink ? RowForeBrush : new SolidBrush(theDataGridView.Rows[currentRow].Cells[j].Style.ForeColor)), r, stringFormat);
+                                Brush foreBrush = (theDataGridView.Rows[currentRow].Cells[j].Style.ForeColor.IsEmpty || dtv_tag == null || dtv_tag.isLink ? RowForeBrush : new SolidBrush(theDataGridView.Rows[currentRow].Cells[j].Style.ForeColor));
+                                g.DrawString(Convert.ToString(theDataGridView.Rows[currentRow].Cells[j].EditedFormattedValue), TheCurrentFont, foreBrush, r, stringFormat);
+                                if (foreBrush != RowForeBrush)
+                                    foreBrush.Dispose();
                             }
 
                             if (theDataGridView.CellBorderStyle != DataGridViewCellBorderStyle.None)
@@ -511,12 +522,16 @@ namespace ZENTEFEN.WIN {
                         initIndex++;
                     }
                     currentY = currentY + rowsHeight[currentRow];
+                    RowForeBrush.Dispose();
+                    RowBackBrush.Dispose();
+                    RowAlternatingBackBrush.Dispose();
+                    if (TheCurrentFont != rowFont)
+                        TheCurrentFont.Dispose();
 
 
-                    // The check runs after the row is drawn, so the row that crosses the limit
-                    // stays on this page. The row at Rows.Count - 2 never starts a new page, and
-                    // currentY is truncated to int before the comparison.
-                    if (currentRow != theDataGridView.Rows.Count - 2 && (int)currentY > pageHeight - topMargin - bottomMargin) {
+                    // The check runs after the row is drawn: when the next row would cross the
+                    // limit, it starts a new page.
+                    if (currentRow + 1 < theDataGridView.Rows.Count && currentY + rowsHeight[currentRow + 1] > pageHeight - topMargin - bottomMargin) {
                         currentRow++;
 
 
@@ -526,8 +541,8 @@ namespace ZENTEFEN.WIN {
                         printTitle(g, headerPageNum, true);
 
 
-                        // Reached only when the last row itself crossed the limit; printing then
-                        // falls through to the next column block within this same call.
+                        // A next row exists here, so the page always ends with more rows to
+                        // print.
                         if (currentRow >= theDataGridView.Rows.Count)
                             break;
                         else {
