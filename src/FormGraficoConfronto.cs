@@ -156,9 +156,9 @@ namespace LordeLor
                         rdbTmp.Size = new Size(pnl.Size.Width, 36);
                         rdbTmp.BackColor = fm.Uc.SfondoFinestra.Colore;
                         rdbTmp.Text = dg2.Columns[formInfoSecondo.LstTab[0].lstGraph[i].NumCol - 1].HeaderText;
-                        // The formula applies the pre-increment of cntax and adds cntaxcax as
-                        // well, so each extra button is offset twice by the same step.
-                        rdbTmp.Location = new Point(0, 2 + (rdbTmp.Size.Height + 1) * cntaxcax + (rdbTmp.Size.Height + 1) * ++cntax + lbl.Size.Height);
+                        // The extra buttons follow the last first-period button (cntax), one after
+                        // the other (cntaxcax).
+                        rdbTmp.Location = new Point(0, 2 + (rdbTmp.Size.Height + 1) * cntaxcax + (rdbTmp.Size.Height + 1) * (cntax + 1) + lbl.Size.Height);
                         pnl.Size = new Size(pnl.Size.Width, pnl.Size.Height + rdbTmp.Size.Height + 1 + lbl.Size.Height + 2);
 
                         rdbTmp.MaximumSize = new Size(pnl.Size.Width, rdbTmp.Size.Height);
@@ -209,9 +209,8 @@ namespace LordeLor
                     {
                         foreach (string lstTmp in lstSubButton)
                         {
-                            // The sub-item text goes into the pattern unescaped, so regex
-                            // metacharacters in it change how headers are matched.
-                            Regex reg = new Regex("\\[" + lstTmp + "\\]");
+                            // The sub-item text is escaped, so it is matched as plain text.
+                            Regex reg = new Regex("\\[" + Regex.Escape(lstTmp) + "\\]");
                             Match mch;
 
                             if (gii[0] != null)
@@ -635,13 +634,14 @@ namespace LordeLor
             string[][] tmp = new string[3][];
 
             bool stop;
-            // The last grid row is skipped on both sides, so each grid is treated as ending with a
-            // row that holds no data; both outer loops and both inner loops stop one row early for
-            // this reason.
-            for (int i = 0; i < dg1.Rows.Count - 1; i++)
+            // The total rows (level 0) are skipped on both sides, wherever a sorted grid has put
+            // them.
+            for (int i = 0; i < dg1.Rows.Count; i++)
             {
+                if (dg1.Rows[i].Cells[0].Tag is ZENTEFEN.cellData && ((ZENTEFEN.cellData)dg1.Rows[i].Cells[0].Tag).Livello == ZENTEFEN.LivelloTabEnum.totale1)
+                    continue;
                 stop = false;
-                for (int i2 = 0; i2 < dg2.Rows.Count - 1; i2++)
+                for (int i2 = 0; i2 < dg2.Rows.Count; i2++)
                 {
                     // Labels are compared as text from column 0. A label that occurs twice in the
                     // second grid writes a new entry for each match, so duplicates are not merged.
@@ -682,10 +682,12 @@ namespace LordeLor
             // This second pass only adds labels that exist in the second period alone, because
             // shared labels were already written by the first pass. The first period gets 0 for
             // these labels.
-            for (int i = 0; i < dg2.Rows.Count - 1; i++)
+            for (int i = 0; i < dg2.Rows.Count; i++)
             {
+                if (dg2.Rows[i].Cells[0].Tag is ZENTEFEN.cellData && ((ZENTEFEN.cellData)dg2.Rows[i].Cells[0].Tag).Livello == ZENTEFEN.LivelloTabEnum.totale1)
+                    continue;
                 stop = false;
-                for (int i2 = 0; i2 < dg1.Rows.Count - 1; i2++)
+                for (int i2 = 0; i2 < dg1.Rows.Count; i2++)
                 {
                     if (dg2.Rows[i].Cells[0].Value.ToString() == dg1.Rows[i2].Cells[0].Value.ToString())
                     {

@@ -118,6 +118,9 @@ namespace LordeLor
 				return;
 			}
 			this.Close();
+			// The close has released the lock; it is taken again for the check below, which
+			// releases it when the comparison is already open, and released before a new one starts.
+			cn.AcqLock();
 			// FrmTabStatUnic is tested first so it takes its own branch even if it is also a
 			// FrmTabStat.
 			if(frmStd is FrmTabStatUnic)
@@ -180,6 +183,7 @@ namespace LordeLor
 			// teTA stays null when the same comparison is already open.
 			if(teTA != null)
 			{
+				cn.RlsLock();
 				teTA.td.Start(teTA.frm);
 			}
 			this.Cursor=Cursors.Default;

@@ -89,8 +89,8 @@ namespace LordeLor
 
             risultatoLetturaPacchetto = new string[4];
             int numElemConfronto = 0;
-            // Counts tab pairs with equal titles where the earlier tab has comparison enabled.
-            // leggiTabHeader is then called once per counted pair.
+            // Counts the earlier tabs with comparison enabled that have a later tab with the same
+            // title. leggiTabHeader is then called once per counted tab.
             foreach (Tabella t_A in prima)
             {
                 if(((TabInfo)t_A.Tab.Tag).ConfrontoAttivo)
@@ -99,6 +99,7 @@ namespace LordeLor
                         if (t_A.TitoloTab == t_B.TitoloTab)
                         {
                             numElemConfronto++;
+                            break;
                         }
                     }
             }
@@ -328,7 +329,8 @@ namespace LordeLor
                         i = d_g_Prima.Rows.Count;
                     }
                     // Reaching the last earlier row pushes rigap to the row count, which switches
-                    // to the later-only rows on the next call.
+                    // to the later-only rows in this same call; the last earlier row comes after
+                    // them, below.
                     if (rigap == d_g_Prima.Rows.Count - 1)
                     {
                         rigap++;
@@ -351,7 +353,7 @@ namespace LordeLor
                         rigas = 0;
                     }
                     // count ends at 0 when every remaining later row also exists in the earlier
-                    // table. The cursors are then pinned to the last rows.
+                    // table. The last earlier row is then paired with its own later row, or -1.
                     int count = d_g_Seconda.Rows.Count-rigas;
                     for (int i = rigas; i < d_g_Seconda.Rows.Count; i++)
                     {
@@ -375,7 +377,10 @@ namespace LordeLor
                     if (count == 0)
                     {
                         rigap = d_g_Prima.Rows.Count - 1;
-                        rigas = d_g_Seconda.Rows.Count - 1;
+                        rigas = -1;
+                        for (int j = 0; j < d_g_Seconda.Rows.Count; j++)
+                            if (d_g_Prima.Rows[rigap].HeaderCell.Value.ToString() == d_g_Seconda.Rows[j].HeaderCell.Value.ToString())
+                                rigas = j;
                     }
 
                 }
@@ -684,8 +689,8 @@ namespace LordeLor
                         float f_p,f_s;
                         if (p.Rows[i].Cells[0].Value.ToString() == s.Rows[j].Cells[0].Value.ToString())
                         {
-                            if (float.TryParse(p.Rows[i].Cells[col_tabp].Value.ToString(), out f_p) && 
-                                float.TryParse(s.Rows[j].Cells[col_tabs].Value.ToString(),out f_s) )
+                            if (float.TryParse(p.Rows[i].Cells[col_tabp].Value.ToString().Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]), out f_p) && 
+                                float.TryParse(s.Rows[j].Cells[col_tabs].Value.ToString().Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]),out f_s) )
                             {
                                 l.Add(f_s - f_p);
                             }
@@ -713,7 +718,7 @@ namespace LordeLor
 
         /// <summary>
         /// Finds both grids for the selected tab by title and asks the main form to open the
-        /// comparison chart. Any error is swallowed, so no chart opens.
+        /// comparison chart. An error is shown in a message, and no chart opens.
         /// </summary>
         protected override void visualizzaGrafico()
         {
@@ -746,8 +751,10 @@ namespace LordeLor
                     infoFormSeconda.GenSingoloFormInfo(temp_tabpag),
                 lstButtonSubStr });
             }
-            catch 
-            { 
+            catch (System.Exception er)
+            {
+                MessageBox.Show("Impossibile aprire il grafico del confronto.\n\nDescrizione: " + er.Message,
+                    "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

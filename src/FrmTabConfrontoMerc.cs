@@ -142,6 +142,7 @@ namespace LordeLor
 						if (tp.TitoloTab == ts.TitoloTab)
 						{
 							tabelle_trovate++;
+							break;
 						}
 					}
 				}
@@ -767,8 +768,10 @@ namespace LordeLor
 						{
 							float valp;
 							float vals;
-							if (float.TryParse(p.Rows[rp].Cells[col_tabp].Value.ToString(), out valp)
-								&& float.TryParse(s.Rows[rs].Cells[col_tabs].Value.ToString(), out vals))
+							if (float.TryParse(p.Rows[rp].Cells[col_tabp].Value.ToString().Replace(".", "").Replace(",",
+								System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out valp)
+								&& float.TryParse(s.Rows[rs].Cells[col_tabs].Value.ToString().Replace(".", "").Replace(",",
+								System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out vals))
 							{
 								diffs.Add(vals - valp);
 							}
@@ -839,8 +842,10 @@ namespace LordeLor
 				fm.Invoke(frmNuovoGraficoDel, prima[idxSp].Grid, seconda[idxSs].Grid,
 					infoFormPrima.GenSingoloFormInfo(tt), infoFormSeconda.GenSingoloFormInfo(tt), lstButtonSubStr);
 			}
-			catch
+			catch (Exception exc)
 			{
+				MessageBox.Show("Impossibile aprire il grafico del confronto." + "\n\n" + "Descrizione: " + exc.Message,
+					"Errore", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 			}
 		}
 

@@ -110,8 +110,13 @@ namespace LordeLor
                 {
                     foreach (ZENTEFEN.WIN.TabInfo ti_seconda in infoFormSeconda.LstTab)
                     {
-                        if (ti_prima.TitoloTab == ti_seconda.TitoloTab)
+                        // Counted once per table of the first form, with the same title and
+                        // group that leggiTabHeader looks for.
+                        if (ti_prima.TitoloTab == ti_seconda.TitoloTab && ti_prima.tab_appartenenza == ti_seconda.tab_appartenenza)
+                        {
                             iTab++;
+                            break;
+                        }
                     }
                 }
             }
@@ -386,8 +391,9 @@ namespace LordeLor
                         b = dg_a.Rows.Count; //esce
                     }
 
-                    // Once the last row of the first grid is reached, rigap moves past the end.
-                    // The next call then switches to the rows that exist only in the second grid.
+                    // Once the last row of the first grid is reached, rigap moves past the end and
+                    // this same call switches to the rows that exist only in the second grid; the
+                    // last row of the first grid comes after them, below.
                     if (rigap == dg_a.Rows.Count - 1)
                     {
                         rigap++;
@@ -432,12 +438,15 @@ namespace LordeLor
                         }
                     }
 
-                    // If no row of the second grid is missing from the first grid, both indexes
-                    // are set to the last row.
+                    // If no row of the second grid is missing from the first grid, the last row of
+                    // the first grid is paired with its own row of the second grid, or -1.
                     if (row_mancanti_su_p == 0)
                     {
                         rigap = dg_a.Rows.Count - 1;        //metto come indice di dg_a l'ultima riga di dg_a
-                        rigas = dg_b.Rows.Count - 1;        //metto come indice di dg_b l'ultima riga di dg_b
+                        rigas = -1;
+                        for (int s = 0; s < dg_b.Rows.Count; s++)
+                            if (dg_a.Rows[rigap].Cells[0].Value.ToString() == dg_b.Rows[s].Cells[0].Value.ToString())
+                                rigas = s;
                     }
                 }
             }
@@ -494,6 +503,9 @@ namespace LordeLor
                                     b = dg_b.Columns.Count;
                                 }
                             }
+                            // A column with no counterpart in the second grid is skipped, as below.
+                            if (aa == -1)
+                                continue;
                             clc = (ZENTEFEN.cellData)dg_b.Rows[rigas].Cells[aa].Tag;
                         }
                         else
@@ -651,13 +663,13 @@ namespace LordeLor
                                     pagina[cont_pagina + 5] = val_s;
                                     pagina[cont_pagina + 4] = val_p;
 
-                                    //incidenza: sull'ultima riga variazione percentuale, altrimenti rispetto al range della colonna
+                                    //incidenza: sulla riga del totale variazione percentuale, altrimenti rispetto al range della colonna
                                     double incidenza;
-                                    // On the last row of either grid, incidence is the percentage
-                                    // change. On other rows it is the difference as a percentage
-                                    // of the column spread. For example, 200 -> 250 with a spread
-                                    // of 80 gives 50/80*100 = 62.50.
-                                    if (rigap == dg_a.Rows.Count - 1 || rigas == dg_b.Rows.Count - 1)
+                                    // On the total row (level 0, wherever a sorted grid has put
+                                    // it), incidence is the percentage change. On other rows it is
+                                    // the difference as a percentage of the column spread. For
+                                    // example, 200 -> 250 with a spread of 80 gives 50/80*100 = 62.50.
+                                    if (pagina[0] == ((int)ZENTEFEN.LivelloTabEnum.totale1).ToString())
                                         incidenza = (100 * val_ns / val_np) - 100;
                                     else
                                         incidenza = (val_ns - val_np) / val_diff * 100;
@@ -779,8 +791,9 @@ namespace LordeLor
 
                 fm.Invoke(o, infoFormPrima.dg_hash[gruppo], infoFormSeconda.dg_hash[gruppo], infoFormPrima.GenSingoloFormInfo(nomeTabella), infoFormSeconda.GenSingoloFormInfo(nomeTabella), lstButtonSubStr);
             }
-            catch
+            catch (Exception ecc)
             {
+                MessageBox.Show("Impossibile aprire il grafico del confronto.\n\nDescrizione: " + ecc.Message, "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -808,7 +821,7 @@ namespace LordeLor
                         {
                             float valp;
                             float vals;
-                            if (float.TryParse(p.Rows[i].Cells[col_tabp].Value.ToString(), out valp) && float.TryParse(s.Rows[j].Cells[col_tabs].Value.ToString(), out vals))
+                            if (float.TryParse(p.Rows[i].Cells[col_tabp].Value.ToString().Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out valp) && float.TryParse(s.Rows[j].Cells[col_tabs].Value.ToString().Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out vals))
                             {
                                 val_diff.Add(vals - valp);
                             }

@@ -58,6 +58,46 @@ namespace LordeLor.Tests
                 "Parafarmaco=200,00% 200,00% 82,14% 0,00% 0,00%", "Totale=-40,00% -46,43% 0,00% -10,71% -66,67%" }, Righe(c));
             Pulsante(c, "lstButton", "Differenza valori");
             Assert.Equal("Totale=-2 -13,00 0,00% -0,60 -2", Righe(c).Last());
+
+            // Picking the same window again brings the comparison forward, and leaves the
+            // connection to whoever takes it as the dialog closes (as the window list does).
+            Premi(marzo, "btnConfronto");
+            FrmConfronto d = p.Attendi<FrmConfronto>(x => x.Visible);
+            SemaphoreSlim blocco = (SemaphoreSlim)Pannello.Campo(p.cn, "blocco");
+            bool presa = false;
+            p.Su(d, () =>
+            {
+                d.FormClosing += (s, e) => { p.cn.AcqLock(); presa = true; };
+                ((ListBox)Pannello.Campo(d, "lstAll")).SelectedItem = aprile.Text;
+                Premi(d, "btnOk");
+            });
+            Aspetta(() => presa);
+            bool rilasciata = SpinWait.SpinUntil(() => blocco.CurrentCount == 1, 2000);
+            p.cn.RlsLock();
+            Assert.False(rilasciata, "La connessione presa da altri e' stata rilasciata");
+            Aspetta(() => blocco.CurrentCount == 1);
+            Assert.Single(p.fm.frmList.ListActFrm().OfType<FrmTabConfrontoUnic>());
+
+            // Tables sorted by the user keep each row paired with its own: the year and March by
+            // value, with the totals first.
+            FrmTabStatUnic anno = Cambia(marzo, "btnCambiaPeriodoNuovaF", "rdbAnno", MARZO, MARZO);
+            foreach (FrmTabStatUnic w in new[] { anno, marzo })
+                p.Su(w, () =>
+                {
+                    DataGridView dg = w.LTabelle[0].Grid;
+                    System.Drawing.Rectangle r = dg.GetColumnDisplayRectangle(2, false);
+                    ClicGriglia(dg, MouseButtons.Left, r.X + r.Width / 2, dg.ColumnHeadersHeight / 2);
+                });
+            FrmTabConfrontoUnic ca = Confronta<FrmTabConfrontoUnic>(anno, marzo.Text);
+            Assert.Equal(new[] { "Totale=", "Parafarmaco=", "Senza obbligo di prescrizione=", "Farmaci classe A=0,00% 0,00% 9,97% 0,00% 0,00%" },
+                Righe(ca).Select(x => x.StartsWith("Farmaci") ? x : x.Split('=')[0] + "="));
+            // Incidence: the total's change in percent, the other rows' change on the spread of the column.
+            Pulsante(ca, "lstButton", "Incidenza");
+            Assert.Equal(new[] { "Totale=-37,50% -34,88% 0,00% 4,09% -25,00%", "Parafarmaco=-100,00% -100,00% -28,65% 0,00% -100,00%" },
+                Righe(ca).Take(2));
+            // Its chart leaves out the total, wherever the sort has put it.
+            Premi(ca, "btnGrafico");
+            Assert.Equal("PAR SOP A | 20 15 8 | 5 15 8", Punti(p.Finestra<FormGraficoConfronto>()));
         }
 
         [Fact]
