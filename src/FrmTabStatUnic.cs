@@ -1183,6 +1183,19 @@ namespace LordeLor
 		/// headers, then one line per row that starts with the row header. The separator is the
 		/// culture's list separator.
 		/// </summary>
+		/// <summary>
+		/// Whether the CSV export writes column c: with no shown groups the columns marked visible,
+		/// otherwise the shown columns and those of a shown group (gruppi).
+		/// </summary>
+		private static bool colonnaEsportata(DataGridViewColumn c, List<string> gruppi, Regex regex)
+		{
+			ColInfo colInfo = (ColInfo)c.Tag;
+			return colInfo != null && ((colInfo.visibile && gruppi.Count == 0) || c.Visible || (regex.Match(c.HeaderCell.Value.ToString()).Success && gruppi.Contains(c.HeaderCell.Value.ToString().Split(new char[]
+			{
+				'['
+			})[1].Replace("]", ""))));
+		}
+
 		protected override void scriviCSV(string filename)
 		{
 			string text = "";
@@ -1219,10 +1232,7 @@ namespace LordeLor
 					{
 						ColInfo colInfo = (ColInfo)dataGridViewColumn2.Tag;
 						// The same columns as the header and data lines below.
-						if (colInfo != null && ((colInfo.visibile && list.Count == 0) || dataGridViewColumn2.Visible || (regex.Match(dataGridViewColumn2.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn2.HeaderCell.Value.ToString().Split(new char[]
-						{
-							'['
-						})[1].Replace("]", "")))))
+						if (colonnaEsportata(dataGridViewColumn2, list, regex))
 						{
 							text = text + "\"" + colInfo.TitoloTab + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 						}
@@ -1231,11 +1241,7 @@ namespace LordeLor
 					text = text + "\"\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 					foreach (DataGridViewColumn dataGridViewColumn3 in this.infoForm.dg_hash[current].Columns)
 					{
-						ColInfo colInfo2 = (ColInfo)dataGridViewColumn3.Tag;
-						if (colInfo2 != null && ((colInfo2.visibile && list.Count == 0) || dataGridViewColumn3.Visible || (regex.Match(dataGridViewColumn3.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn3.HeaderCell.Value.ToString().Split(new char[]
-						{
-							'['
-						})[1].Replace("]", "")))))
+						if (colonnaEsportata(dataGridViewColumn3, list, regex))
 						{
 							text = string.Concat(new string[]
 							{
@@ -1276,11 +1282,7 @@ namespace LordeLor
 						{
 							DataGridViewCell dataGridViewCell = dataGridViewRow.Cells[i];
 							cellData cellData = (cellData)dataGridViewCell.Tag;
-							ColInfo colInfo3 = (ColInfo)dataGridView.Columns[i].Tag;
-							if (colInfo3 != null && ((colInfo3.visibile && list.Count == 0) || dataGridView.Columns[i].Visible || (regex.Match(dataGridView.Columns[i].HeaderCell.Value.ToString()).Success && list.Contains(dataGridView.Columns[i].HeaderCell.Value.ToString().Split(new char[]
-							{
-								'['
-							})[1].Replace("]", "")))))
+							if (colonnaEsportata(dataGridView.Columns[i], list, regex))
 							{
 								// A barcode cell's value is a bitmap, so the raw code text is written
 								// instead.

@@ -541,14 +541,8 @@ namespace ZENTEFEN.WIN {
                         printTitle(g, headerPageNum, true);
 
 
-                        // A next row exists here, so the page always ends with more rows to
-                        // print.
-                        if (currentRow >= theDataGridView.Rows.Count)
-                            break;
-                        else {
-                            // More Rows still Exist, so return TRUE
-                            return true;
-                        }
+                        // A next row exists here: more rows still exist, so return TRUE.
+                        return true;
                     }
                 }
 
