@@ -9,7 +9,7 @@ using Xunit;
 namespace LordeLor.Tests
 {
     /// <summary>
-    /// Ricerca dati (J9): the conditions window, FrmModCond and its rows, the searches and the
+    /// Ricerca dati: the conditions window, FrmModCond and its rows, the searches and the
     /// saved searches, against the test data (PRODOTTO UNO and TRE by ALFA, DUE by BETA).
     /// </summary>
     public class RicercaTests : IClassFixture<Pannello>

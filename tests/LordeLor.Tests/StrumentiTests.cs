@@ -13,7 +13,7 @@ using ZedGraph;
 namespace LordeLor.Tests
 {
     /// <summary>
-    /// The tools of the report windows (J13-J19) on the test data: March 2025 sells SOP 3 pieces
+    /// The tools of the report windows on the test data: March 2025 sells SOP 3 pieces
     /// (15,00), A 1 (8,00) and PAR 1 (5,00), by ALFA 4 pieces (20,00) and BETA 1 (8,00); April
     /// sells PAR 3 pieces (15,00), by ALFA.
     /// </summary>
