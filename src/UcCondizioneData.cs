@@ -7,7 +7,7 @@ namespace LordeLor
     {
         /// <summary>
         /// Order matters: items are added in declaration order, SelectedIndex is cast straight to
-        /// Cond, and the constructor selects rows by fixed index (1 diversa_da … 6 assenza_data).
+        /// Cond, and the constructor selects rows by their Cond value.
         /// </summary>
         public enum Cond
         {
@@ -49,7 +49,7 @@ namespace LordeLor
                 {
                     // The index is set before the date, so dt1_ValueChanged rebuilds the string
                     // once more with both.
-                    cmbAzione.SelectedIndex = 3;
+                    cmbAzione.SelectedIndex = (int)Cond.dopo_il;
                     try
                     {
                         // Parsed day first (formato). Unparsable text, or a date before
@@ -63,7 +63,7 @@ namespace LordeLor
                 }
                 else if (cond[0] == '<')
                 {
-                    cmbAzione.SelectedIndex = 2;
+                    cmbAzione.SelectedIndex = (int)Cond.prima_del;
                     try
                     {
                         dt1.Value = DateTime.Parse(cond.Substring(1), formato);
@@ -75,7 +75,7 @@ namespace LordeLor
                 }
                 else if (cond[0] == '!')
                 {
-                    cmbAzione.SelectedIndex = 1;
+                    cmbAzione.SelectedIndex = (int)Cond.diversa_da;
                     try
                     {
                         dt1.Value = DateTime.Parse(cond.Substring(1), formato);
@@ -88,7 +88,7 @@ namespace LordeLor
                 else if (cond.Contains("-"))
                 {
                     string[] dts = cond.Split('-');
-                    cmbAzione.SelectedIndex = 4;
+                    cmbAzione.SelectedIndex = (int)Cond.dal;
                     try
                     {
                         dt1.Value = DateTime.Parse(dts[0], formato);
@@ -111,17 +111,17 @@ namespace LordeLor
                     // Trim lets "*" or "#" with blanks around them still match.
                     if (cond.Trim() == "*")
                     {
-                        cmbAzione.SelectedIndex = 5;
+                        cmbAzione.SelectedIndex = (int)Cond.qualsiasi_data;
                     }
                     else
                         if (cond.Trim() == "#")
                         {
-                            cmbAzione.SelectedIndex = 6;
+                            cmbAzione.SelectedIndex = (int)Cond.assenza_data;
                         }
                         else
                         {
 
-                            cmbAzione.SelectedIndex = 0;
+                            cmbAzione.SelectedIndex = (int)Cond.uguale_a;
                             try
                             {
                                 dt1.Value = DateTime.Parse(cond, formato);
