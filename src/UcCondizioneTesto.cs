@@ -9,7 +9,7 @@ namespace LordeLor
         private CondizioneRicerca cr;
         private FrmModCond fmc;
         /// <summary>
-        /// The constructor selects 0, 1, 2 by number and SelectedIndex is cast to Cond, so keep the
+        /// The constructor selects by (int)Cond and SelectedIndex is cast to Cond, so keep the
         /// order.
         /// </summary>
         public enum Cond
@@ -48,17 +48,17 @@ namespace LordeLor
                 // never writes '\'; CaricaCondizioni adds it to later pieces of a "/a/b" value.
                 if (cond[0] != '/' && cond[0] != '\\')
                 {
-                    cmbAzione.SelectedIndex = 0;
+                    cmbAzione.SelectedIndex = (int)Cond.inizia_per;
                     txtNum1.Text = cond;
                 }
                 else if (cond[0] == '/')
                 {
-                    cmbAzione.SelectedIndex = 1;
+                    cmbAzione.SelectedIndex = (int)Cond.contiene;
                     txtNum1.Text = cond.Substring(1);
                 }
                 else if (cond[0] == '\\')
                 {
-                    cmbAzione.SelectedIndex = 2;
+                    cmbAzione.SelectedIndex = (int)Cond.contiene_anche;
                     txtNum1.Text = cond.Substring(1);
 
                 }
