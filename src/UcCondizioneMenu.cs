@@ -44,7 +44,7 @@ namespace LordeLor
             {
                 if (cond[0] == '!')
                 {
-                    cmbAzione.SelectedIndex = 1;
+                    cmbAzione.SelectedIndex = (int)Cond.diverso_da;
                     cond = cond.Substring(1);
                 }
                 cmbValore.SelectedIndex = valori.list_key.FindIndex(k => string.Compare(k, cond.Trim(), true) == 0);
