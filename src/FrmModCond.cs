@@ -59,20 +59,20 @@ namespace LordeLor
                     case "C":
                         if (cond[i].Contains("/"))
                         {
-                            string[] dd = cond[i].Split('/');
-                            if (dd.Length > 2)
+                            string[] parti = cond[i].Split('/');
+                            if (parti.Length > 2)
                             {
-                                for (int j = 0; j < dd.Length; j++)
+                                for (int j = 0; j < parti.Length; j++)
                                 {
-                                    if (dd[j] != "")
+                                    if (parti[j] != "")
                                     {
-                                        if (j == 1 && dd[0] == "")
+                                        if (j == 1 && parti[0] == "")
                                         {
-                                            AddCondizione("/" + dd[j]);
+                                            AddCondizione("/" + parti[j]);
                                         }
                                         else
                                         {
-                                            AddCondizione((j == 0 ? "" : "\\") + dd[j]);
+                                            AddCondizione((j == 0 ? "" : "\\") + parti[j]);
                                         }
                                     }
                                 }
