@@ -910,36 +910,36 @@ namespace LordeLor
         private Button stampaPulsante(Hashtable pulsCol, Label lbl, int i, String nome, Panel pnlLoc)
         {
 
-            Button stampaPulsante;
+            Button pulsante;
             bool tuttiVisibili = true;
-            stampaPulsante = new Button();
-            stampaPulsante.FlatStyle = FlatStyle.Flat;
-            stampaPulsante.Padding = new Padding(0);
+            pulsante = new Button();
+            pulsante.FlatStyle = FlatStyle.Flat;
+            pulsante.Padding = new Padding(0);
 
 
-            stampaPulsante.Size = new System.Drawing.Size(pnlLoc.Size.Width + 2, 36);
+            pulsante.Size = new System.Drawing.Size(pnlLoc.Size.Width + 2, 36);
             foreach (Int32 colInd in ((List<Int32>)pulsCol[nome]))
             {
                 if (!(currentDg.Columns[colInd].Visible))
                     tuttiVisibili = false;
             }
             if (tuttiVisibili)
-                stampaPulsante.BackColor = fm.Uc.SfondoExplorerMenu.Colore;
+                pulsante.BackColor = fm.Uc.SfondoExplorerMenu.Colore;
             else
-                stampaPulsante.BackColor = fm.Uc.SfondoFinestra.Colore;
+                pulsante.BackColor = fm.Uc.SfondoFinestra.Colore;
 
-            stampaPulsante.Text = nome;
+            pulsante.Text = nome;
             // The vertical position is 2 + 37*i + label height. For example, with a 43-pixel
             // label, button 2 is at 2 + 74 + 43 = 119.
-            stampaPulsante.Location = new System.Drawing.Point(0, 2 + ((stampaPulsante.Size.Height + 1) * i) + lbl.Size.Height);
+            pulsante.Location = new System.Drawing.Point(0, 2 + ((pulsante.Size.Height + 1) * i) + lbl.Size.Height);
 
-            stampaPulsante.MaximumSize = new System.Drawing.Size(pnlLoc.Size.Width, stampaPulsante.Size.Height);
+            pulsante.MaximumSize = new System.Drawing.Size(pnlLoc.Size.Width, pulsante.Size.Height);
 
-            pnlLoc.Size = new System.Drawing.Size(pnlLoc.Size.Width, pnlLoc.Size.Height + stampaPulsante.Size.Height);
-            stampaPulsante.Tag = pulsCol[nome];
+            pnlLoc.Size = new System.Drawing.Size(pnlLoc.Size.Width, pnlLoc.Size.Height + pulsante.Size.Height);
+            pulsante.Tag = pulsCol[nome];
 
-            pnlLoc.Controls.Add(stampaPulsante);
-            return stampaPulsante;
+            pnlLoc.Controls.Add(pulsante);
+            return pulsante;
         }
 
         /// <summary>
