@@ -642,9 +642,9 @@ namespace LordeLor
 
                     if (currentDg.Rows[j].Cells[COL_CONDIZIONE].Value != null
                     && currentDg.Rows[j].Cells[COL_CONDIZIONE].Value.ToString() != "")
-                        queryParam += currentDg.Rows[j].Cells[0].Value.ToString() + sep + currentDg.Rows[j].Cells[COL_CONDIZIONE].Value.ToString();
+                        queryParam += currentDg.Rows[j].Cells[COL_NUMERO].Value.ToString() + sep + currentDg.Rows[j].Cells[COL_CONDIZIONE].Value.ToString();
                     else
-                        queryParam += currentDg.Rows[j].Cells[0].Value.ToString() + sep;
+                        queryParam += currentDg.Rows[j].Cells[COL_NUMERO].Value.ToString() + sep;
                     stampate++;
                 }
             }
