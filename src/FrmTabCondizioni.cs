@@ -800,15 +800,15 @@ namespace LordeLor
                     pnl.Size = new System.Drawing.Size(pnl.Size.Width, lbl2.Size.Height + 40);
 
                     Button pulsante;
-                    int ij = 0;
+                    int posizione = 0;
                     // Buttons named in pulsOrd come first, in that order. The remaining keys
-                    // follow, with ij continuing the position count so they stack below.
+                    // follow, with posizione counting on so they stack below.
                     if (pulsOrd != null)
                     {
-                        for (ij = 0; ij < pulsOrd.Length; ij++)
+                        for (posizione = 0; posizione < pulsOrd.Length; posizione++)
                         {
-                            String nome = pulsOrd[ij];
-                            pulsante = stampaPulsante(pulsCol, lbl2, ij, nome, pnl);
+                            String nome = pulsOrd[posizione];
+                            pulsante = stampaPulsante(pulsCol, lbl2, posizione, nome, pnl);
                             // gestione evento
                             pulsante.Click += new EventHandler(rdbTmp_Click);
 
@@ -833,7 +833,7 @@ namespace LordeLor
                         }
                         if (!trovato)
                         {
-                            pulsante = stampaPulsante(pulsCol, lbl2, ij, nome, pnl);
+                            pulsante = stampaPulsante(pulsCol, lbl2, posizione, nome, pnl);
                             // gestione evento
                             pulsante.Click += new EventHandler(rdbTmp_Click);
                             if (pulsante.BackColor == fm.Uc.SfondoExplorerMenu.Colore)
@@ -841,7 +841,7 @@ namespace LordeLor
                                 infoForm.pulsanteSelezionato = nome;
                             }
                             lstButton.Add(pulsante);
-                            ij++;
+                            posizione++;
 
                         }
                     }
@@ -1283,9 +1283,9 @@ namespace LordeLor
                         // is shifted by one for the added column. For example, "Qta:2|Val:3" gives
                         // (Qta,3) and (Val,4).
                         String[] colsGrafici = inf_gen_tab[3].Split(new char[] { ':', '|' });
-                        for (int i1 = 0; i1 < colsGrafici.Length; i1 = i1 + 2)
+                        for (int i = 0; i < colsGrafici.Length; i = i + 2)
                         {
-                            tmp_tabinfo.lstGraph.Add(new GraphInfo(colsGrafici[i1], System.Convert.ToInt32(colsGrafici[i1 + 1]) + 1));
+                            tmp_tabinfo.lstGraph.Add(new GraphInfo(colsGrafici[i], System.Convert.ToInt32(colsGrafici[i + 1]) + 1));
                         }
                     }
 
@@ -1317,10 +1317,10 @@ namespace LordeLor
                             save_records[1] = new string[inf_col_dg[0].Length + 1];
                             save_records[0][0] = "x";
                             save_records[1][0] = "descrizione";
-                            for (int ij = 1; ij < inf_col_dg[0].Length + 1; ij++)
+                            for (int colonna = 1; colonna < inf_col_dg[0].Length + 1; colonna++)
                             {
-                                save_records[0][ij] = inf_col_dg[0][ij - 1];
-                                save_records[1][ij] = inf_col_dg[1][ij - 1];
+                                save_records[0][colonna] = inf_col_dg[0][colonna - 1];
+                                save_records[1][colonna] = inf_col_dg[1][colonna - 1];
                             }
                         }
 
@@ -2215,18 +2215,18 @@ namespace LordeLor
                     trovatoQualcosa = false;
                     posizioneTrovata = 0;
                     celleTrovate = new List<DataGridViewCell>();
-                    for (int i1 = 1; i1 < dg.Columns.Count; i1++)
+                    for (int colonna = 1; colonna < dg.Columns.Count; colonna++)
                     {
-                        if (dg.Columns[i1].Visible)
+                        if (dg.Columns[colonna].Visible)
                         {
                             for (int j = 0; j < dg.Rows.Count; j++)
                             {
                                 if (dg.Rows[j].Visible &&
-                                    dg.Rows[j].Cells[i1].Value != null &&
+                                    dg.Rows[j].Cells[colonna].Value != null &&
                                     dg.Rows[j].Visible &&
-                                    dg.Rows[j].Cells[i1].Value.ToString().ToUpper().Contains(str.ToUpper()))
+                                    dg.Rows[j].Cells[colonna].Value.ToString().ToUpper().Contains(str.ToUpper()))
                                 {
-                                    celleTrovate.Add(dg.Rows[j].Cells[i1]);
+                                    celleTrovate.Add(dg.Rows[j].Cells[colonna]);
                                     trovatoQualcosa = true;
                                 }
                             }
