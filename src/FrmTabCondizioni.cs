@@ -1942,25 +1942,25 @@ namespace LordeLor
                 // other value becomes "Si".
                 if (conditionEdit.tipo == "A")
                 {
-                    DataGridViewCell cellAY = getCell(dg, e.RowIndex, COL_CONDIZIONE);
-                    if (cellAY.Value != null && cellAY.Value.ToString().Length > 0)
+                    DataGridViewCell cellaCond = getCell(dg, e.RowIndex, COL_CONDIZIONE);
+                    if (cellaCond.Value != null && cellaCond.Value.ToString().Length > 0)
                     {
-                        if (cellAY.Value.ToString().ToUpper()[0] == 'S')
+                        if (cellaCond.Value.ToString().ToUpper()[0] == 'S')
                         {
-                            cellAY.Value = "No";
+                            cellaCond.Value = "No";
                         }
-                        else if (cellAY.Value.ToString().ToUpper()[0] == 'N')
+                        else if (cellaCond.Value.ToString().ToUpper()[0] == 'N')
                         {
-                            cellAY.Value = "";
+                            cellaCond.Value = "";
                         }
                         else
                         {
-                            cellAY.Value = "Si";
+                            cellaCond.Value = "Si";
                         }
                     }
                     else
                     {
-                        cellAY.Value = "Si";
+                        cellaCond.Value = "Si";
                     }
                     modificato = true;
                 }
@@ -1982,22 +1982,22 @@ namespace LordeLor
             else if (e.ColumnIndex == COL_AZZERA)
             {
 
-                DataGridViewCell dgvc1 = getCell(dg, e.RowIndex, COL_CONDIZIONE);
+                DataGridViewCell cella = getCell(dg, e.RowIndex, COL_CONDIZIONE);
 
-                if (dgvc1.Value != null && dgvc1.Value != "") { modificato = true; }
-                dgvc1.Value = "";
-                dgvc1 = getCell(dg, e.RowIndex, COL_STAMPA);
+                if (cella.Value != null && cella.Value != "") { modificato = true; }
+                cella.Value = "";
+                cella = getCell(dg, e.RowIndex, COL_STAMPA);
                 // Clearing row 0 resets its value but keeps it ticked.
                 if (e.RowIndex == 0)
                 {
-                    cd = (cellData)dgvc1.Tag;
-                    dgvc1.Value = Resources.tick;
+                    cd = (cellData)cella.Tag;
+                    cella.Value = Resources.tick;
                     cd.valore = 1;
                 }
                 else
                 {
-                    cd = (cellData)dgvc1.Tag;
-                    dgvc1.Value = Resources.tick_bw;
+                    cd = (cellData)cella.Tag;
+                    cella.Value = Resources.tick_bw;
                     cd.valore = 0;
                     modificato = true;
                 }
