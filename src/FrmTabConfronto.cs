@@ -395,7 +395,7 @@ namespace LordeLor
             risultatoLetturaPacchetto[0] = ((int)((cellData)prima[tabp].Grid.Rows[rigap].HeaderCell.Tag).Livello).ToString();
 
             float valore_seconda = 0;
-            bool trovata_prima = true;
+            bool valido = true;
             cellData dati_grafico_Prima = null;
             cellData dati_grafico_Seconda = null;
             int aggiungi = 0;
@@ -428,9 +428,8 @@ namespace LordeLor
                     String valore_prima;
                     String valore_seconda_str;
                     float valore_num_prima;
-                    char tipo = c.Tipo;
                     float incidenza = 0;
-                    trovata_prima = true;
+                    valido = true;
                     if (rigap < 0)
                     {
                         valore_prima = "0"; 
@@ -454,7 +453,7 @@ namespace LordeLor
                         // decimal separator. For example, "1.234,5" parses as 1234.5.
                         if (!float.TryParse(valore_prima.Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]), out valore_num_prima))
                         {
-                            trovata_prima = false;
+                            valido = false;
                         }
                     }
 
@@ -492,9 +491,7 @@ namespace LordeLor
                                 }
                                 if (!float.TryParse(valore_seconda_str.Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]), out valore_seconda))
                                 {
-                                    // Despite its name, trovata_prima is cleared when either side
-                                    // fails to parse.
-                                    trovata_prima = false;
+                                    valido = false;
                                 }
                             }
                         }
@@ -517,7 +514,7 @@ namespace LordeLor
                             }
                             if (!float.TryParse(valore_seconda_str.Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]), out valore_seconda))
                             {
-                                trovata_prima = false;
+                                valido = false;
                             }
                         }
                    
@@ -539,13 +536,13 @@ namespace LordeLor
                             {
                                 if (dati_grafico_Prima != null && dati_grafico_Seconda != null)
                                     risultatoLetturaPacchetto[aggiungi + 1] = 
-                                        ((cellData)dati_grafico_Prima).dati_graf+"#"+((cellData)dati_grafico_Seconda).dati_graf;
+                                        dati_grafico_Prima.dati_graf+"#"+dati_grafico_Seconda.dati_graf;
                                 else if (dati_grafico_Prima != null)
                                     risultatoLetturaPacchetto[aggiungi + 1] =
-                                    ((cellData)dati_grafico_Prima).dati_graf + "#0";
+                                    dati_grafico_Prima.dati_graf + "#0";
                                 else if (dati_grafico_Seconda != null)
                                     risultatoLetturaPacchetto[aggiungi + 1] =
-                                    "0#"+((cellData)dati_grafico_Seconda).dati_graf;
+                                    "0#"+dati_grafico_Seconda.dati_graf;
                                 else
                                     risultatoLetturaPacchetto[aggiungi + 1] =
                                     "0#0";
@@ -556,7 +553,7 @@ namespace LordeLor
                             // Output slots from aggiungi+1 to +5 are: percentage difference, value
                             // difference, incidence, earlier value, later value. The "@" prefix
                             // and the "[a -> b]" suffix carry the shown value and its source pair.
-                            if (trovata_prima)
+                            if (valido)
                             {
                                 risultatoLetturaPacchetto[aggiungi + 5] = valore_seconda_str;
                                 risultatoLetturaPacchetto[aggiungi + 4] = valore_prima;
@@ -682,7 +679,7 @@ namespace LordeLor
         {
             if(max_val_diff[col_tabp] < 0)
             {
-                List<float> l = new List<float>();
+                List<float> diffs = new List<float>();
                 for(int i=0;i<p.Rows.Count;i++)
                     for (int j = 0; j < s.Rows.Count; j++)
                     {
@@ -692,7 +689,7 @@ namespace LordeLor
                             if (float.TryParse(p.Rows[i].Cells[col_tabp].Value.ToString().Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]), out f_p) && 
                                 float.TryParse(s.Rows[j].Cells[col_tabs].Value.ToString().Replace(".", "").Replace(',', (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator.ToCharArray())[0]),out f_s) )
                             {
-                                l.Add(f_s - f_p);
+                                diffs.Add(f_s - f_p);
                             }
                             j = s.Rows.Count;
                         }
@@ -700,13 +697,13 @@ namespace LordeLor
                 // max starts at 0, so when every difference is negative the range is measured from
                 // 0.
                 float max = 0, min;
-                foreach (float el in l)
+                foreach (float el in diffs)
                 {
                     if (el > max)
                         max = el;
                 }
                 min = max;
-                foreach (float el in l)
+                foreach (float el in diffs)
                 {
                     if (el < min)
                         min = el;
@@ -725,13 +722,13 @@ namespace LordeLor
             try
             {
                 frmNuovoGraficoConfrontoDelegate d = new frmNuovoGraficoConfrontoDelegate(fm.nuovoGraficoConfronto);
-                String temp_tabpag = TbcMain.SelectedTab.Text;
+                String titoloTab = TbcMain.SelectedTab.Text;
                 int pos_tabella_prima = 0;
                 int pos_tabella_seconda = 0;
                 // A title missing from a table falls back to that table's first grid.
                 for (int c = 0; c < prima.Count; c++)
                 {
-                    if (prima[c].TitoloTab == temp_tabpag)
+                    if (prima[c].TitoloTab == titoloTab)
                     {
                         pos_tabella_prima = c;
                         break;
@@ -739,7 +736,7 @@ namespace LordeLor
                 }
                 for (int c = 0; c < seconda.Count; c++)
                 {
-                    if (seconda[c].TitoloTab == temp_tabpag)
+                    if (seconda[c].TitoloTab == titoloTab)
                     {
                         pos_tabella_seconda = c;
                         break;
@@ -747,8 +744,8 @@ namespace LordeLor
                 }
 
                 fm.Invoke(d, new object[] { prima[pos_tabella_prima].Grid, seconda[pos_tabella_seconda].Grid, 
-                    infoFormPrima.GenSingoloFormInfo(temp_tabpag),
-                    infoFormSeconda.GenSingoloFormInfo(temp_tabpag),
+                    infoFormPrima.GenSingoloFormInfo(titoloTab),
+                    infoFormSeconda.GenSingoloFormInfo(titoloTab),
                 lstButtonSubStr });
             }
             catch (System.Exception er)
