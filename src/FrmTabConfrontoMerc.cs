@@ -42,8 +42,8 @@ namespace LordeLor
 
 		public FrmTabConfrontoMerc(win_zentefen cn, Tabelle a, Tabelle b, FormMain fm,
 			FormInfo infoFormA, FormInfo infoFormB, string stringQuery) : 
-		base(cn, fm, ZENTEFEN.zentefen.TipoProgressione.asCompare, "Confronto",
-			"", periodi.asPeriodoCorrente, "", "Confronto" + stringQuery)
+		base(cn, fm, ZENTEFEN.zentefen.TipoProgressione.NESSUNA, "Confronto",
+			"", periodi.CONFRONTO, "", "Confronto" + stringQuery)
 		{
 			InitializeComponent();
 
@@ -246,15 +246,15 @@ namespace LordeLor
 			#region sColMax
 
 			int sColMax = 0;
-			for (int i = 0; i < ((DataGridView)prima[tabp].Grid).Columns.Count; i++)
+			for (int i = 0; i < prima[tabp].Grid.Columns.Count; i++)
 			{
-				for (int j = 0; j < ((DataGridView)seconda[tabs].Grid).Columns.Count; j++)
+				for (int j = 0; j < seconda[tabs].Grid.Columns.Count; j++)
 				{
-					if (((DataGridView)prima[tabp].Grid).Columns[i].HeaderCell.Value.ToString() ==
-						((DataGridView)seconda[tabs].Grid).Columns[j].HeaderCell.Value.ToString())
+					if (prima[tabp].Grid.Columns[i].HeaderCell.Value.ToString() ==
+						seconda[tabs].Grid.Columns[j].HeaderCell.Value.ToString())
 					{
 						sColMax++;
-						j = ((DataGridView)seconda[tabs].Grid).Columns.Count;
+						j = seconda[tabs].Grid.Columns.Count;
 					}
 				}
 			}
@@ -263,80 +263,80 @@ namespace LordeLor
 
 			string[][] str = new string[2][];
 
-			List<string> strtmp = new List<string>();
-			List<string> strInfo = new List<string>();
+			List<string> tipi = new List<string>();
+			List<string> colNames = new List<string>();
 
-			for (int i = 0; i < ((DataGridView)prima[tabp].Grid).Columns.Count; i++)
+			for (int i = 0; i < prima[tabp].Grid.Columns.Count; i++)
 			{
-				for (int j = 0; j < ((DataGridView)seconda[tabs].Grid).Columns.Count; j++)
+				for (int j = 0; j < seconda[tabs].Grid.Columns.Count; j++)
 				{
-					if (((DataGridView)prima[tabp].Grid).Columns[i].HeaderCell.Value.ToString() ==
-						((DataGridView)seconda[tabs].Grid).Columns[j].HeaderCell.Value.ToString())
+					if (prima[tabp].Grid.Columns[i].HeaderCell.Value.ToString() ==
+						seconda[tabs].Grid.Columns[j].HeaderCell.Value.ToString())
 					{
-						strtmp.Add(((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString());
-						if (((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() != "c"
-							&& ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() != "x"
-							&& ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() != "%")
+						tipi.Add(((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString());
+						if (((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() != "c"
+							&& ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() != "x"
+							&& ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() != "%")
 						{
-							strInfo.Add("$" + ((DataGridView)prima[tabp].Grid).Columns[i].Name.Replace("\n", " ") + "$[Differenza percentuale]$[V]");
+							colNames.Add("$" + prima[tabp].Grid.Columns[i].Name.Replace("\n", " ") + "$[Differenza percentuale]$[V]");
 						}
 						else
 						{
-							strInfo.Add(((DataGridView)prima[tabp].Grid).Columns[i].Name);
+							colNames.Add(prima[tabp].Grid.Columns[i].Name);
 						}
 
 						#region Differenza Valori
 
-						if (((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
-							|| ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i")
+						if (((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
+							|| ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i")
 						{
-							strtmp.Add(((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString());
-							strInfo.Add("$" + ((DataGridView)prima[tabp].Grid).Columns[i].Name.Replace("\n", " ") + "$[Differenza valori]$[N]");
+							tipi.Add(((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString());
+							colNames.Add("$" + prima[tabp].Grid.Columns[i].Name.Replace("\n", " ") + "$[Differenza valori]$[N]");
 						}
 
 						#endregion Differenza Valori
 
 						#region Incidenza
 
-						if (((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
-							|| ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i")
+						if (((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
+							|| ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i")
 						{
-							strtmp.Add(((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString());
-							strInfo.Add("$" + ((DataGridView)prima[tabp].Grid).Columns[i].Name.Replace("\n", " ") + "$[Incidenza]$[N]");
+							tipi.Add(((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString());
+							colNames.Add("$" + prima[tabp].Grid.Columns[i].Name.Replace("\n", " ") + "$[Incidenza]$[N]");
 						}
 
 						#endregion Incidenza
 
-						if (((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
-							|| ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i"
-							|| ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "%")
+						if (((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
+							|| ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i"
+							|| ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "%")
 						{
-							strtmp.Add(((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString());
-							strInfo.Add("$" + ((DataGridView)prima[tabp].Grid).Columns[i].Name.Replace("\n", " ") + "$[" + infoFormPrima.Periodo + "]$[N]");
+							tipi.Add(((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString());
+							colNames.Add("$" + prima[tabp].Grid.Columns[i].Name.Replace("\n", " ") + "$[" + infoFormPrima.Periodo + "]$[N]");
 						}
 
-						if (((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
-							|| ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i"
-							|| ((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString() == "%")
+						if (((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "f"
+							|| ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "i"
+							|| ((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString() == "%")
 						{
-							strtmp.Add(((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[i].Tag).Tipo.ToString());
-							strInfo.Add("$" + ((DataGridView)prima[tabp].Grid).Columns[i].Name.Replace("\n", " ") + "$[" + infoFormSeconda.Periodo + "]$[N]");
+							tipi.Add(((cellData)prima[tabp].Grid.Rows[rigap].Cells[i].Tag).Tipo.ToString());
+							colNames.Add("$" + prima[tabp].Grid.Columns[i].Name.Replace("\n", " ") + "$[" + infoFormSeconda.Periodo + "]$[N]");
 						}
 
-						j = ((DataGridView)seconda[tabs].Grid).Columns.Count;
+						j = seconda[tabs].Grid.Columns.Count;
 					}
 				}
 			}
-			privateNumPar = strtmp.Count;
+			privateNumPar = tipi.Count;
 
-			str[0] = strtmp.ToArray();
-			str[1] = strInfo.ToArray();
+			str[0] = tipi.ToArray();
+			str[1] = colNames.ToArray();
 
 			#region Ricalcolo differenze valori massime/minime.
 
 			// A value of -1 marks a column spread as not yet computed. The spreads are reset for
 			// every table.
-			max_val_diff = new float[((DataGridView)prima[tabp].Grid).Columns.Count];
+			max_val_diff = new float[prima[tabp].Grid.Columns.Count];
 			for (int i = 0; i < max_val_diff.Length; i++)
 			{
 				max_val_diff[i] = -1;
@@ -462,26 +462,26 @@ namespace LordeLor
 
 			if (rigap < 0)
 			{
-				output[0] = ((int)((cellData)((DataGridView)seconda[tabs].Grid).Rows[rigas].Cells[0].Tag).Livello).ToString();
+				output[0] = ((int)((cellData)seconda[tabs].Grid.Rows[rigas].Cells[0].Tag).Livello).ToString();
 			}
 			else
 			{
-				output[0] = ((int)((cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[0].Tag).Livello).ToString();
+				output[0] = ((int)((cellData)prima[tabp].Grid.Rows[rigap].Cells[0].Tag).Livello).ToString();
 			}
 
 			//Scorro tutti i parametri di visualizzazione delle colonne della PRIMA TabellaControllo
-			for (int c = 0; c < ((DataGridView)prima[tabp].Grid).Columns.Count; c++)
+			for (int c = 0; c < prima[tabp].Grid.Columns.Count; c++)
 			{
 				bool valido = true;
 				int col_tabs = -1;
 				cellData dataCell;
 				if (rigap < 0)
 				{
-					dataCell = (cellData)((DataGridView)seconda[tabs].Grid).Rows[rigas].Cells[c].Tag;
+					dataCell = (cellData)seconda[tabs].Grid.Rows[rigas].Cells[c].Tag;
 				}
 				else
 				{
-					dataCell = (cellData)((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[c].Tag;
+					dataCell = (cellData)prima[tabp].Grid.Rows[rigap].Cells[c].Tag;
 				}
 				if (dataCell.Confronto)
 				{
@@ -500,7 +500,7 @@ namespace LordeLor
 					}
 					else
 					{
-						valprima = ((DataGridView)prima[tabp].Grid).Rows[rigap].Cells[c].Value.ToString();
+						valprima = prima[tabp].Grid.Rows[rigap].Cells[c].Value.ToString();
 						if (valprima.Trim() == "-") { valprima = "0"; }
 						// Cell text uses "." for thousands and "," for decimals. For example,
 						// "1.234,5" becomes 1234.5 before parsing in the current culture.
@@ -515,13 +515,13 @@ namespace LordeLor
 
 					#region Cerco i relativi parametri di SECONDA
 
-					for (int cs = 0; cs < ((DataGridView)seconda[tabs].Grid).Columns.Count; cs++)
+					for (int cs = 0; cs < seconda[tabs].Grid.Columns.Count; cs++)
 					{
-						if (((DataGridView)prima[tabp].Grid).Columns[c].HeaderCell.Value.ToString() ==
-							((DataGridView)seconda[tabs].Grid).Columns[cs].HeaderCell.Value.ToString())
+						if (prima[tabp].Grid.Columns[c].HeaderCell.Value.ToString() ==
+							seconda[tabs].Grid.Columns[cs].HeaderCell.Value.ToString())
 						{
 							col_tabs = cs;
-							cs = ((DataGridView)seconda[tabs].Grid).Columns.Count;
+							cs = seconda[tabs].Grid.Columns.Count;
 						}
 					}
 					// A column whose header is missing from the second grid gets no comparison
@@ -540,7 +540,7 @@ namespace LordeLor
 					}
 					else
 					{
-						valsec = ((DataGridView)seconda[tabs].Grid).Rows[rigas].Cells[col_tabs].Value.ToString();
+						valsec = seconda[tabs].Grid.Rows[rigas].Cells[col_tabs].Value.ToString();
 						if (valsec.Trim() == "-") { valsec = "0"; }
 						if (!float.TryParse(valsec.Replace(".", "").Replace(",",
 							System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out vals))
@@ -551,9 +551,9 @@ namespace LordeLor
 
 					#endregion Cerco i relativi parametri di SECONDA
 
-					((DataGridView)prima[tabp].Grid).Rows[((DataGridView)prima[tabp].Grid).Rows.Count - 1].Cells[c].Value.ToString()
+					prima[tabp].Grid.Rows[prima[tabp].Grid.Rows.Count - 1].Cells[c].Value.ToString()
 						.Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
-					((DataGridView)seconda[tabs].Grid).Rows[((DataGridView)seconda[tabs].Grid).Rows.Count - 1].Cells[col_tabs].Value.ToString()
+					seconda[tabs].Grid.Rows[seconda[tabs].Grid.Rows.Count - 1].Cells[col_tabs].Value.ToString()
 						.Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 
 					#region Calcolo le differenze assolute.
@@ -819,12 +819,12 @@ namespace LordeLor
 
 				// The chart uses the tables whose title matches the selected tab. If no title
 				// matches, index 0 is used.
-				string tt = (TbcMain.SelectedTab.Text);
+				string titoloTab = TbcMain.SelectedTab.Text;
 				int idxSp = 0;
 				int idxSs = 0;
 				for (int i = 0; i < prima.Count; i++)
 				{
-					if (prima[i].TitoloTab == tt)
+					if (prima[i].TitoloTab == titoloTab)
 					{
 						idxSp = i;
 						break;
@@ -832,7 +832,7 @@ namespace LordeLor
 				}
 				for (int j = 0; j < seconda.Count; j++)
 				{
-					if (seconda[j].TitoloTab == tt)
+					if (seconda[j].TitoloTab == titoloTab)
 					{
 						idxSs = j;
 						break;
@@ -840,7 +840,7 @@ namespace LordeLor
 				}
 
 				fm.Invoke(frmNuovoGraficoDel, prima[idxSp].Grid, seconda[idxSs].Grid,
-					infoFormPrima.GenSingoloFormInfo(tt), infoFormSeconda.GenSingoloFormInfo(tt), lstButtonSubStr);
+					infoFormPrima.GenSingoloFormInfo(titoloTab), infoFormSeconda.GenSingoloFormInfo(titoloTab), lstButtonSubStr);
 			}
 			catch (Exception exc)
 			{
