@@ -163,52 +163,51 @@ namespace LordeLor
 
             string[] pag = new string[6];
 
-            ZENTEFEN.WIN.TabInfo i = infoFormPrima.LstTab[tabp];
-            ZENTEFEN.WIN.TabInfo g2 = infoFormSeconda.LstTab[tabs];
+            ZENTEFEN.WIN.TabInfo ti_prima = infoFormPrima.LstTab[tabp];
 
             // Rows from both grids are matched on the text of cell 0. The count is the size of the
             // union. For example, keys {x,y} in A and {y,z} in B give 3 rows.
             int countRigheUnione = 0;
             
             //righe dg_a ci sono in dg_b (per non contarle due volte)
-            bool righe_uguali_tutte = false;
+            bool trovata = false;
             // Each row of A counts once, whether or not it has a match in B.
             for (int a = 0; a < dg_a.Rows.Count; a++)
             {
-                righe_uguali_tutte = false;
+                trovata = false;
                 for (int b = 0; b < dg_b.Rows.Count; b++)
                     if (dg_a.Rows[a].Cells[0].Value.ToString() == dg_b.Rows[b].Cells[0].Value.ToString())
                     {
                             countRigheUnione++;
                             b = dg_b.Rows.Count;
-                            righe_uguali_tutte = true;
+                            trovata = true;
                     }
-                if (!righe_uguali_tutte)
+                if (!trovata)
                     countRigheUnione++;
             }
 
             //righe dg_b che non ci sono in dg_a
             for (int b = 0; b < dg_b.Rows.Count; b++)
             {
-                righe_uguali_tutte = false;
+                trovata = false;
                 for (int a = 0; a < dg_a.Rows.Count; a++)
                     if (dg_a.Rows[a].Cells[0].Value.ToString() == dg_b.Rows[b].Cells[0].Value.ToString())
                     {
-                        righe_uguali_tutte = true;
+                        trovata = true;
                         a = dg_a.Rows.Count;
                     }
-                if (!righe_uguali_tutte)
+                if (!trovata)
                     countRigheUnione++;
             }
 
             pag[0] = countRigheUnione.ToString();
-            pag[1] = i.TitoloTab;
+            pag[1] = ti_prima.TitoloTab;
             pag[2] = "0";
-            pag[3] = i.stringaGrafici;
+            pag[3] = ti_prima.stringaGrafici;
             // These three labels follow the same order as the extra columns built for each numeric
             // column in leggiIntestazioneColonne.
             pag[4] = "Differenza percentuale|Differenza valori|Incidenza";
-            pag[5] = i.tab_appartenenza;
+            pag[5] = ti_prima.tab_appartenenza;
 
             return pag;
         }
@@ -220,7 +219,7 @@ namespace LordeLor
         /// </summary>
         protected override string[][] leggiIntestazioneColonne()
         {
-            int cc = 0;
+            int colonneComuni = 0;
 
             //leggo quante colonne ci sono in comune
             for (int a = 0; a < dg_a.Columns.Count; a++)
@@ -233,7 +232,7 @@ namespace LordeLor
                         ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[b].Tag;
                         if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
                         {
-                            cc++;
+                            colonneComuni++;
                             b = dg_b.Columns.Count;
                         }
                     }
@@ -255,14 +254,11 @@ namespace LordeLor
                 ZENTEFEN.WIN.ColInfo c1 = (ZENTEFEN.WIN.ColInfo)dg_a.Columns[a].Tag;
                 if (c1 != null && c1.TitoloTab == infoFormPrima.LstTab[tabp].TitoloTab) //controllo che non sia il tag della tabella ma della colonna
                 {
-                    bool sd = false;
                     for (int b = 0; b < dg_b.Columns.Count; b++)
                     {
                         ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[b].Tag;
                         if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && c1.TitoloTab == c2.TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
                         {
-                              sd = true;
-
                               // The type is read from the cell tag in row rigap of the first grid.
                               // leggiTabHeader has just reset rigap to 0, so the first row decides
                               // every column's type.
@@ -347,7 +343,7 @@ namespace LordeLor
             int cont_colonne = this.privateNumPar;
 
             int esco_righe = 0; //se conta tutte sono tutte colonne "-"
-            bool pp;
+            bool trovata;
 
             string[] pagina; //stringa di uscita composta da valori come la riga della prima tabella
             string val_p = "";
@@ -360,7 +356,7 @@ namespace LordeLor
 
             ZENTEFEN.cellData clc, clp, cls;
 
-            int aa;
+            int col_b;
             int ss;
 
             #region controllo che le righe nelle tabelle siano uguali
@@ -368,27 +364,27 @@ namespace LordeLor
             {
                 // Scans the first grid from rigap for the next row. Its row key is searched for in
                 // the second grid, and when it is not found rigas is set to -1.
-                for (int b = rigap; b < dg_a.Rows.Count; b++)
+                for (int a = rigap; a < dg_a.Rows.Count; a++)
                 {
-                    pp = false;
+                    trovata = false;
                     for (int s = 0; s < dg_b.Rows.Count; s++)
                     {
-                        if (dg_a.Rows[b].Cells[0].Value.ToString() == dg_b.Rows[s].Cells[0].Value.ToString())
+                        if (dg_a.Rows[a].Cells[0].Value.ToString() == dg_b.Rows[s].Cells[0].Value.ToString())
                         {
 
-                            rigap = b;
+                            rigap = a;
                             rigas = s;
                             s = dg_b.Rows.Count; //esce
-                            b = dg_a.Rows.Count; //esce
-                            pp = true;
+                            a = dg_a.Rows.Count; //esce
+                            trovata = true;
                         }
                     }
                     //non e' stata trovata una riga uguale: la riga della tabella A manca sulla tabella B
-                    if (!pp)
+                    if (!trovata)
                     {
-                        rigap = b;
+                        rigap = a;
                         rigas = -1;
-                        b = dg_a.Rows.Count; //esce
+                        a = dg_a.Rows.Count; //esce
                     }
 
                     // Once the last row of the first grid is reached, rigap moves past the end and
@@ -419,18 +415,18 @@ namespace LordeLor
 
                     for (int b = rigas; b < dg_b.Rows.Count; b++)
                     {
-                        pp = false;
+                        trovata = false;
 
                         for (int p = 0; p < dg_a.Rows.Count; p++)
                         {
                             if (dg_a.Rows[p].Cells[0].Value.ToString() == dg_b.Rows[b].Cells[0].Value.ToString())
                             {
-                                pp = true;
+                                trovata = true;
                                 row_mancanti_su_p--;
                                 p = dg_a.Rows.Count; //esce
                             }
                         }
-                        if (!pp)
+                        if (!trovata)
                         {
                             rigas = b;
                             rigap = -1;
@@ -488,7 +484,7 @@ namespace LordeLor
 
                 if (c1 != null && c1.TitoloTab == infoFormPrima.LstTab[tabp].TitoloTab) //controllo che non sia il tag della tabella ma della colonna
                 {
-                    aa = -1;
+                    col_b = -1;
                     if (a != -1)
                     {
                         //cerco in dg_b le colonne corrispondenti a dg_a
@@ -499,14 +495,14 @@ namespace LordeLor
                                 ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[b].Tag;
                                 if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[b].HeaderCell.Value.ToString())
                                 {
-                                    aa = b;
+                                    col_b = b;
                                     b = dg_b.Columns.Count;
                                 }
                             }
                             // A column with no counterpart in the second grid is skipped, as below.
-                            if (aa == -1)
+                            if (col_b == -1)
                                 continue;
-                            clc = (ZENTEFEN.cellData)dg_b.Rows[rigas].Cells[aa].Tag;
+                            clc = (ZENTEFEN.cellData)dg_b.Rows[rigas].Cells[col_b].Tag;
                         }
                         else
                         {
@@ -567,13 +563,13 @@ namespace LordeLor
                                 ZENTEFEN.WIN.ColInfo c2 = (ZENTEFEN.WIN.ColInfo)dg_b.Columns[ss].Tag;
                                 if (c2 != null && c2.TitoloTab == infoFormSeconda.LstTab[tabs].TitoloTab && dg_a.Columns[a].HeaderCell.Value.ToString() == dg_b.Columns[ss].HeaderCell.Value.ToString())
                                 {
-                                    aa = ss;
+                                    col_b = ss;
                                     ss = dg_b.Columns.Count; //esce
                                 }
                             }
                             // A column with no counterpart in the second grid is skipped without
                             // writing anything and without moving cont_pagina.
-                            if (aa == -1)
+                            if (col_b == -1)
                             {
                                 //non ci sono colonne corrispondenti in dg_b
                                 continue;
@@ -589,8 +585,8 @@ namespace LordeLor
                             }
                             else
                             {
-                                val_s = dg_b.Rows[rigas].Cells[aa].Value.ToString();
-                                cls = (ZENTEFEN.cellData)dg_b.Rows[rigas].Cells[aa].Tag;
+                                val_s = dg_b.Rows[rigas].Cells[col_b].Value.ToString();
+                                cls = (ZENTEFEN.cellData)dg_b.Rows[rigas].Cells[col_b].Tag;
 
                                 if (val_s.Trim() == "-")
                                     val_s = "0";
@@ -625,11 +621,11 @@ namespace LordeLor
 
                         if (a != -1)
                         {
-                            string strp = ((string)dg_a.Rows[dg_a.Rows.Count - 1].Cells[a].Value.ToString()).Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
-                            string strs = ((string)dg_b.Rows[dg_b.Rows.Count - 1].Cells[aa].Value.ToString()).Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator); ;
+                            string strp = dg_a.Rows[dg_a.Rows.Count - 1].Cells[a].Value.ToString().Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+                            string strs = dg_b.Rows[dg_b.Rows.Count - 1].Cells[col_b].Value.ToString().Replace(".", "").Replace(",", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                             // The spread of the column's differences is used as the divisor for
                             // incidence.
-                            val_diff = calcolaDiff2(dg_a, dg_b, a, aa);
+                            val_diff = calcolaDiff2(dg_a, dg_b, a, col_b);
                         }
 
                         switch (clc.Tipo)
@@ -785,11 +781,11 @@ namespace LordeLor
             //attivo la finestra grafici del frame
             try
             {
-                FrmTabConfronto.frmNuovoGraficoConfrontoDelegate o = new FrmTabConfronto.frmNuovoGraficoConfrontoDelegate(this.fm.nuovoGraficoConfronto);
+                FrmTabConfronto.frmNuovoGraficoConfrontoDelegate frmNuovoGraficoDel = new FrmTabConfronto.frmNuovoGraficoConfrontoDelegate(this.fm.nuovoGraficoConfronto);
                 String nomeTabella = get_current_button().Text;
                 string gruppo = ((ZENTEFEN.WIN.TabInfo)get_current_button().Tag).tab_appartenenza;
 
-                fm.Invoke(o, infoFormPrima.dg_hash[gruppo], infoFormSeconda.dg_hash[gruppo], infoFormPrima.GenSingoloFormInfo(nomeTabella), infoFormSeconda.GenSingoloFormInfo(nomeTabella), lstButtonSubStr);
+                fm.Invoke(frmNuovoGraficoDel, infoFormPrima.dg_hash[gruppo], infoFormSeconda.dg_hash[gruppo], infoFormPrima.GenSingoloFormInfo(nomeTabella), infoFormSeconda.GenSingoloFormInfo(nomeTabella), lstButtonSubStr);
             }
             catch (Exception ecc)
             {
