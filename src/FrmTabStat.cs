@@ -225,7 +225,7 @@ namespace LordeLor
         public virtual void visualizzaTabellaV2()
         {
             Regex regex = new Regex("\\[.*\\]");
-            Regex regex2 = new Regex("\\$\\[.*\\]");
+            Regex regexGruppo = new Regex("\\$\\[.*\\]");
             Font font = new Font("Arial", 10F, FontStyle.Regular, GraphicsUnit.Point, 0);
             DataGridViewCellStyle stNormale = new DataGridViewCellStyle() { Font = font, Padding = new Padding(4, 0, 4, 0) };
             DataGridViewCellStyle stTotale = new DataGridViewCellStyle(stNormale) { Font = new Font(font, FontStyle.Bold) };
@@ -316,7 +316,7 @@ namespace LordeLor
                         col.Visible = (l != 0 && dati[0][l] != "x");
                         // "$titolo[sub]$[gruppo]$[V]": pulsante del gruppo, pulsante della
                         // sottocolonna, visibile all'inizio solo con V.
-                        Match match = regex2.Match(nome);
+                        Match match = regexGruppo.Match(nome);
                         if (nome.StartsWith("$") && match.Success)
                         {
                             string titoloCol = nome.Remove(match.Index).TrimStart('$');
@@ -622,15 +622,15 @@ namespace LordeLor
                         pnl.Location = new Point(4, btnConfronto.Location.Y + btnConfronto.Size.Height + 15);
                     pnl.Size = new Size(pnlOp.Size.Width - 4, 10);
                     pnlOp.Controls.Add(pnl);
-                    Label lbl2 = new Label();
+                    Label lblGruppi = new Label();
                     if (pulsColSub.Count > 0 || GetType() == typeof(FrmTabConfronto))
-                        lbl2.Text = "Tipo confronto (ctrl+click per selezionare piu' colonne):";
+                        lblGruppi.Text = "Tipo confronto (ctrl+click per selezionare piu' colonne):";
                     else
-                        lbl2.Text = "Colonne (ctrl+click per selezionare piu' colonne):";
-                    lbl2.Height = 43;
-                    lbl2.Location = new Point(0, 2);
-                    pnl.Controls.Add(lbl2);
-                    pnl.Size = new Size(pnl.Size.Width, lbl2.Size.Height + 40);
+                        lblGruppi.Text = "Colonne (ctrl+click per selezionare piu' colonne):";
+                    lblGruppi.Height = 43;
+                    lblGruppi.Location = new Point(0, 2);
+                    pnl.Controls.Add(lblGruppi);
+                    pnl.Size = new Size(pnl.Size.Width, lblGruppi.Size.Height + 40);
 
                     List<string> nomi = new List<string>();
                     if (pulsOrd != null)
@@ -644,7 +644,7 @@ namespace LordeLor
                     {
                         if (pulsCol[nomi[i]] == null)
                             continue;
-                        Button pulsante = stampaPulsante(pulsCol, lbl2, lstButton.Count, nomi[i], pnl);
+                        Button pulsante = stampaPulsante(pulsCol, lblGruppi, lstButton.Count, nomi[i], pnl);
                         pulsante.Click += new EventHandler(rdbTmp_Click);
                         // Un pulsante evidenziato ha tutte le colonne visibili.
                         if (pulsante.BackColor == fm.Uc.SfondoExplorerMenu.Colore)
@@ -656,11 +656,11 @@ namespace LordeLor
                         sfora = true;
                         cb = new ComboBox();
                         cb.DropDownStyle = ComboBoxStyle.DropDownList;
-                        cb.Location = new Point(0, lbl2.Size.Height + 2);
+                        cb.Location = new Point(0, lblGruppi.Size.Height + 2);
                         cb.Size = new Size(pnl.Size.Width, cb.Height);
                         cb.DropDownWidth = pnl.Size.Width + 50;
                         cb.SelectedIndexChanged += new EventHandler(this.cb_SelectedIndexChanged);
-                        pnl.Size = new Size(pnl.Width, cb.Size.Height + lbl2.Size.Height);
+                        pnl.Size = new Size(pnl.Width, cb.Size.Height + lblGruppi.Size.Height);
                         pnl.Controls.Add(cb);
                         // I pulsanti restano in lstButton: visualizzaColonne ne legge testo e Tag.
                         foreach (Button b in lstButton)
@@ -795,8 +795,8 @@ namespace LordeLor
 
         void menuTmpScopri_Click(object sender, EventArgs e)
         {
-            foreach (DataGridViewColumn dvc1 in dg_hide_cols)
-                dvc1.Visible = true;
+            foreach (DataGridViewColumn dvc in dg_hide_cols)
+                dvc.Visible = true;
             dg_hide_cols.Clear();
         }
 
@@ -1153,11 +1153,11 @@ namespace LordeLor
                     {
                         if (!dgvr.Visible)
                             continue;
-                        for (int i1 = -1; i1 < dg.Columns.Count; i1++)
+                        for (int colonna = -1; colonna < dg.Columns.Count; colonna++)
                         {
-                            if (i1 == 0 || (i1 > 0 && !dg.Columns[i1].Visible))
+                            if (colonna == 0 || (colonna > 0 && !dg.Columns[colonna].Visible))
                                 continue;
-                            DataGridViewCell cella = (i1 < 0) ? (DataGridViewCell)dgvr.HeaderCell : dgvr.Cells[i1];
+                            DataGridViewCell cella = (colonna < 0) ? (DataGridViewCell)dgvr.HeaderCell : dgvr.Cells[colonna];
                             if (cella.Value != null && cella.Value.ToString().ToUpper().Contains(str.ToUpper()))
                             {
                                 celleTrovate.Add(cella);
