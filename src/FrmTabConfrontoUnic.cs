@@ -137,7 +137,7 @@ namespace LordeLor
         /// </summary>
         protected override string[] leggiTabHeader()
         {
-            //controllo che le tabelle siano center confronto effettivamente comprabili
+            //controllo che le tabelle siano per il confronto effettivamente comparabili
             bool cerca = true;
 
             while (cerca)
@@ -523,7 +523,7 @@ namespace LordeLor
                         float val_diff = 0;
                         possibileDiff = true;
 
-                        #region primo value
+                        #region primo valore
                         if (rigap < 0)
                         {
                             // A row missing from the first grid counts as 0 for the first period.
@@ -554,7 +554,7 @@ namespace LordeLor
                             }
                         }
                         #endregion
-                        #region secondo value
+                        #region secondo valore
                         if (a != -1)
                         {
                             //controllo se la colonna ha un corrispondente su dg_b
@@ -748,7 +748,7 @@ namespace LordeLor
             else
                 rigap++;
             
-            //se le righe sono tutte value, esco
+            //se le righe sono tutte vuote, esco
             if ((esco_righe == pagina.Length - 4))
                 return new string[0];
 
