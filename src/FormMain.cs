@@ -142,25 +142,25 @@ namespace LordeLor {
                 // A window whose Text is still empty gets no button on this pass; it is picked up
                 // on a later tick once it has a title.
                 if ((bool)c.Invoke(f, new object[] { item.infoForm.StringQuery }) == false && item.Text != "") {
-                    TaskItem kk = new TaskItem();
-                    kk.CustomSettings.HotLinkColor = System.Drawing.Color.Navy;
-                    kk.CustomSettings.LinkColor = System.Drawing.Color.Black;
+                    TaskItem pulsante = new TaskItem();
+                    pulsante.CustomSettings.HotLinkColor = System.Drawing.Color.Navy;
+                    pulsante.CustomSettings.LinkColor = System.Drawing.Color.Black;
 
                     // The menu is made on the panel's thread, where Mono shows it.
-                    ContextMenuStrip cs = (ContextMenuStrip)c.Invoke((Func<ContextMenuStrip>)(() => new ContextMenuStrip()));
-                    ToolStripMenuItem cus = new ToolStripMenuItem("Chiudi");
-                    cus.Tag = kk;
-                    cus.Click += new EventHandler(chiudiToolStripMenuItem_Click);
-                    cs.Items.Add(cus);
+                    ContextMenuStrip menu = (ContextMenuStrip)c.Invoke((Func<ContextMenuStrip>)(() => new ContextMenuStrip()));
+                    ToolStripMenuItem voceChiudi = new ToolStripMenuItem("Chiudi");
+                    voceChiudi.Tag = pulsante;
+                    voceChiudi.Click += new EventHandler(chiudiToolStripMenuItem_Click);
+                    menu.Items.Add(voceChiudi);
 
-                    kk.ContextMenuStrip = cs;
-                    kk.Click += new EventHandler(finestraSingleToolStripMenuItem_Click);
-                    kk.Text = item.Text;
+                    pulsante.ContextMenuStrip = menu;
+                    pulsante.Click += new EventHandler(finestraSingleToolStripMenuItem_Click);
+                    pulsante.Text = item.Text;
                     // This Tag is what the removal pass and formInList compare with StringQuery.
-                    kk.Tag = item.infoForm.StringQuery;
+                    pulsante.Tag = item.infoForm.StringQuery;
 
                     frmAggiungiControlloDelegate g = new frmAggiungiControlloDelegate(c.aggiungiControllo);
-                    c.Invoke(g, new object[] { kk });
+                    c.Invoke(g, new object[] { pulsante });
                 }
             }
 
@@ -204,9 +204,9 @@ namespace LordeLor {
         /// <summary>
         /// Returns true when a button already carries this StringQuery in its Tag.
         /// </summary>
-        private bool formInList(string title) {
+        private bool formInList(string stringQuery) {
             foreach (object item in expFinestre.Items) {
-                if ((string)(((TaskItem)item).Tag) == title) {
+                if ((string)(((TaskItem)item).Tag) == stringQuery) {
                     return true;
                 }
             }
@@ -379,9 +379,9 @@ namespace LordeLor {
                         Release();
                         return null;
                     } else {
-                        FrmStdStat oo = leggiRisposta(queryParam + ((int)frmGetPer.DataSelez.Periodo).ToString() + frmGetPer.DataSelez.GetDataInizio01() + ((frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.mese || frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.aggiorna_anno) ? frmGetPer.DataSelez.GetDataFine01() : ""));
+                        FrmStdStat finestra = leggiRisposta(queryParam + ((int)frmGetPer.DataSelez.Periodo).ToString() + frmGetPer.DataSelez.GetDataInizio01() + ((frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.mese || frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.aggiorna_anno) ? frmGetPer.DataSelez.GetDataFine01() : ""));
                         Release();
-                        return oo;
+                        return finestra;
                     }
                 } catch (Exception e) {
                     // A communication exception closes every result window and ends this thread's
@@ -404,7 +404,7 @@ namespace LordeLor {
         /// hands the reply's ParamQuery back to it.
         /// </summary>
         private FrmStdStat inviaRichiestaCond(string queryParam, FormGetPeriodo frmGetPer, FrmTabCondizioni frmCaller) {
-            FrmStdStat ff;
+            FrmStdStat finestra;
             bool ret = false;
             Wait();
             if (frmGetPer.visualizza_dialogo && frmGetPer.ShowDialog() != DialogResult.OK) {
@@ -427,14 +427,14 @@ namespace LordeLor {
                         Release();
                         return null;
                     } else {
-                        ff = leggiRisposta(queryParam + ((int)frmGetPer.DataSelez.Periodo).ToString() + frmGetPer.DataSelez.GetDataInizio01() + ((frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.mese || frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.aggiorna_anno) ? frmGetPer.DataSelez.GetDataFine01() : ""), frmCaller);
+                        finestra = leggiRisposta(queryParam + ((int)frmGetPer.DataSelez.Periodo).ToString() + frmGetPer.DataSelez.GetDataInizio01() + ((frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.mese || frmGetPer.DataSelez.Periodo == ZENTEFEN.GesData.periodi.aggiorna_anno) ? frmGetPer.DataSelez.GetDataFine01() : ""), frmCaller);
                         // Only searches started from a FrmTabCondizioni save their query back to
                         // it.
                         if (frmCaller != null) {
-                            frmCaller.SalvaQueryFile(ff.infoForm.ParamQuery.Replace("starch", "Fstarch"));
+                            frmCaller.SalvaQueryFile(finestra.infoForm.ParamQuery.Replace("starch", "Fstarch"));
                         }
                         Release();
-                        return ff;
+                        return finestra;
                     }
                 } catch (Exception e) {
                     MessageBox.Show("Errore di comunicazione con il server.\n\nDescrizione: " + e.Message, "Errore di comunicazione", MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -692,14 +692,14 @@ namespace LordeLor {
         /// forms the duplicate key after the query.
         /// </summary>
         public void nuovaQuery(string query, object[] param) {
-            string mio_silenzio_string = "";
+            string param_concatenati = "";
             foreach (var item in param) {
-                mio_silenzio_string += (string)item;
+                param_concatenati += (string)item;
             }
 
-            if (controllaFinestreUguali(query + mio_silenzio_string)) {
+            if (controllaFinestreUguali(query + param_concatenati)) {
                 cn.WriteCommand(query, param);
-                leggiRisposta(query + mio_silenzio_string);
+                leggiRisposta(query + param_concatenati);
             }
         }
 
@@ -812,12 +812,12 @@ namespace LordeLor {
             // line.
             temaCorrente = ueCfg.TemaCorrente;
 
-            ToolStripMenuItem ciccio;
+            ToolStripMenuItem voceTema;
             foreach (ZENTEFENColor item in ucs) {
-                ciccio = new ToolStripMenuItem();
-                ciccio.Text = item.Name;
-                ciccio.Click += new EventHandler(itemMenuTemi_Click);
-                cmsTemi.Items.Add(ciccio);
+                voceTema = new ToolStripMenuItem();
+                voceTema.Text = item.Name;
+                voceTema.Click += new EventHandler(itemMenuTemi_Click);
+                cmsTemi.Items.Add(voceTema);
             }
 
             // The counters go down with each use. Once one reaches zero, its item drops the
@@ -861,9 +861,9 @@ namespace LordeLor {
         }
 
         private void itemMenuTemi_Click(object sender, EventArgs e) {
-            ToolStripMenuItem a = (ToolStripMenuItem)sender;
+            ToolStripMenuItem voce = (ToolStripMenuItem)sender;
 
-            temaCorrente = a.Text;
+            temaCorrente = voce.Text;
         }
 
         private void tskTemi_Click(object sender, EventArgs e) {
