@@ -89,10 +89,10 @@ namespace LordeLor
 		/// <returns></returns>
 		public frmTd Add(Form frm, Thread td)
 		{
-			frmTd obj = new frmTd(frm, td);
-			frmTdArray.Add(obj);
+			frmTd nuovo = new frmTd(frm, td);
+			frmTdArray.Add(nuovo);
 
-			return obj;
+			return nuovo;
 		}
 
 
