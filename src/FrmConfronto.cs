@@ -65,7 +65,7 @@ namespace LordeLor
 			// restored on every early return.
 			this.Visible=false;
 			FrmStdStat frmA;
-			frmTd teTA=null;
+			frmTd frmTdConfronto=null;
 			if(lstAll.SelectedItems.Count==1)
 			{
 				FrmStdStat frmMod=null;
@@ -133,7 +133,7 @@ namespace LordeLor
 				// "Q1" and "Q2" it is "ConfrontoQ1Q2". The reverse order gives a different key.
 				if(this.fm.controllaFinestreUguali("Confronto"+frmA1.infoForm.StringQuery+frmA2.infoForm.StringQuery))
 				{
-					teTA=this.frmList.Add(new FrmTabConfrontoUnic(cn,frmA1.LTabelle,frmA2.LTabelle,fm,
+					frmTdConfronto=this.frmList.Add(new FrmTabConfrontoUnic(cn,frmA1.LTabelle,frmA2.LTabelle,fm,
 						frmA1.infoForm,frmA2.infoForm,
 						frmA1.infoForm.StringQuery + frmA2.infoForm.StringQuery),
 						new Thread(new ParameterizedThreadStart(newThread)));
@@ -145,7 +145,7 @@ namespace LordeLor
 				FrmTabStat frmA2=(FrmTabStat)frmA;
 				if(this.fm.controllaFinestreUguali("Confronto"+frmA1.infoForm.StringQuery+frmA2.infoForm.StringQuery))
 				{
-					teTA=this.frmList.Add(new FrmTabConfronto(cn,frmA1.LTabelle,frmA2.LTabelle,fm,
+					frmTdConfronto=this.frmList.Add(new FrmTabConfronto(cn,frmA1.LTabelle,frmA2.LTabelle,fm,
 						frmA1.infoForm,frmA2.infoForm,
 						frmA1.infoForm.StringQuery + frmA2.infoForm.StringQuery),
 						new Thread(new ParameterizedThreadStart(newThread)));
@@ -158,7 +158,7 @@ namespace LordeLor
 
 				if(this.fm.controllaFinestreUguali("Confronto"+frmA1.infoForm.StringQuery+frmA2.infoForm.StringQuery))
 				{
-					teTA=this.frmList.Add(new FrmTabConfrontoMerc(cn,frmA1.LTabelle,frmA2.LTabelle,fm,
+					frmTdConfronto=this.frmList.Add(new FrmTabConfrontoMerc(cn,frmA1.LTabelle,frmA2.LTabelle,fm,
 						frmA1.infoForm,frmA2.infoForm,
 						frmA1.infoForm.StringQuery + frmA2.infoForm.StringQuery),
 						new Thread(new ParameterizedThreadStart(newThread)));
@@ -171,7 +171,7 @@ namespace LordeLor
 						
 				if(this.fm.controllaFinestreUguali("Confronto"+frmA1.infoForm.StringQuery+frmA2.infoForm.StringQuery))
 				{
-					teTA=this.frmList.Add(new FrmStatConfronto(cn,frmA1.UcStats,frmA2.UcStats,fm,
+					frmTdConfronto=this.frmList.Add(new FrmStatConfronto(cn,frmA1.UcStats,frmA2.UcStats,fm,
 						frmA1.infoForm.StringQuery + frmA2.infoForm.StringQuery),
 						new Thread(new ParameterizedThreadStart(newThread)));
 				}
@@ -180,11 +180,11 @@ namespace LordeLor
 			{
 				throw new Exception("Form non previsto"+frmA.GetType().ToString());
 			}
-			// teTA stays null when the same comparison is already open.
-			if(teTA != null)
+			// frmTdConfronto stays null when the same comparison is already open.
+			if(frmTdConfronto != null)
 			{
 				cn.RlsLock();
-				teTA.td.Start(teTA.frm);
+				frmTdConfronto.td.Start(frmTdConfronto.frm);
 			}
 			this.Cursor=Cursors.Default;
 		}
