@@ -276,9 +276,9 @@ namespace LordeLor
 					sFormatLeft.Alignment = StringAlignment.Near;
 
 					rect = new RectangleF(
-											(float)x,
-											(float)y,
-											(float)width - (float)right - (float)x,
+											x,
+											y,
+											width - right - x,
 											g.MeasureString(nome_farmacia, farmaciaFont).Height);
 
 					g.DrawString(nome_farmacia,
@@ -295,13 +295,13 @@ namespace LordeLor
 			stringFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit | StringFormatFlags.NoClip;
 			stringFormat.Alignment = StringAlignment.Center;
 
-			float currTop = (float)y;
+			float currTop = y;
 
 			RectangleF r;
 			r = new RectangleF(
-								(float)x,
+								x,
 								currTop,
-								(float)width - (float)right - (float)x,
+								width - right - x,
 								g.MeasureString(theTitleText, titoloFont).Height);
 
 			// Page numbers are added only when not zero; this form always passes 0.
