@@ -190,10 +190,7 @@ namespace LordeLor
         public void SetStatsRealTime()
         {
             // Today's date as yyyyMMdd; display_stat appends the "00" suffix to build the key.
-            DateTime now = new DateTime();
-            now = DateTime.Now;
-            string data_stat = now.ToString("yyyyMMdd");
-            this.display_stat(data_stat);
+            this.display_stat(DateTime.Now.ToString("yyyyMMdd"));
         }
 
         /// <summary>
