@@ -48,14 +48,14 @@ namespace LordeLor
 
             cn.inviaQuery(query);
 
-            TipologiaForm t; ZENTEFEN.zentefen.TipoProgressione p; string s; periodi per; string dal; string al;
+            TipologiaForm tipo; ZENTEFEN.zentefen.TipoProgressione prog; string idConfronto; periodi periodo; string data; string paramQuery;
 
-            cn.leggiInfoQuery(out t, out p, out s, out per, out dal, out al);
+            cn.leggiInfoQuery(out tipo, out prog, out idConfronto, out periodo, out data, out paramQuery);
 
-            if (p == ZENTEFEN.zentefen.TipoProgressione.nessuna)
+            if (prog == ZENTEFEN.zentefen.TipoProgressione.nessuna)
             { pr.Visible = false; }
 
-            if (p == ZENTEFEN.zentefen.TipoProgressione.layout)
+            if (prog == ZENTEFEN.zentefen.TipoProgressione.layout)
 
             {
                 int avanzamento = 0;
@@ -85,7 +85,7 @@ namespace LordeLor
 
 
                     // With row progression, progress is awaited again before each table's header.
-                    if (p == ZENTEFEN.zentefen.TipoProgressione.righe)
+                    if (prog == ZENTEFEN.zentefen.TipoProgressione.righe)
                     {
                         int avanzamento = 0;
                         while (avanzamento != 100)
@@ -117,17 +117,17 @@ namespace LordeLor
                         for (int i = 0; i < NumeroRighe; i++)
                         {  // giro sulle righe
 
-                            string[] tmp = cn.leggiRiga();
+                            string[] riga = cn.leggiRiga();
 
                             // Fields 0 and 1 are skipped. Field 2 is the key and fields 3 onward
                             // become values.
-                            string key = tmp[2];
+                            string key = riga[2];
 
-                            string[] val = new string[tmp.Length - 3];
+                            string[] val = new string[riga.Length - 3];
 
-                            for (int z = 3; z < tmp.Length; z++)
+                            for (int z = 3; z < riga.Length; z++)
                             {
-                                val[z - 3] = tmp[z];
+                                val[z - 3] = riga[z];
                             }
 
                             // The key is stored trimmed, but the display text uses it untrimmed.
