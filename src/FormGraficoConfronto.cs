@@ -69,8 +69,8 @@ namespace LordeLor
                 List<string> lstString = new List<string>();
                 GraphInfo[] gi = new GraphInfo[2];
                 Button rdbTmp;
-                int valx;
-                int cntax = 0;
+                int indiceSecondo;
+                int ultimoPrimo = 0;
                 Panel pnl = new Panel();
                 pnl.Location = new Point(10, combo_tipo_grafico.Location.Y + combo_tipo_grafico.Size.Height + 15);
                 pnl.Size = new Size(btnPrint.Size.Width - 2, 10);
@@ -85,16 +85,16 @@ namespace LordeLor
 
                 for (int i = 0; i < this.lstGraph.Count; i++)
                 {
-                    valx = -1;
+                    indiceSecondo = -1;
                     // This looks for a chart in the second period whose column header matches this
                     // first-period chart. Setting i2 to Count ends the search at the first match.
-                    // valx stays -1 when there is no match, and the second slot of the pair is
+                    // indiceSecondo stays -1 when there is no match, and the second slot of the pair is
                     // then null.
                     for (int i2 = 0; i2 < formInfoSecondo.LstTab[0].lstGraph.Count; i2++)
                     {
                         if (dg.Columns[formInfoPrimo.LstTab[0].lstGraph[i].NumCol - 1].HeaderText == dg2.Columns[formInfoSecondo.LstTab[0].lstGraph[i2].NumCol - 1].HeaderText)
                         {
-                            valx = i2;
+                            indiceSecondo = i2;
                             i2 = formInfoSecondo.LstTab[0].lstGraph.Count;
                         }
                     }
@@ -107,9 +107,9 @@ namespace LordeLor
                     rdbTmp.MaximumSize = new Size(pnl.Size.Width, rdbTmp.Size.Height);
                     gi = new GraphInfo[2];
                     gi[0] = formInfoPrimo.LstTab[0].lstGraph[i];
-                    if (valx != -1)
+                    if (indiceSecondo != -1)
                     {
-                        gi[1] = formInfoSecondo.LstTab[0].lstGraph[valx];
+                        gi[1] = formInfoSecondo.LstTab[0].lstGraph[indiceSecondo];
                     }
                     else
                     {
@@ -123,42 +123,42 @@ namespace LordeLor
                     pnl.Controls.Add(rdbTmp);
                     lstString.Add(rdbTmp.Text);
                     lstButton.Add(rdbTmp);
-                    // cntax keeps the index of the last first-period button, so buttons that exist
+                    // ultimoPrimo keeps the index of the last first-period button, so buttons that exist
                     // only in the second period are placed after it.
-                    cntax = i;
+                    ultimoPrimo = i;
                 }
 
                 // The first button is selected at once so that a chart is drawn on opening. This
                 // throws when there are no charts, and the catch then closes the form.
                 rdbTmp_Click(lstButton[0], null);
 
-                bool stop;
-                int cntaxcax = 0;
+                bool trovato;
+                int aggiunti = 0;
 
                 // Charts from the second period whose header is not among the first-period buttons
                 // get their own button. Their pair has a null first slot, so only the second grid
                 // supplies data and title.
                 for (int i = 0; i < formInfoSecondo.LstTab[0].lstGraph.Count; i++)
                 {
-                    stop = false;
+                    trovato = false;
                     for (int i3 = 0; i3 < lstString.Count; i3++)
                     {
                         if (lstString[i3] == dg2.Columns[formInfoSecondo.LstTab[0].lstGraph[i].NumCol - 1].HeaderText)
                         {
-                            stop = true;
+                            trovato = true;
                             i3 = lstString.Count;
                         }
                     }
-                    if (!stop)
+                    if (!trovato)
                     {
                         rdbTmp = new Button();
                         rdbTmp.FlatStyle = FlatStyle.Flat;
                         rdbTmp.Size = new Size(pnl.Size.Width, 36);
                         rdbTmp.BackColor = fm.Uc.SfondoFinestra.Colore;
                         rdbTmp.Text = dg2.Columns[formInfoSecondo.LstTab[0].lstGraph[i].NumCol - 1].HeaderText;
-                        // The extra buttons follow the last first-period button (cntax), one after
-                        // the other (cntaxcax).
-                        rdbTmp.Location = new Point(0, 2 + (rdbTmp.Size.Height + 1) * cntaxcax + (rdbTmp.Size.Height + 1) * (cntax + 1) + lbl.Size.Height);
+                        // The extra buttons follow the last first-period button (ultimoPrimo), one after
+                        // the other (aggiunti).
+                        rdbTmp.Location = new Point(0, 2 + (rdbTmp.Size.Height + 1) * aggiunti + (rdbTmp.Size.Height + 1) * (ultimoPrimo + 1) + lbl.Size.Height);
                         pnl.Size = new Size(pnl.Size.Width, pnl.Size.Height + rdbTmp.Size.Height + 1 + lbl.Size.Height + 2);
 
                         rdbTmp.MaximumSize = new Size(pnl.Size.Width, rdbTmp.Size.Height);
@@ -171,7 +171,7 @@ namespace LordeLor
                         pnl.Controls.Add(rdbTmp);
 
                         lstButton.Add(rdbTmp);
-                        cntaxcax++;
+                        aggiunti++;
                     }
                 }
 
@@ -193,24 +193,24 @@ namespace LordeLor
                     p.Controls.Add(lbl);
 
                     Hashtable pnlDinamici = new Hashtable();
-                    Hashtable appo = new Hashtable();
-                    int p2 = 0;
-                    foreach (string lstTmp in lstSubButton)
+                    Hashtable pulsantiSottovoce = new Hashtable();
+                    int indiceSub = 0;
+                    foreach (string sottovoce in lstSubButton)
                     {
-                        rdbTmp = generaPulsanteSub(p, p2, lbl, lstTmp);
-                        p2++;
+                        rdbTmp = generaPulsanteSub(p, indiceSub, lbl, sottovoce);
+                        indiceSub++;
                     }
 
                     int _maxSub = 0;
-                    Hashtable cnta = new Hashtable();
+                    Hashtable graficiSottovoce = new Hashtable();
                     int height = 0;
 
                     foreach (GraphInfo[] gii in lstGraph)
                     {
-                        foreach (string lstTmp in lstSubButton)
+                        foreach (string sottovoce in lstSubButton)
                         {
                             // The sub-item text is escaped, so it is matched as plain text.
-                            Regex reg = new Regex("\\[" + Regex.Escape(lstTmp) + "\\]");
+                            Regex reg = new Regex("\\[" + Regex.Escape(sottovoce) + "\\]");
                             Match mch;
 
                             if (gii[0] != null)
@@ -219,28 +219,28 @@ namespace LordeLor
                                 mch = reg.Match(dg2.Columns[gii[1].NumCol - 1].HeaderText);
                             if (mch.Success)
                             {
-                                if (appo[lstTmp] == null)
+                                if (pulsantiSottovoce[sottovoce] == null)
                                 {
-                                    appo[lstTmp] = new List<Button>();
+                                    pulsantiSottovoce[sottovoce] = new List<Button>();
                                 }
 
-                                if (pnlDinamici[lstTmp] == null)
+                                if (pnlDinamici[sottovoce] == null)
                                 {
-                                    pnlDinamici[lstTmp] = creaPannello(p, lstTmp, (List<Button>)appo[lstTmp]);
+                                    pnlDinamici[sottovoce] = creaPannello(p, sottovoce, (List<Button>)pulsantiSottovoce[sottovoce]);
                                 }
                                 // height ends up as the Y position of the last panel used. It is
                                 // then the starting point for the space check below.
-                                height = ((Panel)pnlDinamici[lstTmp]).Location.Y;
-                                generaPulsanteSubSubConfronto(gii[0] != null ? dg1 : dg2, (List<Button>)appo[lstTmp], (Panel)pnlDinamici[lstTmp], gii);
+                                height = ((Panel)pnlDinamici[sottovoce]).Location.Y;
+                                generaPulsanteSubSubConfronto(gii[0] != null ? dg1 : dg2, (List<Button>)pulsantiSottovoce[sottovoce], (Panel)pnlDinamici[sottovoce], gii);
 
-                                if (cnta[lstTmp] == null)
+                                if (graficiSottovoce[sottovoce] == null)
                                 {
-                                    cnta[lstTmp] = 0;
+                                    graficiSottovoce[sottovoce] = 0;
                                 }
-                                cnta[lstTmp] = (int)cnta[lstTmp] + 1;
-                                if (_maxSub < (int)cnta[lstTmp])
+                                graficiSottovoce[sottovoce] = (int)graficiSottovoce[sottovoce] + 1;
+                                if (_maxSub < (int)graficiSottovoce[sottovoce])
                                 {
-                                    _maxSub = (int)cnta[lstTmp];
+                                    _maxSub = (int)graficiSottovoce[sottovoce];
                                 }
                             }
                         }
@@ -277,9 +277,9 @@ namespace LordeLor
             // Each panel of buttons becomes a drop-down. The items keep the order of the buttons,
             // and the Tag list at the same index keeps the chart pair, which
             // cb_SelectedIndexChanged relies on.
-            foreach (string p1 in lstPanelButton.Keys)
+            foreach (string sottovoce in lstPanelButton.Keys)
             {
-                Panel p = (Panel)lstPanel[p1];
+                Panel p = (Panel)lstPanel[sottovoce];
                 cb = new ComboBox();
                 List<GraphInfo[]> lstGrafici = new List<GraphInfo[]>();
                 cb.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -288,7 +288,7 @@ namespace LordeLor
                 cb.SelectedIndexChanged += new EventHandler(cb_SelectedIndexChanged);
                 p.Size = new Size(p.Width, p.Height + cb.Size.Height + 4);
                 p.Controls.Add(cb);
-                foreach (Button but in (List<Button>)lstPanelButton[p1])
+                foreach (Button but in (List<Button>)lstPanelButton[sottovoce])
                 {
                     p.Controls.Remove(but);
                     lstGrafici.Add((GraphInfo[])but.Tag);
