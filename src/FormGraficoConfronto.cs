@@ -513,8 +513,8 @@ namespace LordeLor
             pane.XAxis.Type = AxisType.Text;
             pane.YAxis.Scale.FontSpec.Size = 9;
 
-            var list = new PointPairList();
-            var list2 = new PointPairList();
+            var puntiPrimo = new PointPairList();
+            var puntiSecondo = new PointPairList();
 
             // The two series line up by index, because getValStr gives all three arrays the same
             // length.
@@ -523,14 +523,14 @@ namespace LordeLor
             LineItem line1;
             for (int i1 = 0; i1 < valDoub.Length; i1++)
             {
-                list.Add(i1, valDoub[i1], valStr[0][i1] + " " + valDoub[i1].ToString());
+                puntiPrimo.Add(i1, valDoub[i1], valStr[0][i1] + " " + valDoub[i1].ToString());
             }
             for (int i1 = 0; i1 < valDoub.Length; i1++)
             {
-                list2.Add(i1, valDoub2[i1], valStr[0][i1] + " " + valDoub2[i1].ToString());
+                puntiSecondo.Add(i1, valDoub2[i1], valStr[0][i1] + " " + valDoub2[i1].ToString());
             }
-            line1 = pane.AddCurve(primoPeriodo, list, colorePrimaBarra, SymbolType.Triangle);
-            LineItem line2 = pane.AddCurve(secondoPeriodo, list2, coloreSecondaBarra, SymbolType.Square);
+            line1 = pane.AddCurve(primoPeriodo, puntiPrimo, colorePrimaBarra, SymbolType.Triangle);
+            LineItem line2 = pane.AddCurve(secondoPeriodo, puntiSecondo, coloreSecondaBarra, SymbolType.Square);
             line1.Line.Width = 2.5F;
             line1.Symbol.Fill = new Fill(System.Drawing.Color.White);
             line1.Symbol.Size = 5;
@@ -621,62 +621,62 @@ namespace LordeLor
         /// <returns>Matrice contenente titolo asse, valori punto 1 e valori punto 2</returns>
         private string[][] getValStr(GraphInfo graphInfo1, DataGridView dg1, GraphInfo graphInfo2, DataGridView dg2)
         {
-            int i3 = 0;
+            int numVoci = 0;
             string[][] valStrTmp = new string[3][];
 
             // The buffers are sized for the worst case where no label matches, so every row of
             // both grids becomes its own entry. Example: 10 and 8 rows give room for 18, and the
-            // result is trimmed to i3 afterwards.
+            // result is trimmed to numVoci afterwards.
             valStrTmp[0] = new string[dg1.Rows.Count + dg2.Rows.Count];
             valStrTmp[1] = new string[dg1.Rows.Count + dg2.Rows.Count];
             valStrTmp[2] = new string[dg1.Rows.Count + dg2.Rows.Count];
 
-            string[][] tmp = new string[3][];
+            string[][] risultato = new string[3][];
 
-            bool stop;
+            bool trovato;
             // The total rows (level 0) are skipped on both sides, wherever a sorted grid has put
             // them.
             for (int i = 0; i < dg1.Rows.Count; i++)
             {
                 if (dg1.Rows[i].Cells[0].Tag is ZENTEFEN.cellData && ((ZENTEFEN.cellData)dg1.Rows[i].Cells[0].Tag).Livello == ZENTEFEN.LivelloTabEnum.totale1)
                     continue;
-                stop = false;
+                trovato = false;
                 for (int i2 = 0; i2 < dg2.Rows.Count; i2++)
                 {
                     // Labels are compared as text from column 0. A label that occurs twice in the
                     // second grid writes a new entry for each match, so duplicates are not merged.
                     if (dg1.Rows[i].Cells[0].Value.ToString() == dg2.Rows[i2].Cells[0].Value.ToString())
                     {
-                        valStrTmp[0][i3] = dg1.Rows[i].Cells[0].Value.ToString();
+                        valStrTmp[0][numVoci] = dg1.Rows[i].Cells[0].Value.ToString();
                         if (graphInfo1 != null)
                         {
-                            valStrTmp[1][i3] = dg1.Rows[i].Cells[graphInfo1.NumCol - 1].Value.ToString();
+                            valStrTmp[1][numVoci] = dg1.Rows[i].Cells[graphInfo1.NumCol - 1].Value.ToString();
                         }
                         else
                         {
-                            valStrTmp[1][i3] = "-";
+                            valStrTmp[1][numVoci] = "-";
                         }
                         if (graphInfo2 != null)
                         {
-                            valStrTmp[2][i3] = dg2.Rows[i2].Cells[graphInfo2.NumCol - 1].Value.ToString();
+                            valStrTmp[2][numVoci] = dg2.Rows[i2].Cells[graphInfo2.NumCol - 1].Value.ToString();
                         }
                         else
                         {
-                            valStrTmp[2][i3] = "-";
+                            valStrTmp[2][numVoci] = "-";
                         }
-                        i3++;
-                        stop = true;
+                        numVoci++;
+                        trovato = true;
                     }
                 }
-                if (!stop)
+                if (!trovato)
                 {
-                    valStrTmp[0][i3] = dg1.Rows[i].Cells[0].Value.ToString();
-                    valStrTmp[1][i3] = graphInfo1 != null ? dg1.Rows[i].Cells[graphInfo1.NumCol - 1].Value.ToString() : "-";
+                    valStrTmp[0][numVoci] = dg1.Rows[i].Cells[0].Value.ToString();
+                    valStrTmp[1][numVoci] = graphInfo1 != null ? dg1.Rows[i].Cells[graphInfo1.NumCol - 1].Value.ToString() : "-";
                     // A label found only in the first period shows 0 for the second period, while
                     // a missing column shows "-". str2val later turns "-" into 0 as well, so both
                     // cases plot as zero.
-                    valStrTmp[2][i3] = (0).ToString();
-                    i3++;
+                    valStrTmp[2][numVoci] = (0).ToString();
+                    numVoci++;
                 }
             }
             // This second pass only adds labels that exist in the second period alone, because
@@ -686,35 +686,35 @@ namespace LordeLor
             {
                 if (dg2.Rows[i].Cells[0].Tag is ZENTEFEN.cellData && ((ZENTEFEN.cellData)dg2.Rows[i].Cells[0].Tag).Livello == ZENTEFEN.LivelloTabEnum.totale1)
                     continue;
-                stop = false;
+                trovato = false;
                 for (int i2 = 0; i2 < dg1.Rows.Count; i2++)
                 {
                     if (dg2.Rows[i].Cells[0].Value.ToString() == dg1.Rows[i2].Cells[0].Value.ToString())
                     {
-                        stop = true;
+                        trovato = true;
                     }
                 }
-                if (!stop)
+                if (!trovato)
                 {
-                    valStrTmp[0][i3] = dg2.Rows[i].Cells[0].Value.ToString();
-                    valStrTmp[1][i3] = (0).ToString();
-                    valStrTmp[2][i3] = graphInfo2 != null ? dg2.Rows[i].Cells[graphInfo2.NumCol - 1].Value.ToString() : "-";
-                    i3++;
+                    valStrTmp[0][numVoci] = dg2.Rows[i].Cells[0].Value.ToString();
+                    valStrTmp[1][numVoci] = (0).ToString();
+                    valStrTmp[2][numVoci] = graphInfo2 != null ? dg2.Rows[i].Cells[graphInfo2.NumCol - 1].Value.ToString() : "-";
+                    numVoci++;
                 }
             }
-            // The arrays are trimmed to i3 entries, so every returned row has labels and values of
+            // The arrays are trimmed to numVoci entries, so every returned row has labels and values of
             // equal length, in first-grid order followed by labels that are only in the second
             // grid.
-            tmp[0] = new string[i3];
-            tmp[1] = new string[i3];
-            tmp[2] = new string[i3];
-            for (int i = 0; i < i3; i++)
+            risultato[0] = new string[numVoci];
+            risultato[1] = new string[numVoci];
+            risultato[2] = new string[numVoci];
+            for (int i = 0; i < numVoci; i++)
             {
-                tmp[0][i] = valStrTmp[0][i];
-                tmp[1][i] = valStrTmp[1][i];
-                tmp[2][i] = valStrTmp[2][i];
+                risultato[0][i] = valStrTmp[0][i];
+                risultato[1][i] = valStrTmp[1][i];
+                risultato[2][i] = valStrTmp[2][i];
             }
-            return tmp;
+            return risultato;
 
         }
 
@@ -770,27 +770,27 @@ namespace LordeLor
         /// <summary>
         /// Trasforma una stringa in un array di double
         /// </summary>
-        /// <param name="p">Array di stringhe</param>
+        /// <param name="testi">Array di stringhe</param>
         /// <returns>Array di double convertito</returns>
-        private double[] str2val(string[] p)
+        private double[] str2val(string[] testi)
         {
             double valDoub;
-            double[] tmp = new double[p.Length];
-            for (int i = 0; i < p.Length; i++)
+            double[] valori = new double[testi.Length];
+            for (int i = 0; i < testi.Length; i++)
             {
                 // The percent sign is stripped so that values such as "12,5%" parse. Parsing uses
                 // the current culture, and any text that does not parse, including "-", becomes 0
                 // instead of raising an error.
-                if (double.TryParse(p[i].Replace("%", ""), out valDoub))
+                if (double.TryParse(testi[i].Replace("%", ""), out valDoub))
                 {
-                    tmp[i] = valDoub;
+                    valori[i] = valDoub;
                 }
                 else
                 {
-                    tmp[i] = (double)0;
+                    valori[i] = (double)0;
                 }
             }
-            return tmp;
+            return valori;
         }
 
         /// <summary>
