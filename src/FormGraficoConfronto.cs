@@ -341,8 +341,7 @@ namespace LordeLor
             // The chart pair is kept in the Tag of the current button, so the type combo redraws
             // the same pair in the new format. Index 0 of the combo corresponds to TipoGrafico
             // value 1.
-            GraphInfo[] gi = (GraphInfo[])cur_button.Tag;
-            visualizzaGrafico(gi, (TipoGrafico)(combo_tipo_grafico.SelectedIndex + 1));
+            visualizzaGrafico((GraphInfo[])cur_button.Tag, (TipoGrafico)(combo_tipo_grafico.SelectedIndex + 1));
 
         }
 
@@ -430,8 +429,7 @@ namespace LordeLor
             }
             // Both grids are always passed. A null GraphInfo makes that period's values "-", which
             // plot as 0.
-            string[][] valStr = getValStr(gi[0], dg1, gi[1], dg2);
-            generaGrafico(gi, valStr, tg);
+            generaGrafico(gi, getValStr(gi[0], dg1, gi[1], dg2), tg);
         }
 
         /// <summary>
@@ -787,7 +785,7 @@ namespace LordeLor
                 }
                 else
                 {
-                    valori[i] = (double)0;
+                    valori[i] = 0;
                 }
             }
             return valori;
