@@ -157,15 +157,15 @@ namespace ZENTEFEN.WIN {
 
 
                 double theDataGridViewHeight = 0;
-                double HeightTraRighe = 0;
-                for (int dgvc = 0; dgvc < theDataGridView.Columns.Count; dgvc++) {
+                double totalColumnsWidth = 0;
+                for (int i = 0; i < theDataGridView.Columns.Count; i++) {
 
-                    int cindex = get_displayed(theDataGridView.Columns, dgvc);
+                    int cindex = get_displayed(theDataGridView.Columns, i);
                     f = headerFont;
                     size = g.MeasureString(theDataGridView.Columns[cindex].HeaderText.Contains("[")? theDataGridView.Columns[cindex].HeaderText.Replace("\n", " ").Replace("[", "\r\n[") : theDataGridView.Columns[cindex].HeaderText.Replace("\n", "\r\n"), f);
                     float theWidth = size.Width;
                     // The header band is twice the height of the tallest header text.
-                    if (dgvc == 0 || size.Height * 2 > rowHeaderHeight)
+                    if (i == 0 || size.Height * 2 > rowHeaderHeight)
                         rowHeaderHeight = size.Height * 2;
 
                     foreach (DataGridViewRow GridRow in theDataGridView.Rows) {
@@ -187,7 +187,7 @@ namespace ZENTEFEN.WIN {
                             f.Dispose();
                         // One entry per row, added on the first column: a row is as tall as its
                         // tallest visible cell.
-                        if (dgvc == 0)
+                        if (i == 0)
                             rowsHeight.Add(size.Height + padding_y);
                         else if (theDataGridView.Columns[cindex].Visible && size.Height + padding_y > rowsHeight[GridRow.Index])
                             rowsHeight[GridRow.Index] = size.Height + padding_y;
@@ -205,7 +205,7 @@ namespace ZENTEFEN.WIN {
                     if (theDataGridView.Columns[cindex].Visible)
                         theDataGridViewWidth += theWidth + padding_x;
                     columnsWidth.Add(theWidth + padding_x);
-                    HeightTraRighe += theWidth + padding_x;
+                    totalColumnsWidth += theWidth + padding_x;
                 }
 
                 // Returns before any column block is built. The test compares against the full
@@ -290,11 +290,11 @@ namespace ZENTEFEN.WIN {
         /// Maps a display position to the index of the column whose DisplayIndex equals it; if none
         /// matches, the position itself is returned.
         /// </summary>
-        int get_displayed(DataGridViewColumnCollection dataGridViewColumnCollection, int num) {
+        int get_displayed(DataGridViewColumnCollection dataGridViewColumnCollection, int displayPosition) {
             for (int i = 0; i < dataGridViewColumnCollection.Count; i++) {
-                if (theDataGridView.Columns[i].DisplayIndex == num) return i;
+                if (theDataGridView.Columns[i].DisplayIndex == displayPosition) return i;
             }
-            return num;
+            return displayPosition;
         }
 
         /// <summary>
@@ -373,17 +373,17 @@ namespace ZENTEFEN.WIN {
             StringFormat stringFormat = new StringFormat();
             stringFormat.Trimming = StringTrimming.Word;
             stringFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit | StringFormatFlags.NoClip;
-            int zzz = 0;
+            int initIndex = 0;
             // For blocks after the first, the first pass switches i to display position 1 and a
-            // later pass jumps to zzz - 1 to resume the block range, following the same column
+            // later pass jumps to initIndex - 1 to resume the block range, following the same column
             // order built in Calculate.
             for (int i = (int)mColumnPoints[mColumnPoint].GetValue(0); i < (int)mColumnPoints[mColumnPoint].GetValue(1); i++) {
                 
-                if (mColumnPoint > 0 && zzz == 0) {
-                    zzz = i;
+                if (mColumnPoint > 0 && initIndex == 0) {
+                    initIndex = i;
                     i = 1;
                 } else if (mColumnPoint > 0 && i == 2)
-                    i = zzz - 1;
+                    i = initIndex - 1;
 
                 int thisIndex = get_displayed(theDataGridView.Columns, i);
 
@@ -413,7 +413,7 @@ namespace ZENTEFEN.WIN {
                     tmpWidth = tmpWidth + theWidth;
                 }
 
-                zzz++;
+                initIndex++;
             }
             currentY = currentY + rowHeaderHeight;
         }
