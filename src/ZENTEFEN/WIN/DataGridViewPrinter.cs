@@ -343,12 +343,10 @@ namespace ZENTEFEN.WIN {
                     aStringFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit | StringFormatFlags.NoClip;
                     aStringFormat.Alignment = StringAlignment.Center;
                     RectangleF aRectangle = new RectangleF(leftMargin, currentY, pageWidth - rightMargin- leftMargin, g.MeasureString(theTitleText, theTitleFont).Height);
-                    string tmp;
-                    tmp = theTitleText;
                     // The title is not drawn here. Its position is saved and its height reserved,
                     // and printTitle draws it once the page's rows are done.
                     currentYHeaderTitle = currentY;
-                currentY += g.MeasureString(tmp, theTitleFont).Height;
+                currentY += g.MeasureString(theTitleText, theTitleFont).Height;
             }
 
 
@@ -388,7 +386,7 @@ namespace ZENTEFEN.WIN {
                 int thisIndex = get_displayed(theDataGridView.Columns, i);
 
                 if (theDataGridView.Columns[thisIndex].Visible) {
-                    float theWidth = (float)columnsWidth[i];
+                    float theWidth = columnsWidth[i];
 
                     if (theDataGridView.Columns[thisIndex].HeaderCell.Style.Alignment.ToString().Contains("Right"))
                         stringFormat.Alignment = StringAlignment.Far;
@@ -491,7 +489,7 @@ namespace ZENTEFEN.WIN {
                             else
                                 stringFormat.Alignment = StringAlignment.Near;
 
-                            float targetcolumnWidth = (float)columnsWidth[i];
+                            float targetcolumnWidth = columnsWidth[i];
                              r = new RectangleF(tmpWidth, currentY + 1, targetcolumnWidth, rowsHeight[currentRow]);
                             stringFormat.LineAlignment = StringAlignment.Center;
                             if (theDataGridView.Rows[currentRow].Cells[j].Value is Bitmap) {
@@ -514,7 +512,7 @@ namespace ZENTEFEN.WIN {
                             }
 
                             if (theDataGridView.CellBorderStyle != DataGridViewCellBorderStyle.None)
-                                g.DrawRectangle(TheLinePen, tmpWidth, currentY, (float)targetcolumnWidth, rowsHeight[currentRow]);
+                                g.DrawRectangle(TheLinePen, tmpWidth, currentY, targetcolumnWidth, rowsHeight[currentRow]);
 
                             tmpWidth = tmpWidth + targetcolumnWidth;
                         }
