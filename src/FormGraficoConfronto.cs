@@ -205,7 +205,7 @@ namespace LordeLor
                     Hashtable graficiSottovoce = new Hashtable();
                     int height = 0;
 
-                    foreach (GraphInfo[] gii in lstGraph)
+                    foreach (GraphInfo[] coppia in lstGraph)
                     {
                         foreach (string sottovoce in lstSubButton)
                         {
@@ -213,10 +213,10 @@ namespace LordeLor
                             Regex reg = new Regex("\\[" + Regex.Escape(sottovoce) + "\\]");
                             Match mch;
 
-                            if (gii[0] != null)
-                                mch = reg.Match(dg1.Columns[gii[0].NumCol - 1].HeaderText);
+                            if (coppia[0] != null)
+                                mch = reg.Match(dg1.Columns[coppia[0].NumCol - 1].HeaderText);
                             else
-                                mch = reg.Match(dg2.Columns[gii[1].NumCol - 1].HeaderText);
+                                mch = reg.Match(dg2.Columns[coppia[1].NumCol - 1].HeaderText);
                             if (mch.Success)
                             {
                                 if (pulsantiSottovoce[sottovoce] == null)
@@ -231,7 +231,7 @@ namespace LordeLor
                                 // height ends up as the Y position of the last panel used. It is
                                 // then the starting point for the space check below.
                                 height = ((Panel)pnlDinamici[sottovoce]).Location.Y;
-                                generaPulsanteSubSubConfronto(gii[0] != null ? dg1 : dg2, (List<Button>)pulsantiSottovoce[sottovoce], (Panel)pnlDinamici[sottovoce], gii);
+                                generaPulsanteSubSubConfronto(coppia[0] != null ? dg1 : dg2, (List<Button>)pulsantiSottovoce[sottovoce], (Panel)pnlDinamici[sottovoce], coppia);
 
                                 if (graficiSottovoce[sottovoce] == null)
                                 {
