@@ -303,19 +303,19 @@ namespace LordeLor
             cella.Tag = cd;
             cella.ToolTipText = tooltip;
             double v;
-            bool num = FormGrafico.numero(testo, out v);
+            bool numerico = FormGrafico.numero(testo, out v);
             switch (tipo)
             {
                 case "i":
                 case "f":
                 case "%":
-                    cella.Value = testo + (tipo == "%" && num ? "%" : "");
+                    cella.Value = testo + (tipo == "%" && numerico ? "%" : "");
                     cella.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
-                    if (num && v < 0)
+                    if (numerico && v < 0)
                     {
                         cella.Style.ForeColor = Color.Red;
                     }
-                    cd.valore_f = num ? (float)v : 0f;
+                    cd.valore_f = numerico ? (float)v : 0f;
                     break;
                 case "t":
                 case "g":
