@@ -48,33 +48,32 @@ namespace LordeLor
 		{
             try
             {
-                // num is the running row width, num3 the row index, num4 the column index within
-                // the row.
-                int num = 0;
-                int num2 = 0;
-                int num3 = 0;
-                int num4 = 0;
+                // riga and colonna are the place of the button in the rows of buttons.
+                int larghezzaRiga = 0;
+                int altezzaPulsanti = 0;
+                int riga = 0;
+                int colonna = 0;
                 for (int i = 0; i < this.list_chk_tab.Count; i++)
                 {
-                    num = num + this.list_chk_tab[i].Width;
-                    if (num > this.pnl_lst_btn.Width)
+                    larghezzaRiga = larghezzaRiga + this.list_chk_tab[i].Width;
+                    if (larghezzaRiga > this.pnl_lst_btn.Width)
                     {
-                        num = this.list_chk_tab[i].Width;
-                        num4 = 0;
-                        num3++;
+                        larghezzaRiga = this.list_chk_tab[i].Width;
+                        colonna = 0;
+                        riga++;
                     }
-                    this.list_chk_tab[i].Location = new Point(num4 * this.list_chk_tab[i].Width, num3 * this.list_chk_tab[i].Height);
-                    num4++;
+                    this.list_chk_tab[i].Location = new Point(colonna * this.list_chk_tab[i].Width, riga * this.list_chk_tab[i].Height);
+                    colonna++;
                 }
                 // With no buttons, list_chk_tab[0] throws here and the catch leaves the layout as
                 // it was.
-                num2 = (num3 + 1) * this.list_chk_tab[0].Height;
-                int height = this.pnl_lst_btn.Height;
-                this.pnl_lst_btn.Height = num2;
+                altezzaPulsanti = (riga + 1) * this.list_chk_tab[0].Height;
+                int altezzaPrecedente = this.pnl_lst_btn.Height;
+                this.pnl_lst_btn.Height = altezzaPulsanti;
                 // pnlMain starts 30 px below the button rows and grows or shrinks by the change in
                 // button-panel height.
-                this.pnlMain.Location = new Point(this.pnlMain.Location.X, num2 + 30);
-                this.pnlMain.Height += height - num2 - this.first;
+                this.pnlMain.Location = new Point(this.pnlMain.Location.X, altezzaPulsanti + 30);
+                this.pnlMain.Height += altezzaPrecedente - altezzaPulsanti - this.first;
                 this.first = 0;
             }
             catch
