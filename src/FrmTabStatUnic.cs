@@ -28,7 +28,7 @@ namespace LordeLor
 		/// Extra height taken off pnlMain on the first layout pass only. FrmTabStatUnic_ResizeEnd
 		/// sets it to 0 afterwards.
 		/// </summary>
-		private int first = 100;
+		private int riduzioneIniziale = 100;
 		private List<Button> list_chk_tab = new List<Button>();
 		public FrmTabStatUnic(win_zentefen conn, FormMain fm, zentefen.TipoProgressione progressione, string idConfronto, string idData, periodi periodo, string paramQuery, string stringQuery) : base(conn, fm, progressione, idConfronto, idData, periodo, paramQuery, stringQuery)
 		{
@@ -73,8 +73,8 @@ namespace LordeLor
                 // pnlMain starts 30 px below the button rows and grows or shrinks by the change in
                 // button-panel height.
                 this.pnlMain.Location = new Point(this.pnlMain.Location.X, altezzaPulsanti + 30);
-                this.pnlMain.Height += altezzaPrecedente - altezzaPulsanti - this.first;
-                this.first = 0;
+                this.pnlMain.Height += altezzaPrecedente - altezzaPulsanti - this.riduzioneIniziale;
+                this.riduzioneIniziale = 0;
             }
             catch
             {
