@@ -91,38 +91,38 @@ namespace LordeLor
 		{
 			Regex regex = new Regex("\\[.*\\]");
 			Regex regex2 = new Regex("\\$\\[.*\\]");
-			DataGridViewCellStyle dataGridViewCellStyle = new DataGridViewCellStyle();
-			dataGridViewCellStyle.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			dataGridViewCellStyle.Padding = new Padding(4, 0, 4, 0);
-			DataGridViewCellStyle dataGridViewCellStyle2 = new DataGridViewCellStyle();
-			dataGridViewCellStyle2.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Bold, GraphicsUnit.Point, 0);
-			dataGridViewCellStyle2.Padding = new Padding(4, 0, 4, 0);
-			DataGridViewCellStyle dataGridViewCellStyle3 = new DataGridViewCellStyle();
-			dataGridViewCellStyle3.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Bold, GraphicsUnit.Point, 0);
-			dataGridViewCellStyle3.Padding = new Padding(0, 4, 0, 4);
+			DataGridViewCellStyle stNormale = new DataGridViewCellStyle();
+			stNormale.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
+			stNormale.Padding = new Padding(4, 0, 4, 0);
+			DataGridViewCellStyle stTotale = new DataGridViewCellStyle();
+			stTotale.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			stTotale.Padding = new Padding(4, 0, 4, 0);
+			DataGridViewCellStyle stIntTotale = new DataGridViewCellStyle();
+			stIntTotale.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Bold, GraphicsUnit.Point, 0);
+			stIntTotale.Padding = new Padding(0, 4, 0, 4);
 			// Link style for the row header of a level-0 row: bold and underlined.
-			DataGridViewCellStyle dataGridViewCellStyle4 = new DataGridViewCellStyle(dataGridViewCellStyle2);
-			dataGridViewCellStyle4.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Bold | FontStyle.Underline);
-			dataGridViewCellStyle4.Padding = new Padding(0, 4, 0, 4);
-			DataGridViewCellStyle dataGridViewCellStyle5 = new DataGridViewCellStyle(dataGridViewCellStyle);
-			dataGridViewCellStyle5.BackColor = this.fm.Uc.SfondoPrimaColonna.Colore;
-			dataGridViewCellStyle5.Padding = new Padding(0, 4, 0, 4);
-			DataGridViewCellStyle dataGridViewCellStyle6 = new DataGridViewCellStyle(dataGridViewCellStyle5);
-			dataGridViewCellStyle6.ForeColor = Color.Blue;
-			dataGridViewCellStyle6.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Underline);
-			DataGridViewCellStyle dataGridViewCellStyle7 = new DataGridViewCellStyle();
-			dataGridViewCellStyle7.Alignment = DataGridViewContentAlignment.MiddleLeft;
-			DataGridViewCellStyle dataGridViewCellStyle8 = new DataGridViewCellStyle();
-			dataGridViewCellStyle8.Alignment = DataGridViewContentAlignment.MiddleRight;
-			DataGridViewCellStyle dataGridViewCellStyle9 = new DataGridViewCellStyle(dataGridViewCellStyle8);
-			dataGridViewCellStyle9.ForeColor = Color.Red;
-			DataGridViewCellStyle dataGridViewCellStyle10 = new DataGridViewCellStyle();
-			dataGridViewCellStyle10.ForeColor = Color.Blue;
-			dataGridViewCellStyle10.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Underline);
+			DataGridViewCellStyle stLinkIntTotale = new DataGridViewCellStyle(stTotale);
+			stLinkIntTotale.Font = new System.Drawing.Font(stNormale.Font, FontStyle.Bold | FontStyle.Underline);
+			stLinkIntTotale.Padding = new Padding(0, 4, 0, 4);
+			DataGridViewCellStyle stIntestazione = new DataGridViewCellStyle(stNormale);
+			stIntestazione.BackColor = this.fm.Uc.SfondoPrimaColonna.Colore;
+			stIntestazione.Padding = new Padding(0, 4, 0, 4);
+			DataGridViewCellStyle stLinkIntestazione = new DataGridViewCellStyle(stIntestazione);
+			stLinkIntestazione.ForeColor = Color.Blue;
+			stLinkIntestazione.Font = new System.Drawing.Font(stNormale.Font, FontStyle.Underline);
+			DataGridViewCellStyle stChar = new DataGridViewCellStyle();
+			stChar.Alignment = DataGridViewContentAlignment.MiddleLeft;
+			DataGridViewCellStyle stNum = new DataGridViewCellStyle();
+			stNum.Alignment = DataGridViewContentAlignment.MiddleRight;
+			DataGridViewCellStyle stRosso = new DataGridViewCellStyle(stNum);
+			stRosso.ForeColor = Color.Red;
+			DataGridViewCellStyle stLink = new DataGridViewCellStyle();
+			stLink.ForeColor = Color.Blue;
+			stLink.Font = new System.Drawing.Font(stNormale.Font, FontStyle.Underline);
 			// Takes a copy while the style is still plain underline. The next line makes
-			// dataGridViewCellStyle10 bold, so the two end up different.
-			DataGridViewCellStyle dataGridViewCellStyle11 = new DataGridViewCellStyle(dataGridViewCellStyle10);
-			dataGridViewCellStyle10.Font = new System.Drawing.Font(dataGridViewCellStyle.Font, FontStyle.Bold | FontStyle.Underline);
+			// stLink bold, so the two end up different.
+			DataGridViewCellStyle stLink1 = new DataGridViewCellStyle(stLink);
+			stLink.Font = new System.Drawing.Font(stNormale.Font, FontStyle.Bold | FontStyle.Underline);
 			// Group key -> rows being built for that grid. Row m is shared by every sub-table in
 			// the group.
 			Dictionary<string, List<DataGridViewRow>> dictionary = new Dictionary<string, List<DataGridViewRow>>();
@@ -432,10 +432,10 @@ namespace LordeLor
 								// dati2[0] is the row level. Level 0 rows are bold totals.
 								if (num4 == 0)
 								{
-									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = dataGridViewCellStyle2;
+									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = stTotale;
 									if (dati2[2] != "")
 									{
-										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = dataGridViewCellStyle3;
+										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntTotale;
 									}
 									flag3 = true;
 								}
@@ -443,9 +443,9 @@ namespace LordeLor
 								{
 									if (dati2[2] != "")
 									{
-										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = dataGridViewCellStyle5;
+										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntestazione;
 									}
-									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = dataGridViewCellStyle;
+									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = stNormale;
 								}
 								dictionary[tabInfo.tab_appartenenza][m].Tag = num4;
 								for (int num5 = 1; num5 <= dati2.Length - 1; num5++)
@@ -579,7 +579,7 @@ namespace LordeLor
 										}
 										if (num5 != 2)
 										{
-											array7[num5 - 1].Style = dataGridViewCellStyle7;
+											array7[num5 - 1].Style = stChar;
 										}
 										cellData.valore_f = 0f;
 										break;
@@ -588,10 +588,10 @@ namespace LordeLor
 									{
 										float num7 = 0f;
 										array7[num5 - 1].Value = dati2[num5];
-										array7[num5 - 1].Style = dataGridViewCellStyle8;
+										array7[num5 - 1].Style = stNum;
 										if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
 										{
-											array7[num5 - 1].Style = dataGridViewCellStyle9;
+											array7[num5 - 1].Style = stRosso;
 										}
 										// Font size = 10 · w · row count, kept between 5 and 30
 										// pt. Example: w = 0.1 with 20 rows gives 20 pt. The last
@@ -626,10 +626,10 @@ namespace LordeLor
 										// "%" is added only to values that parse as numbers, so
 										// text such as "n.d." is left as it is.
 										array7[num5 - 1].Value = text7 + (float.TryParse(text7, out num9) ? "%" : "");
-										array7[num5 - 1].Style = dataGridViewCellStyle8;
+										array7[num5 - 1].Style = stNum;
 										if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
 										{
-											array7[num5 - 1].Style = dataGridViewCellStyle9;
+											array7[num5 - 1].Style = stRosso;
 										}
 										if (array8[num5 - 1] != 0f && m != num2 - 1)
 										{
@@ -695,27 +695,27 @@ namespace LordeLor
 										{
 											if (num4 == 0)
 											{
-												array7[num5 - 1].Style = dataGridViewCellStyle4;
+												array7[num5 - 1].Style = stLinkIntTotale;
 											}
 											else
 											{
-												array7[num5 - 1].Style = dataGridViewCellStyle6;
+												array7[num5 - 1].Style = stLinkIntestazione;
 											}
 										}
 										else if (num4 == 1)
 										{
-											array7[num5 - 1].Style = dataGridViewCellStyle11;
+											array7[num5 - 1].Style = stLink1;
 										}
 										else
 										{
-											array7[num5 - 1].Style = dataGridViewCellStyle10;
+											array7[num5 - 1].Style = stLink;
 										}
 									}
 									if (array9 != null)
 									{
-										DataGridViewCellStyle dataGridViewCellStyle12 = new DataGridViewCellStyle(array7[num5 - 1].Style);
-										dataGridViewCellStyle12.BackColor = Color.FromArgb(int.Parse(array9[0]), int.Parse(array9[1]), int.Parse(array9[2]));
-										array7[num5 - 1].Style = dataGridViewCellStyle12;
+										DataGridViewCellStyle stSfondo = new DataGridViewCellStyle(array7[num5 - 1].Style);
+										stSfondo.BackColor = Color.FromArgb(int.Parse(array9[0]), int.Parse(array9[1]), int.Parse(array9[2]));
+										array7[num5 - 1].Style = stSfondo;
 									}
 								}
 								// Last cell: the row index, for the REORDER column.
