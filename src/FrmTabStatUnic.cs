@@ -83,7 +83,7 @@ namespace LordeLor
 		}
 		/// <summary>
 		/// Reads the tab headers, column headers and rows from the data source in a fixed order and
-		/// builds one grid per group key (array2[5]). Every sub-table in a group adds its columns
+		/// builds one grid per group key (inf_gen_tab[5]). Every sub-table in a group adds its columns
 		/// to the same grid, and row m of each sub-table adds its cells to the same
 		/// DataGridViewRow. The rows are added to the grids only after all tabs are read.
 		/// </summary>
@@ -125,17 +125,17 @@ namespace LordeLor
 			stLink.Font = new System.Drawing.Font(stNormale.Font, FontStyle.Bold | FontStyle.Underline);
 			// Group key -> rows being built for that grid. Row m is shared by every sub-table in
 			// the group.
-			Dictionary<string, List<DataGridViewRow>> dictionary = new Dictionary<string, List<DataGridViewRow>>();
+			Dictionary<string, List<DataGridViewRow>> righePerGruppo = new Dictionary<string, List<DataGridViewRow>>();
 			// Column offset of the current sub-table inside its shared grid. It goes back to 0
 			// when a new grid is created and is added to graph and button column indices.
-			int num = 0;
-			bool flag = false;
-			// array[0] = number of tabs, array[1..2] = form setup, array[3] = button list. If that
+			int primaColonna = 0;
+			bool datiPresenti = false;
+			// inf_gen_tabs[0] = number of tabs, [1..2] = form setup, [3] = button list. If that
 			// list contains "Grafico", charts are disabled for every tab.
-			string[] array = this.leggiTabsHeader();
-			this.impostaPulsanti(array[3]);
-			this.setupForm(array[1], array[2]);
-			this.numTabs = Convert.ToInt32(array[0]);
+			string[] inf_gen_tabs = this.leggiTabsHeader();
+			this.impostaPulsanti(inf_gen_tabs[3]);
+			this.setupForm(inf_gen_tabs[1], inf_gen_tabs[2]);
+			this.numTabs = Convert.ToInt32(inf_gen_tabs[0]);
 			if (this.numTabs != 0)
 			{
 				for (int i = 0; i < this.numTabs; i++)
@@ -144,26 +144,26 @@ namespace LordeLor
 					{
 						this.visualizzaProgressione();
 					}
-					string[] array2 = this.leggiTabHeader();
-					string text = array2[1];
-					int num2 = Convert.ToInt32(array2[0]);
-					Hashtable hashtable = new Hashtable();
-					List<string> list = new List<string>();
-					Hashtable hashtable2 = new Hashtable();
+					string[] inf_gen_tab = this.leggiTabHeader();
+					string titolo = inf_gen_tab[1];
+					int righe = Convert.ToInt32(inf_gen_tab[0]);
+					Hashtable pulsantiColonne = new Hashtable();
+					List<string> ordinePulsantiColonne = new List<string>();
+					Hashtable pulsantiSubColonne = new Hashtable();
 					string[] pulsantiOrdine = null;
 					// Optional field 4 holds the order-button names separated by '|'.
-					if (array2.Length >= 5 && array2[4] != "")
+					if (inf_gen_tab.Length >= 5 && inf_gen_tab[4] != "")
 					{
-						pulsantiOrdine = array2[4].Split(new char[]
+						pulsantiOrdine = inf_gen_tab[4].Split(new char[]
 						{
 							'|'
 						});
 					}
-					this.lblProgress.Text = text;
-					if (!this.infoForm.dg_hash.ContainsKey(array2[5]))
+					this.lblProgress.Text = titolo;
+					if (!this.infoForm.dg_hash.ContainsKey(inf_gen_tab[5]))
 					{
 						// The first sub-table with this group key creates the grid. Later ones
-						// reuse it and continue at offset num.
+						// reuse it and continue at offset primaColonna.
 						Tabella tabella = this.LTabelle.Add(new Tabella(), FrmGetPer.DataSelez);
 						tabella.TitoloTab = "";
 						this.currentDg = tabella.Grid;
@@ -171,45 +171,45 @@ namespace LordeLor
 						this.currentDg.CellMouseEnter += new DataGridViewCellEventHandler(this.grid_CellMouseEnter);
 						this.currentDg.CellMouseLeave += new DataGridViewCellEventHandler(this.grid_CellMouseLeave);
 						this.currentDg.CellClick += new DataGridViewCellEventHandler(this.grid_CellClick);
-						this.infoForm.dg_hash[array2[5]] = tabella.Grid;
-						dictionary[array2[5]] = new List<DataGridViewRow>();
-						num = 0;
+						this.infoForm.dg_hash[inf_gen_tab[5]] = tabella.Grid;
+						righePerGruppo[inf_gen_tab[5]] = new List<DataGridViewRow>();
+						primaColonna = 0;
 					}
 					else
 					{
-						this.currentDg = this.infoForm.dg_hash[array2[5]];
+						this.currentDg = this.infoForm.dg_hash[inf_gen_tab[5]];
 					}
 					if (this.ordinamento_colonne && this.currentDg.Tag == null)
 					{
 						this.currentDg.Tag = true;
 					}
-					TabInfo tabInfo = new TabInfo(text);
+					TabInfo tabInfo = new TabInfo(titolo);
 					this.infoForm.LstTabInfo.Add(tabInfo);
-					tabInfo.tab_appartenenza = array2[5];
-					tabInfo.ConfrontoAttivo = (array2[2] == "1");
-					tabInfo.stringaGrafici = array2[3];
-					if (array[3].Contains("Grafico"))
+					tabInfo.tab_appartenenza = inf_gen_tab[5];
+					tabInfo.ConfrontoAttivo = (inf_gen_tab[2] == "1");
+					tabInfo.stringaGrafici = inf_gen_tab[3];
+					if (inf_gen_tabs[3].Contains("Grafico"))
 					{
 						tabInfo.GraficoDisabilitato = true;
 					}
 					// The graph spec is "name:col|name:col|…". Pairs are read two at a time, and
 					// each column is shifted by the sub-table's offset in the shared grid.
-					if (array2[3].Length > 0)
+					if (inf_gen_tab[3].Length > 0)
 					{
-						string[] array3 = array2[3].Split(new char[]
+						string[] colsGrafici = inf_gen_tab[3].Split(new char[]
 						{
 							':',
 							'|'
 						});
-						for (int j = 0; j < array3.Length; j += 2)
+						for (int j = 0; j < colsGrafici.Length; j += 2)
 						{
-							tabInfo.lstGraph.Add(new GraphInfo(array3[j], Convert.ToInt32(array3[j + 1]) + num));
+							tabInfo.lstGraph.Add(new GraphInfo(colsGrafici[j], Convert.ToInt32(colsGrafici[j + 1]) + primaColonna));
 						}
 					}
 					this.panelTabs.BackColor = this.fm.Uc.SfondoFinestra.Colore;
 					this.currentDg.TabIndex = i;
 					this.currentDg.BackgroundColor = this.fm.Uc.SfondoParteBiancaTabella.Colore;
-					if (num2 != 0)
+					if (righe != 0)
 					{
 						string[][] intestazione = this.leggiIntestazioneColonne();
 						string[][] dati;
@@ -235,13 +235,13 @@ namespace LordeLor
 						}
 						for (int l = 0; l < dati[0].Length; l++)
 						{
-							DataGridViewColumn dataGridViewTextBoxColumn = new DataGridViewTextBoxColumn();
-							string text2 = "";
-							bool flag2 = true;
+							DataGridViewColumn col = new DataGridViewTextBoxColumn();
+							string nome = "";
+							bool ordinabile = true;
 							// Column 0 is a hidden key column.
 							if (l == 0)
 							{
-								dataGridViewTextBoxColumn.Visible = false;
+								col.Visible = false;
 							}
 							// Column 1 is shown as the row header, not as a column. Its title goes
 							// into the top-left cell, and its cells are dropped when the row is
@@ -255,127 +255,127 @@ namespace LordeLor
 								// A "|x" suffix marks a column that must not be sortable.
 								if (dati[1][l].EndsWith("|x"))
 								{
-									text2 = dati[1][l].Remove(dati[1][l].Length - 2, 2);
-									flag2 = false;
+									nome = dati[1][l].Remove(dati[1][l].Length - 2, 2);
+									ordinabile = false;
 								}
 								else
 								{
-									text2 = dati[1][l];
+									nome = dati[1][l];
 								}
 								// A "$" header has the form "title[sub]$[group]$[V]". The title
 								// gets a sub-button index and a group-button index, and the column
 								// starts hidden unless the last part is "V".
-								if (text2.StartsWith("$"))
+								if (nome.StartsWith("$"))
 								{
-									Match match = regex2.Match(text2);
+									Match match = regex2.Match(nome);
 									if (match.Success)
 									{
-										string text3 = text2.Remove(match.Index).TrimStart(new char[]
+										string titoloCol = nome.Remove(match.Index).TrimStart(new char[]
 										{
 											'$'
 										});
-										Match match2 = regex.Match(text3);
-										if (match2.Success)
+										Match matchSub = regex.Match(titoloCol);
+										if (matchSub.Success)
 										{
-											string text4 = match2.Groups[0].Value.Replace("[", "").Replace("]", "");
-											if (hashtable2[text4] == null)
+											string nomeSub = matchSub.Groups[0].Value.Replace("[", "").Replace("]", "");
+											if (pulsantiSubColonne[nomeSub] == null)
 											{
-												hashtable2[text4] = new List<int>();
+												pulsantiSubColonne[nomeSub] = new List<int>();
 											}
-											((List<int>)hashtable2[text4]).Add(num + l);
+											((List<int>)pulsantiSubColonne[nomeSub]).Add(primaColonna + l);
 										}
-										string[] array4 = match.Groups[0].Value.Split(new string[]
+										string[] parti = match.Groups[0].Value.Split(new string[]
 										{
 											"]$["
 										}, StringSplitOptions.None);
-										string text5 = array4[0].Replace("$[", "").Replace("]", "");
-										string text6 = array4[1].Replace("$[", "").Replace("]", "");
-										if (hashtable[text5] == null)
+										string gruppo = parti[0].Replace("$[", "").Replace("]", "");
+										string visibilita = parti[1].Replace("$[", "").Replace("]", "");
+										if (pulsantiColonne[gruppo] == null)
 										{
-											hashtable[text5] = new List<int>();
-											// list keeps the order in which the groups first
+											pulsantiColonne[gruppo] = new List<int>();
+											// ordinePulsantiColonne keeps the order in which the groups first
 											// appear, because a Hashtable does not keep order.
-											list.Add(text5);
+											ordinePulsantiColonne.Add(gruppo);
 										}
-										((List<int>)hashtable[text5]).Add(num + l);
+										((List<int>)pulsantiColonne[gruppo]).Add(primaColonna + l);
 										// The name becomes "title\n[group]". Export and search
 										// match the "[group]" part with the same bracket pattern.
-										dataGridViewTextBoxColumn.Name = text3 + "\n[" + text5 + "]";
-										if (text6 != "V")
+										col.Name = titoloCol + "\n[" + gruppo + "]";
+										if (visibilita != "V")
 										{
-											dataGridViewTextBoxColumn.Visible = false;
+											col.Visible = false;
 										}
 									}
 								}
 								else
 								{
-									dataGridViewTextBoxColumn.Name = text2;
+									col.Name = nome;
 								}
-								if (dataGridViewTextBoxColumn.Name == "REORDER")
+								if (col.Name == "REORDER")
 								{
-									dataGridViewTextBoxColumn.Visible = false;
+									col.Visible = false;
 								}
 								if (dati[0][l] == "x")
 								{
-									dataGridViewTextBoxColumn.Visible = false;
+									col.Visible = false;
 								}
-								string a = dati[0][l];
-								if (a == "c")
+								string tipo = dati[0][l];
+								if (tipo == "c")
 								{
-									dataGridViewTextBoxColumn.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
+									col.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleLeft;
 								}
 								else
 								{
-									dataGridViewTextBoxColumn.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+									col.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleRight;
 								}
 								// Chart ("g") columns and "|x" columns are never sortable.
-								if (this.ordinamento_colonne && dati[0][l] != "g" && flag2)
+								if (this.ordinamento_colonne && dati[0][l] != "g" && ordinabile)
 								{
-									dataGridViewTextBoxColumn.SortMode = DataGridViewColumnSortMode.Programmatic;
+									col.SortMode = DataGridViewColumnSortMode.Programmatic;
 								}
 								else
 								{
-									dataGridViewTextBoxColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+									col.SortMode = DataGridViewColumnSortMode.NotSortable;
 								}
-								dataGridViewTextBoxColumn.HeaderCell.ContextMenuStrip = this.generaColMenu(dataGridViewTextBoxColumn);
+								col.HeaderCell.ContextMenuStrip = this.generaColMenu(col);
 								// The real visibility is kept in ColInfo and the column is added
 								// hidden. b_click_col shows only the columns whose ColInfo belongs
 								// to the selected tab.
 								ColInfo colInfo = new ColInfo();
 								colInfo.TitoloTab = tabInfo.TitoloTab;
-								colInfo.visibile = dataGridViewTextBoxColumn.Visible;
-								dataGridViewTextBoxColumn.Tag = colInfo;
-								dataGridViewTextBoxColumn.Visible = false;
-								dataGridViewTextBoxColumn.FillWeight = 1f;
-								this.currentDg.Columns.Add(dataGridViewTextBoxColumn);
+								colInfo.visibile = col.Visible;
+								col.Tag = colInfo;
+								col.Visible = false;
+								col.FillWeight = 1f;
+								this.currentDg.Columns.Add(col);
 							}
 						}
-						num += dati[0].Length;
-						tabInfo.PulsantiSubColonne = hashtable2;
-						tabInfo.PulsantiColonne = hashtable;
-						tabInfo.OrdinePulsantiColonne = list;
+						primaColonna += dati[0].Length;
+						tabInfo.PulsantiSubColonne = pulsantiSubColonne;
+						tabInfo.PulsantiColonne = pulsantiColonne;
+						tabInfo.OrdinePulsantiColonne = ordinePulsantiColonne;
 						tabInfo.PulsantiOrdine = pulsantiOrdine;
 						this.infoForm.LstTab.Add(tabInfo);
 						// Each sub-table ends with a hidden REORDER column whose cells hold the
 						// row index. It is used to go back to the original row order.
-						DataGridViewColumn dataGridViewTextBoxColumn2 = new DataGridViewTextBoxColumn();
-						dataGridViewTextBoxColumn2.Name = "REORDER";
-						dataGridViewTextBoxColumn2.HeaderCell.Style.BackColor = this.fm.Uc.SfondoPrimaRigaTabella.Colore;
+						DataGridViewColumn colOrdine = new DataGridViewTextBoxColumn();
+						colOrdine.Name = "REORDER";
+						colOrdine.HeaderCell.Style.BackColor = this.fm.Uc.SfondoPrimaRigaTabella.Colore;
 						if (this.ordinamento_colonne)
 						{
-							dataGridViewTextBoxColumn2.SortMode = DataGridViewColumnSortMode.Automatic;
+							colOrdine.SortMode = DataGridViewColumnSortMode.Automatic;
 						}
 						else
 						{
-							dataGridViewTextBoxColumn2.SortMode = DataGridViewColumnSortMode.Programmatic;
+							colOrdine.SortMode = DataGridViewColumnSortMode.Programmatic;
 						}
-						dataGridViewTextBoxColumn2.Visible = false;
-						this.currentDg.Columns.Add(dataGridViewTextBoxColumn2);
+						colOrdine.Visible = false;
+						this.currentDg.Columns.Add(colOrdine);
 						// A progress bar maximum of 0 is avoided so that Value = m stays in range
 						// when there is a single row.
-						if (num2 > 1)
+						if (righe > 1)
 						{
-							this.progressBar1.Maximum = num2 - 1;
+							this.progressBar1.Maximum = righe - 1;
 						}
 						else
 						{
@@ -383,7 +383,7 @@ namespace LordeLor
 						}
 						int num3 = 0;
 						bool flag3 = false;
-						for (int m = 0; m < num2; m++)
+						for (int m = 0; m < righe; m++)
 						{
 							// num3 goes up on the row after each level-0 row. NumID therefore
 							// groups a level-0 row with the rows that follow it until the next
@@ -422,9 +422,9 @@ namespace LordeLor
 								Application.DoEvents();
 								// The first sub-table in a group creates row m. Later sub-tables
 								// add their cells to the same row.
-								if (m >= dictionary[tabInfo.tab_appartenenza].Count)
+								if (m >= righePerGruppo[tabInfo.tab_appartenenza].Count)
 								{
-									dictionary[tabInfo.tab_appartenenza].Add(new DataGridViewRow());
+									righePerGruppo[tabInfo.tab_appartenenza].Add(new DataGridViewRow());
 								}
 								int num4 = Convert.ToInt32(dati2[0]);
 								DataGridViewCell[] array7 = new DataGridViewCell[dati2.Length - 1 + 1];
@@ -432,10 +432,10 @@ namespace LordeLor
 								// dati2[0] is the row level. Level 0 rows are bold totals.
 								if (num4 == 0)
 								{
-									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = stTotale;
+									righePerGruppo[tabInfo.tab_appartenenza][m].DefaultCellStyle = stTotale;
 									if (dati2[2] != "")
 									{
-										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntTotale;
+										righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntTotale;
 									}
 									flag3 = true;
 								}
@@ -443,11 +443,11 @@ namespace LordeLor
 								{
 									if (dati2[2] != "")
 									{
-										dictionary[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntestazione;
+										righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntestazione;
 									}
-									dictionary[tabInfo.tab_appartenenza][m].DefaultCellStyle = stNormale;
+									righePerGruppo[tabInfo.tab_appartenenza][m].DefaultCellStyle = stNormale;
 								}
-								dictionary[tabInfo.tab_appartenenza][m].Tag = num4;
+								righePerGruppo[tabInfo.tab_appartenenza][m].Tag = num4;
 								for (int num5 = 1; num5 <= dati2.Length - 1; num5++)
 								{
 									string[] array9 = null;
@@ -469,7 +469,7 @@ namespace LordeLor
 									// header instead of a new cell.
 									if (num5 == 2)
 									{
-										array7[num5 - 1] = dictionary[tabInfo.tab_appartenenza][m].HeaderCell;
+										array7[num5 - 1] = righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell;
 									}
 									else
 									{
@@ -598,10 +598,10 @@ namespace LordeLor
 										// row always uses 15 pt.
 										if (array8[num5 - 1] != 0f)
 										{
-											if (m != num2 - 1)
+											if (m != righe - 1)
 											{
 												array7[num5 - 1].Style = new DataGridViewCellStyle();
-												float num8 = 10f * array8[num5 - 1] * (float)num2;
+												float num8 = 10f * array8[num5 - 1] * (float)righe;
 												array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", (num8 > 30f) ? 30f : ((num8 < 5f) ? 5f : num8), FontStyle.Regular, GraphicsUnit.Point, 0);
 											}
 											else
@@ -631,10 +631,10 @@ namespace LordeLor
 										{
 											array7[num5 - 1].Style = stRosso;
 										}
-										if (array8[num5 - 1] != 0f && m != num2 - 1)
+										if (array8[num5 - 1] != 0f && m != righe - 1)
 										{
 											array7[num5 - 1].Style = new DataGridViewCellStyle();
-											float num10 = 10f * array8[num5 - 1] * (float)num2;
+											float num10 = 10f * array8[num5 - 1] * (float)righe;
 											array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", (num10 > 30f) ? 30f : ((num10 < 5f) ? 5f : num10), FontStyle.Regular, GraphicsUnit.Point, 0);
 											if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
 											{
@@ -724,7 +724,7 @@ namespace LordeLor
 								array7[dati2.Length - 1] = new DataGridViewTextBoxCell();
 								array7[dati2.Length - 1].Tag = cellData2;
 								array7[dati2.Length - 1].Value = m.ToString();
-								dictionary[tabInfo.tab_appartenenza][m].Height = 28;
+								righePerGruppo[tabInfo.tab_appartenenza][m].Height = 28;
 								// Index 1 (the header cell) is left out, because it is not a grid
 								// column.
 								DataGridViewCell[] array12 = new DataGridViewCell[array7.Length - 1];
@@ -739,7 +739,7 @@ namespace LordeLor
 									}
 									num11++;
 								}
-								dictionary[tabInfo.tab_appartenenza][m].Cells.AddRange(array12);
+								righePerGruppo[tabInfo.tab_appartenenza][m].Cells.AddRange(array12);
 							}
 						}
 					}
@@ -751,15 +751,15 @@ namespace LordeLor
 				foreach (string current in this.infoForm.dg_hash.Keys)
 				{
 					List<DataGridViewRow> list2 = new List<DataGridViewRow>();
-					if (dictionary[current].Count > 0)
+					if (righePerGruppo[current].Count > 0)
 					{
-						flag = true;
+						datiPresenti = true;
 						this.currentDg = this.infoForm.dg_hash[current];
-						for (int num15 = 0; num15 < dictionary[current].Count; num15++)
+						for (int num15 = 0; num15 < righePerGruppo[current].Count; num15++)
 						{
-							if (dictionary[current][num15] != null)
+							if (righePerGruppo[current][num15] != null)
 							{
-								list2.Add(dictionary[current][num15]);
+								list2.Add(righePerGruppo[current][num15]);
 							}
 						}
 						this.currentDg.Rows.AddRange(list2.ToArray());
@@ -827,7 +827,7 @@ namespace LordeLor
 			this.progressBar1.Visible = false;
 			this.lblProgress.Visible = false;
 			// No group got any rows. The window reports why and closes.
-			if (!flag)
+			if (!datiPresenti)
 			{
 				if (this.infoForm.IdConfronto == "Confronto")
 				{
