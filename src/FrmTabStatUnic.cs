@@ -381,39 +381,39 @@ namespace LordeLor
 						{
 							this.progressBar1.Maximum = 1;
 						}
-						int num3 = 0;
-						bool flag3 = false;
+						int numID = 0;
+						bool rigaTotale = false;
 						for (int m = 0; m < righe; m++)
 						{
-							// num3 goes up on the row after each level-0 row. NumID therefore
+							// numID goes up on the row after each level-0 row. NumID therefore
 							// groups a level-0 row with the rows that follow it until the next
 							// one.
-							if (flag3)
+							if (rigaTotale)
 							{
-								num3++;
+								numID++;
 							}
-							flag3 = false;
-							string[] array5 = this.leggiRiga();
-							if (array5.Length != 0)
+							rigaTotale = false;
+							string[] recordLetto = this.leggiRiga();
+							if (recordLetto.Length != 0)
 							{
-								string[] dati2;
+								string[] record;
 								// A row without the hidden key column is widened by repeating
 								// field 1. The description then lands at index 2, which is where
 								// the row header is filled.
-								if (array5.Length - 1 != dati[0].Length)
+								if (recordLetto.Length - 1 != dati[0].Length)
 								{
-									string[] array6 = new string[array5.Length + 1];
-									array6[1] = array5[1];
-									array6[0] = array5[0];
-									for (int n = 2; n < array5.Length + 1; n++)
+									string[] recordEsteso = new string[recordLetto.Length + 1];
+									recordEsteso[1] = recordLetto[1];
+									recordEsteso[0] = recordLetto[0];
+									for (int n = 2; n < recordLetto.Length + 1; n++)
 									{
-										array6[n] = array5[n - 1];
+										recordEsteso[n] = recordLetto[n - 1];
 									}
-									dati2 = array6;
+									record = recordEsteso;
 								}
 								else
 								{
-									dati2 = array5;
+									record = recordLetto;
 								}
 								this.progressBar1.Visible = true;
 								this.progressBar1.Value = m;
@@ -426,87 +426,87 @@ namespace LordeLor
 								{
 									righePerGruppo[tabInfo.tab_appartenenza].Add(new DataGridViewRow());
 								}
-								int num4 = Convert.ToInt32(dati2[0]);
-								DataGridViewCell[] array7 = new DataGridViewCell[dati2.Length - 1 + 1];
-								float[] array8 = new float[dati2.Length - 1 + 1];
-								// dati2[0] is the row level. Level 0 rows are bold totals.
-								if (num4 == 0)
+								int livello = Convert.ToInt32(record[0]);
+								DataGridViewCell[] celle = new DataGridViewCell[record.Length];
+								float[] pesi = new float[record.Length];
+								// record[0] is the row level. Level 0 rows are bold totals.
+								if (livello == 0)
 								{
 									righePerGruppo[tabInfo.tab_appartenenza][m].DefaultCellStyle = stTotale;
-									if (dati2[2] != "")
+									if (record[2] != "")
 									{
 										righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntTotale;
 									}
-									flag3 = true;
+									rigaTotale = true;
 								}
 								else
 								{
-									if (dati2[2] != "")
+									if (record[2] != "")
 									{
 										righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell.Style = stIntestazione;
 									}
 									righePerGruppo[tabInfo.tab_appartenenza][m].DefaultCellStyle = stNormale;
 								}
-								righePerGruppo[tabInfo.tab_appartenenza][m].Tag = num4;
-								for (int num5 = 1; num5 <= dati2.Length - 1; num5++)
+								righePerGruppo[tabInfo.tab_appartenenza][m].Tag = livello;
+								for (int k = 1; k <= record.Length - 1; k++)
 								{
-									string[] array9 = null;
+									string[] rgb = null;
 									// A "|RGB(r,g,b)" suffix sets the cell background. It is
 									// removed from the text here and applied after the cell style
 									// is chosen, so it overrides that style.
-									if (dati2[num5].Contains("|RGB("))
+									if (record[k].Contains("|RGB("))
 									{
-										array9 = dati2[num5].Substring(dati2[num5].IndexOf("|RGB(")).Replace("|RGB(", "").Replace(")", "").Split(new char[]
+										rgb = record[k].Substring(record[k].IndexOf("|RGB(")).Replace("|RGB(", "").Replace(")", "").Split(new char[]
 										{
 											','
 										});
-										dati2[num5] = dati2[num5].Split(new string[]
+										record[k] = record[k].Split(new string[]
 										{
 											"|RGB"
 										}, StringSplitOptions.None)[0];
 									}
 									// Index 2 is the description. It goes into the shared row
 									// header instead of a new cell.
-									if (num5 == 2)
+									if (k == 2)
 									{
-										array7[num5 - 1] = righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell;
+										celle[k - 1] = righePerGruppo[tabInfo.tab_appartenenza][m].HeaderCell;
 									}
 									else
 									{
-										string tipo = dati[0][num5 - 1];
+										string tipo = dati[0][k - 1];
 										if (tipo == "g" || tipo == "t" || tipo == "m")
 										{
 											// A trend cell shows an arrow even when empty (yellow).
-											if (dati2[num5] != "" || tipo == "t")
+											if (record[k] != "" || tipo == "t")
 											{
-												array7[num5 - 1] = new DataGridViewImageCell();
+												celle[k - 1] = new DataGridViewImageCell();
 											}
 											else
 											{
-												array7[num5 - 1] = new DataGridViewTextBoxCell();
+												celle[k - 1] = new DataGridViewTextBoxCell();
 											}
 										}
 										else
 										{
-											array7[num5 - 1] = new DataGridViewTextBoxCell();
+											celle[k - 1] = new DataGridViewTextBoxCell();
 										}
 									}
-									cellData cellData = new cellData(num4, dati[0][num5 - 1]);
-									cellData.NumID = num3;
+									cellData cd = new cellData(livello, dati[0][k - 1]);
+									cd.NumID = numID;
 									// A header cell that already has a value was filled by an
 									// earlier sub-table in the group, so its existing cellData is
 									// reused and its value is not overwritten.
-									if (array7[num5 - 1].Value == null)
+									if (celle[k - 1].Value == null)
 									{
-										array7[num5 - 1].Tag = cellData;
+										celle[k - 1].Tag = cd;
 									}
 									else
 									{
-										cellData = (cellData)array7[num5 - 1].Tag;
+										cd = (cellData)celle[k - 1].Tag;
 									}
-									if (dati[0][num5 - 1] == "g" || dati[0][num5 - 1] == "m")
+									if (dati[0][k - 1] == "g" || dati[0][k - 1] == "m")
 									{
-										cellData.dati_graf = dati2[num5];
+										cd.dati_graf = record[k];
 									}
 									// Link cell, written as "$query$param…$[tooltip]text" with
 									// '$', '|' or '#' as separators. The first part is the query,
@@ -514,232 +514,232 @@ namespace LordeLor
 									// shown, and a bracketed tooltip is taken out of the
 									// next-to-last part. Example: "$Q$p1$[info]$12" gives query Q,
 									// parameters {p1, ""}, tooltip "info" and text "12".
-									if (dati2[num5].StartsWith("$") && array7[num5 - 1].Value == null)
+									if (record[k].StartsWith("$") && celle[k - 1].Value == null)
 									{
-										string[] array10 = dati2[num5].Substring(1).Split(new char[]
+										string[] parti = record[k].Substring(1).Split(new char[]
 										{
 											'$',
 											'|',
 											'#'
 										});
-										if (array10.Length > 2)
+										if (parti.Length > 2)
 										{
-											cellData.isLink = true;
-											cellData.linkParam = new string[array10.Length - 2];
-											cellData.linkQuery = array10[0];
-											Match match3 = regex.Match(array10[array10.Length - 2]);
-											if (match3.Success)
+											cd.isLink = true;
+											cd.linkParam = new string[parti.Length - 2];
+											cd.linkQuery = parti[0];
+											Match matchTip = regex.Match(parti[parti.Length - 2]);
+											if (matchTip.Success)
 											{
-												array7[num5 - 1].ToolTipText = match3.Groups[0].Value.Replace("[", "").Replace("]", "");
-												array10[array10.Length - 2] = array10[array10.Length - 2].Replace(match3.Groups[0].Value, "");
+												celle[k - 1].ToolTipText = matchTip.Groups[0].Value.Replace("[", "").Replace("]", "");
+												parti[parti.Length - 2] = parti[parti.Length - 2].Replace(matchTip.Groups[0].Value, "");
 											}
-											int num6 = 1;
-											while (num6 < array10.Length - 1)
+											int iParte = 1;
+											while (iParte < parti.Length - 1)
 											{
-												cellData.linkParam[num6 - 1] = array10[num6];
-												num6++;
+												cd.linkParam[iParte - 1] = parti[iParte];
+												iParte++;
 											}
-											dati2[num5] = array10[num6];
+											record[k] = parti[iParte];
 										}
 									}
 									// "@text[tooltip]|[w]" sets a weight w that scales the font of
 									// numeric cells.
-									if (dati2[num5].StartsWith("@") && array7[num5 - 1].Value == null)
+									if (record[k].StartsWith("@") && celle[k - 1].Value == null)
 									{
-										string[] array11 = dati2[num5].Substring(1).Split(new char[]
+										string[] parti = record[k].Substring(1).Split(new char[]
 										{
 											'@',
 											'|',
 											'#'
 										});
-										Match match4 = regex.Match(array11[0]);
-										if (match4.Success)
+										Match match = regex.Match(parti[0]);
+										if (match.Success)
 										{
-											array7[num5 - 1].ToolTipText = match4.Groups[0].Value.Replace("[", "").Replace("]", "");
-											array11[0] = array11[0].Replace(match4.Groups[0].Value, "");
+											celle[k - 1].ToolTipText = match.Groups[0].Value.Replace("[", "").Replace("]", "");
+											parti[0] = parti[0].Replace(match.Groups[0].Value, "");
 										}
-										dati2[num5] = array11[0];
-										if (array11.Length > 1)
+										record[k] = parti[0];
+										if (parti.Length > 1)
 										{
-											match4 = regex.Match(array11[1]);
-											if (match4.Success)
+											match = regex.Match(parti[1]);
+											if (match.Success)
 											{
-												array8[num5 - 1] = Convert.ToSingle(match4.Groups[0].Value.Replace("[", "").Replace("]", ""));
+												pesi[k - 1] = Convert.ToSingle(match.Groups[0].Value.Replace("[", "").Replace("]", ""));
 											}
 										}
 									}
-									string a = dati[0][num5 - 1];
-									switch (a)
+									string tipoCella = dati[0][k - 1];
+									switch (tipoCella)
 									{
 									case "x":
 									case "c":
-										if (array7[num5 - 1].Value == null)
+										if (celle[k - 1].Value == null)
 										{
-											array7[num5 - 1].Value = dati2[num5];
+											celle[k - 1].Value = record[k];
 										}
-										if (num5 != 2)
+										if (k != 2)
 										{
-											array7[num5 - 1].Style = stChar;
+											celle[k - 1].Style = stChar;
 										}
-										cellData.valore_f = 0f;
+										cd.valore_f = 0f;
 										break;
 									case "i":
 									case "f":
 									{
-										float num7 = 0f;
-										array7[num5 - 1].Value = dati2[num5];
-										array7[num5 - 1].Style = stNum;
-										if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+										float valore = 0f;
+										celle[k - 1].Value = record[k];
+										celle[k - 1].Style = stNum;
+										if (float.TryParse(celle[k - 1].Value.ToString().Replace("%", ""), out valore) && valore < 0f)
 										{
-											array7[num5 - 1].Style = stRosso;
+											celle[k - 1].Style = stRosso;
 										}
 										// Font size = 10 · w · row count, kept between 5 and 30
 										// pt. Example: w = 0.1 with 20 rows gives 20 pt. The last
 										// row always uses 15 pt.
-										if (array8[num5 - 1] != 0f)
+										if (pesi[k - 1] != 0f)
 										{
 											if (m != righe - 1)
 											{
-												array7[num5 - 1].Style = new DataGridViewCellStyle();
-												float num8 = 10f * array8[num5 - 1] * (float)righe;
-												array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", (num8 > 30f) ? 30f : ((num8 < 5f) ? 5f : num8), FontStyle.Regular, GraphicsUnit.Point, 0);
+												celle[k - 1].Style = new DataGridViewCellStyle();
+												float dimFont = 10f * pesi[k - 1] * righe;
+												celle[k - 1].Style.Font = new System.Drawing.Font("Arial", (dimFont > 30f) ? 30f : ((dimFont < 5f) ? 5f : dimFont), FontStyle.Regular, GraphicsUnit.Point, 0);
 											}
 											else
 											{
 												// A copy, so that the shared numeric style keeps its font.
-												array7[num5 - 1].Style = new DataGridViewCellStyle(array7[num5 - 1].Style);
-												array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", 15f, FontStyle.Regular, GraphicsUnit.Point, 0);
+												celle[k - 1].Style = new DataGridViewCellStyle(celle[k - 1].Style);
+												celle[k - 1].Style.Font = new System.Drawing.Font("Arial", 15f, FontStyle.Regular, GraphicsUnit.Point, 0);
 											}
-											if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+											if (float.TryParse(celle[k - 1].Value.ToString().Replace("%", ""), out valore) && valore < 0f)
 											{
-												array7[num5 - 1].Style.ForeColor = Color.Red;
+												celle[k - 1].Style.ForeColor = Color.Red;
 											}
 										}
-										cellData.valore_f = num7;
+										cd.valore_f = valore;
 										break;
 									}
 									case "%":
 									{
-										string text7 = dati2[num5];
-										float num7 = 0f;
-										float num9;
+										string testo = record[k];
+										float valore = 0f;
+										float valoreTesto;
 										// "%" is added only to values that parse as numbers, so
 										// text such as "n.d." is left as it is.
-										array7[num5 - 1].Value = text7 + (float.TryParse(text7, out num9) ? "%" : "");
-										array7[num5 - 1].Style = stNum;
-										if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+										celle[k - 1].Value = testo + (float.TryParse(testo, out valoreTesto) ? "%" : "");
+										celle[k - 1].Style = stNum;
+										if (float.TryParse(celle[k - 1].Value.ToString().Replace("%", ""), out valore) && valore < 0f)
 										{
-											array7[num5 - 1].Style = stRosso;
+											celle[k - 1].Style = stRosso;
 										}
-										if (array8[num5 - 1] != 0f && m != righe - 1)
+										if (pesi[k - 1] != 0f && m != righe - 1)
 										{
-											array7[num5 - 1].Style = new DataGridViewCellStyle();
-											float num10 = 10f * array8[num5 - 1] * (float)righe;
-											array7[num5 - 1].Style.Font = new System.Drawing.Font("Arial", (num10 > 30f) ? 30f : ((num10 < 5f) ? 5f : num10), FontStyle.Regular, GraphicsUnit.Point, 0);
-											if (float.TryParse(array7[num5 - 1].Value.ToString().Replace("%", ""), out num7) && num7 < 0f)
+											celle[k - 1].Style = new DataGridViewCellStyle();
+											float dimFont = 10f * pesi[k - 1] * righe;
+											celle[k - 1].Style.Font = new System.Drawing.Font("Arial", (dimFont > 30f) ? 30f : ((dimFont < 5f) ? 5f : dimFont), FontStyle.Regular, GraphicsUnit.Point, 0);
+											if (float.TryParse(celle[k - 1].Value.ToString().Replace("%", ""), out valore) && valore < 0f)
 											{
-												array7[num5 - 1].Style.ForeColor = Color.Red;
+												celle[k - 1].Style.ForeColor = Color.Red;
 											}
 										}
-										cellData.valore_f = num7;
+										cd.valore_f = valore;
 										break;
 									}
 									// Trend arrow: "1" is green, "-1" is red, anything else is
 									// yellow.
 									case "t":
-										array7[num5 - 1].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-										a = dati2[num5].Trim();
-										if (a == "1")
+										celle[k - 1].Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+										string tendenza = record[k].Trim();
+										if (tendenza == "1")
 										{
-											array7[num5 - 1].Value = global::LordeLor.Properties.Resources.fverde;
+											celle[k - 1].Value = global::LordeLor.Properties.Resources.fverde;
 										}
-										else if (a == "-1")
+										else if (tendenza == "-1")
 										{
-											array7[num5 - 1].Value = global::LordeLor.Properties.Resources.frossa;
+											celle[k - 1].Value = global::LordeLor.Properties.Resources.frossa;
 										}
 										else
 										{
-											array7[num5 - 1].Value = global::LordeLor.Properties.Resources.fgiallo;
+											celle[k - 1].Value = global::LordeLor.Properties.Resources.fgiallo;
 										}
-										cellData.valore_f = 0f;
+										cd.valore_f = 0f;
 										break;
 									case "g":
-										if (dati2[num5] == "")
+										if (record[k] == "")
 										{
-											array7[num5 - 1].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
-											array7[num5 - 1].Value = "n.d.";
+											celle[k - 1].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+											celle[k - 1].Value = "n.d.";
 											break;
 										}
-										FrmTabStatUnic.stampa_grafico_cella(dati2, array7, num5, cellData);
+										FrmTabStatUnic.stampa_grafico_cella(record, celle, k, cd);
 										break;
 									case "m":
-										if (dati2[num5] == "")
+										if (record[k] == "")
 										{
-											array7[num5 - 1].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
-											array7[num5 - 1].Value = "";
+											celle[k - 1].Style.Alignment = DataGridViewContentAlignment.MiddleRight;
+											celle[k - 1].Value = "";
 											break;
 										}
-										FrmTabStatUnic.stampa_minsan_cella(dati2, array7, num5, cellData);
+										FrmTabStatUnic.stampa_minsan_cella(record, celle, k, cd);
 										break;
 									default:
-										array7[num5 - 1].Value = dati2[num5];
-										cellData.valore_f = 0f;
+										celle[k - 1].Value = record[k];
+										cd.valore_f = 0f;
 										break;
 									}
 									// Link styles replace the type style. Row headers use the
 									// styles with the coloured background, and level-1 rows use
 									// the lighter link font.
-									if (cellData.isLink && dati2[num5] != "")
+									if (cd.isLink && record[k] != "")
 									{
-										if (num5 == 2)
+										if (k == 2)
 										{
-											if (num4 == 0)
+											if (livello == 0)
 											{
-												array7[num5 - 1].Style = stLinkIntTotale;
+												celle[k - 1].Style = stLinkIntTotale;
 											}
 											else
 											{
-												array7[num5 - 1].Style = stLinkIntestazione;
+												celle[k - 1].Style = stLinkIntestazione;
 											}
 										}
-										else if (num4 == 1)
+										else if (livello == 1)
 										{
-											array7[num5 - 1].Style = stLink1;
+											celle[k - 1].Style = stLink1;
 										}
 										else
 										{
-											array7[num5 - 1].Style = stLink;
+											celle[k - 1].Style = stLink;
 										}
 									}
-									if (array9 != null)
+									if (rgb != null)
 									{
-										DataGridViewCellStyle stSfondo = new DataGridViewCellStyle(array7[num5 - 1].Style);
-										stSfondo.BackColor = Color.FromArgb(int.Parse(array9[0]), int.Parse(array9[1]), int.Parse(array9[2]));
-										array7[num5 - 1].Style = stSfondo;
+										DataGridViewCellStyle stSfondo = new DataGridViewCellStyle(celle[k - 1].Style);
+										stSfondo.BackColor = Color.FromArgb(int.Parse(rgb[0]), int.Parse(rgb[1]), int.Parse(rgb[2]));
+										celle[k - 1].Style = stSfondo;
 									}
 								}
 								// Last cell: the row index, for the REORDER column.
-								cellData cellData2 = new cellData(LivelloTabEnum.x, 'f');
-								cellData2.valore_f = (float)m;
-								array7[dati2.Length - 1] = new DataGridViewTextBoxCell();
-								array7[dati2.Length - 1].Tag = cellData2;
-								array7[dati2.Length - 1].Value = m.ToString();
+								cellData cdOrdine = new cellData(LivelloTabEnum.x, 'f');
+								cdOrdine.valore_f = m;
+								celle[record.Length - 1] = new DataGridViewTextBoxCell();
+								celle[record.Length - 1].Tag = cdOrdine;
+								celle[record.Length - 1].Value = m.ToString();
 								righePerGruppo[tabInfo.tab_appartenenza][m].Height = 28;
 								// Index 1 (the header cell) is left out, because it is not a grid
 								// column.
-								DataGridViewCell[] array12 = new DataGridViewCell[array7.Length - 1];
-								int num11 = 0;
-								int num12 = 0;
-								while (num11 < array7.Length)
+								DataGridViewCell[] celleRiga = new DataGridViewCell[celle.Length - 1];
+								int iCelle = 0;
+								int iCelleRiga = 0;
+								while (iCelle < celle.Length)
 								{
-									if (num11 != 1)
+									if (iCelle != 1)
 									{
-										array12[num12] = array7[num11];
-										num12++;
+										celleRiga[iCelleRiga] = celle[iCelle];
+										iCelleRiga++;
 									}
-									num11++;
+									iCelle++;
 								}
-								righePerGruppo[tabInfo.tab_appartenenza][m].Cells.AddRange(array12);
+								righePerGruppo[tabInfo.tab_appartenenza][m].Cells.AddRange(celleRiga);
 							}
 						}
 					}
