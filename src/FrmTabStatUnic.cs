@@ -90,7 +90,7 @@ namespace LordeLor
 		public override void visualizzaTabellaV2()
 		{
 			Regex regex = new Regex("\\[.*\\]");
-			Regex regex2 = new Regex("\\$\\[.*\\]");
+			Regex regexGruppo = new Regex("\\$\\[.*\\]");
 			DataGridViewCellStyle stNormale = new DataGridViewCellStyle();
 			stNormale.Font = new System.Drawing.Font("Arial", 10f, FontStyle.Regular, GraphicsUnit.Point, 0);
 			stNormale.Padding = new Padding(4, 0, 4, 0);
@@ -267,7 +267,7 @@ namespace LordeLor
 								// starts hidden unless the last part is "V".
 								if (nome.StartsWith("$"))
 								{
-									Match match = regex2.Match(nome);
+									Match match = regexGruppo.Match(nome);
 									if (match.Success)
 									{
 										string titoloCol = nome.Remove(match.Index).TrimStart(new char[]
@@ -744,25 +744,25 @@ namespace LordeLor
 						}
 					}
 				}
-				// num13 is meant to carry the button x position across groups.
+				// xPulsanti is meant to carry the button x position across groups.
 				// FrmTabStatUnic_ResizeEnd recalculates every location afterwards.
-				int num13 = 0;
-				int num14 = 0;
-				foreach (string current in this.infoForm.dg_hash.Keys)
+				int xPulsanti = 0;
+				int larghezzaPulsante = 0;
+				foreach (string appartenenza in this.infoForm.dg_hash.Keys)
 				{
-					List<DataGridViewRow> list2 = new List<DataGridViewRow>();
-					if (righePerGruppo[current].Count > 0)
+					List<DataGridViewRow> lstRighe = new List<DataGridViewRow>();
+					if (righePerGruppo[appartenenza].Count > 0)
 					{
 						datiPresenti = true;
-						this.currentDg = this.infoForm.dg_hash[current];
-						for (int num15 = 0; num15 < righePerGruppo[current].Count; num15++)
+						this.currentDg = this.infoForm.dg_hash[appartenenza];
+						for (int iRiga = 0; iRiga < righePerGruppo[appartenenza].Count; iRiga++)
 						{
-							if (righePerGruppo[current][num15] != null)
+							if (righePerGruppo[appartenenza][iRiga] != null)
 							{
-								list2.Add(righePerGruppo[current][num15]);
+								lstRighe.Add(righePerGruppo[appartenenza][iRiga]);
 							}
 						}
-						this.currentDg.Rows.AddRange(list2.ToArray());
+						this.currentDg.Rows.AddRange(lstRighe.ToArray());
 						this.TbcMain.Visible = false;
 						this.panelTabs.Visible = false;
 						this.currentDg.Dock = DockStyle.Fill;
@@ -781,33 +781,33 @@ namespace LordeLor
 						// All buttons share the widest tab title + 10 px as their width. The
 						// layout in FrmTabStatUnic_ResizeEnd depends on equal widths.
 						Graphics graphics = this.pnl_lst_btn.CreateGraphics();
-						float num16 = 0f;
-						for (int num17 = 0; num17 < this.infoForm.LstTabInfo.Count; num17++)
+						float larghezzaMax = 0f;
+						for (int iTitolo = 0; iTitolo < this.infoForm.LstTabInfo.Count; iTitolo++)
 						{
-							SizeF sizeF = graphics.MeasureString(this.infoForm.LstTabInfo[num17].TitoloTab, button.Font);
-							if (sizeF.Width > num16)
+							SizeF misura = graphics.MeasureString(this.infoForm.LstTabInfo[iTitolo].TitoloTab, button.Font);
+							if (misura.Width > larghezzaMax)
 							{
-								num16 = sizeF.Width;
+								larghezzaMax = misura.Width;
 							}
 						}
 						graphics.Dispose();
-						int num18 = 0;
-						for (; num18 < this.infoForm.LstTabInfo.Count; num18++)
+						int iTab = 0;
+						for (; iTab < this.infoForm.LstTabInfo.Count; iTab++)
 						{
-							if (this.infoForm.LstTabInfo[num18].tab_appartenenza == current)
+							if (this.infoForm.LstTabInfo[iTab].tab_appartenenza == appartenenza)
 							{
 								button = new Button();
-								button.Text = this.infoForm.LstTabInfo[num18].TitoloTab;
-								button.Width = (int)num16 + 10;
-								button.Location = new Point(num13 + button.Size.Width * num18, 0);
+								button.Text = this.infoForm.LstTabInfo[iTab].TitoloTab;
+								button.Width = (int)larghezzaMax + 10;
+								button.Location = new Point(xPulsanti + button.Size.Width * iTab, 0);
 								button.Click += new EventHandler(this.b_Click);
-								button.Tag = this.infoForm.LstTabInfo[num18];
+								button.Tag = this.infoForm.LstTabInfo[iTab];
 								this.pnl_lst_btn.Controls.Add(button);
 								this.list_chk_tab.Add(button);
-								num14 = button.Size.Width;
+								larghezzaPulsante = button.Size.Width;
 							}
 						}
-						num13 = num14 * (num18 - 1);
+						xPulsanti = larghezzaPulsante * (iTab - 1);
 						if (!this.Controls.Contains(this.pnl_lst_btn))
 						{
 							this.Controls.Add(this.pnl_lst_btn);
