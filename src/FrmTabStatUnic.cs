@@ -846,18 +846,18 @@ namespace LordeLor
 		/// '|'. Empty series and "0" series are skipped. Every series shares one scale, and the
 		/// first and last points are marked by comparing them.
 		/// </summary>
-		internal static void stampa_grafico_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
+		internal static void stampa_grafico_cella(string[] rigaTxt, DataGridViewCell[] celle, int campo, cellData cellInfo)
 		{
-			int num = 50;
-			int num2 = 20;
-			int num3 = 2;
-			int num4 = 5;
-			int num5 = 0;
-			float num6 = 2f;
-			float num7 = 0f;
-			Bitmap bitmap = new Bitmap(num + num3 * 2, num2 + num4 * 2);
-			((DataGridViewImageCell)tmpCells[t - 1]).Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
-			string[] array = rigaTxt[t].Split(new char[]
+			int larghezza = 50;
+			int altezza = 20;
+			int margineX = 2;
+			int margineY = 5;
+			int passo = 0;
+			float raggio = 2f;
+			float scala = 0f;
+			Bitmap bitmap = new Bitmap(larghezza + margineX * 2, altezza + margineY * 2);
+			((DataGridViewImageCell)celle[campo - 1]).Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+			string[] serie = rigaTxt[campo].Split(new char[]
 			{
 				'#'
 			});
@@ -865,134 +865,134 @@ namespace LordeLor
 			graphics.CompositingQuality = CompositingQuality.HighQuality;
 			graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
 			graphics.SmoothingMode = SmoothingMode.HighQuality;
-			Color[] array2 = new Color[2];
-			array2[0] = Color.Black;
-			array2[1] = Color.Violet;
-			float[][] array3 = new float[array.Length][];
-			float num8 = 0f;
-			float num9 = 0f;
-			for (int i = 0; i < array.Length; i++)
+			Color[] colori = new Color[2];
+			colori[0] = Color.Black;
+			colori[1] = Color.Violet;
+			float[][] valori = new float[serie.Length][];
+			float massimo = 0f;
+			float minimo = 0f;
+			for (int i = 0; i < serie.Length; i++)
 			{
-				if (!(array[i] == "") && !(array[i] == "0"))
+				if (!(serie[i] == "") && !(serie[i] == "0"))
 				{
-					string[] array4 = array[i].Split(new char[]
+					string[] punti = serie[i].Split(new char[]
 					{
 						'|'
 					});
-					array3[i] = new float[array4.Length];
-					tmpCells[t - 1].Value = "";
-					for (int j = 0; j < array4.Length; j++)
+					valori[i] = new float[punti.Length];
+					celle[campo - 1].Value = "";
+					for (int j = 0; j < punti.Length; j++)
 					{
 						// Points use '.' for thousands and ',' for decimals. For example,
 						// "1.234,5" becomes 1234.5 under the current culture. Values that cannot
 						// be parsed become 0.
-						if (!float.TryParse(array4[j].Replace(".", "").Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out array3[i][j]))
+						if (!float.TryParse(punti[j].Replace(".", "").Replace(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out valori[i][j]))
 						{
-							array3[i][j] = 0f;
+							valori[i][j] = 0f;
 						}
 					}
 					// The minimum starts at 0, so values are shifted only when some value is
 					// negative. The chart's baseline therefore includes 0.
-					for (int k = 0; k < array3[i].Length; k++)
+					for (int k = 0; k < valori[i].Length; k++)
 					{
-						if (array3[i][k] > num8)
+						if (valori[i][k] > massimo)
 						{
-							num8 = array3[i][k];
+							massimo = valori[i][k];
 						}
-						if (array3[i][k] < num9)
+						if (valori[i][k] < minimo)
 						{
-							num9 = array3[i][k];
+							minimo = valori[i][k];
 						}
 					}
 				}
 			}
-			for (int l = 0; l < array.Length; l++)
+			for (int l = 0; l < serie.Length; l++)
 			{
-				if (!(array[l] == "") && !(array[l] == "0"))
+				if (!(serie[l] == "") && !(serie[l] == "0"))
 				{
-					for (int m = 0; m < array3[l].Length; m++)
+					for (int m = 0; m < valori[l].Length; m++)
 					{
-						array3[l][m] += num9 * -1f;
+						valori[l][m] += minimo * -1f;
 					}
 					// Integer step across the 50 px width. Example: 6 points give a step of 10 px.
 					// A single point has no step and is drawn at the left edge.
-					num5 = (array3[l].Length > 1) ? num / (array3[l].Length - 1) : 0;
+					passo = (valori[l].Length > 1) ? larghezza / (valori[l].Length - 1) : 0;
 					// A flat series would divide by zero, so the range is set to 0..2.
-					if (num8 - num9 == 0f)
+					if (massimo - minimo == 0f)
 					{
-                        num8 = 2;
-						num9 = 0;
+                        massimo = 2;
+						minimo = 0;
 					}
 					// Vertical scale in px per unit. Example: a range of 0..40 gives 0.5 px per
 					// unit over the 20 px height.
-					num7 = (float)(num2 / (num8 - num9));
+					scala = (float)(altezza / (massimo - minimo));
 				}
 			}
-			num8 += num9 * -1f;
-			num9 = 0f;
-			for (int n = 0; n < array.Length; n++)
+			massimo += minimo * -1f;
+			minimo = 0f;
+			for (int n = 0; n < serie.Length; n++)
 			{
-				if (!(array[n] == "") && !(array[n] == "0"))
+				if (!(serie[n] == "") && !(serie[n] == "0"))
 				{
-					for (int num10 = 0; num10 < array3[n].Length; num10++)
+					for (int iPunto = 0; iPunto < valori[n].Length; iPunto++)
 					{
-						if (num10 + 1 < array3[n].Length)
+						if (iPunto + 1 < valori[n].Length)
 						{
-							using (Pen pen = new Pen(array2[n % array2.Length]))
+							using (Pen pen = new Pen(colori[n % colori.Length]))
 							{
-								graphics.DrawLine(pen, (float)(num10 * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10] - (float)num4, (float)((num10 + 1) * num5 + num3), (float)bitmap.Height - num7 * array3[n][num10 + 1] - (float)num4);
+								graphics.DrawLine(pen, iPunto * passo + margineX, bitmap.Height - scala * valori[n][iPunto] - margineY, (iPunto + 1) * passo + margineX, bitmap.Height - scala * valori[n][iPunto + 1] - margineY);
 							}
 						}
-						using (SolidBrush solidBrush = new SolidBrush(array2[n % array2.Length]))
+						using (SolidBrush solidBrush = new SolidBrush(colori[n % colori.Length]))
 						{
-							graphics.FillEllipse(solidBrush, new RectangleF((float)(num10 * num5 + num3) - num6, (float)bitmap.Height - num7 * array3[n][num10] - (float)num4 - num6, num6 * 2f, num6 * 2f));
+							graphics.FillEllipse(solidBrush, new RectangleF(iPunto * passo + margineX - raggio, bitmap.Height - scala * valori[n][iPunto] - margineY - raggio, raggio * 2f, raggio * 2f));
 						}
 						// Endpoint colours: the end with the higher value is green and the other
 						// is red. Both are gray when the values are equal.
-						if (num10 == 0 || num10 == array3[n].Length - 1)
+						if (iPunto == 0 || iPunto == valori[n].Length - 1)
 						{
                             System.Drawing.Brush brush;
-                            float num11;
-							if (num10 == 0)
+                            float diametro;
+							if (iPunto == 0)
 							{
-								if (array3[n][0] > array3[n][array3[n].Length - 1])
+								if (valori[n][0] > valori[n][valori[n].Length - 1])
 								{
 									brush = Brushes.Green;
-									num11 = num6 * 2f;
+									diametro = raggio * 2f;
 								}
-								else if (array3[n][0] < array3[n][array3[n].Length - 1])
+								else if (valori[n][0] < valori[n][valori[n].Length - 1])
 								{
 									brush = Brushes.Red;
-									num11 = num6 * 2f;
+									diametro = raggio * 2f;
 								}
 								else
 								{
 									brush = Brushes.Gray;
-									num11 = num6 * 2f;
+									diametro = raggio * 2f;
 								}
 							}
-							else if (array3[n][0] > array3[n][array3[n].Length - 1])
+							else if (valori[n][0] > valori[n][valori[n].Length - 1])
 							{
 								brush = Brushes.Red;
-								num11 = num6 * 2f;
+								diametro = raggio * 2f;
 							}
-							else if (array3[n][0] < array3[n][array3[n].Length - 1])
+							else if (valori[n][0] < valori[n][valori[n].Length - 1])
 							{
 								brush = Brushes.Green;
-								num11 = num6 * 2f;
+								diametro = raggio * 2f;
 							}
 							else
 							{
 								brush = Brushes.Gray;
-								num11 = num6 * 2f;
+								diametro = raggio * 2f;
 							}
-							graphics.FillEllipse(brush, new RectangleF((float)(num10 * num5 + num3) - num11 / 2f, (float)bitmap.Height - (num7 * array3[n][num10] + (float)num4) - num11 / 2f, num11, num11));
+							graphics.FillEllipse(brush, new RectangleF(iPunto * passo + margineX - diametro / 2f, bitmap.Height - (scala * valori[n][iPunto] + margineY) - diametro / 2f, diametro, diametro));
 						}
 					}
 				}
 			}
 			graphics.Dispose();
-			tmpCells[t - 1].Value = bitmap;
+			celle[campo - 1].Value = bitmap;
 			cellInfo.valore_f = 0f;
 		}
 		/// <summary>
