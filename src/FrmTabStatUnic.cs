@@ -999,15 +999,15 @@ namespace LordeLor
 		/// Draws the text of an "m" cell as a barcode on a 124×34 bitmap at 600 dpi, on a white
 		/// background. The CSV export writes the text, not the image.
 		/// </summary>
-		internal static void stampa_minsan_cella(string[] rigaTxt, DataGridViewCell[] tmpCells, int t, cellData cellInfo)
+		internal static void stampa_minsan_cella(string[] rigaTxt, DataGridViewCell[] celle, int campo, cellData cellInfo)
 		{
-			int num = 120;
-			int num2 = 30;
-			int num3 = 2;
-			int num4 = 2;
-			Bitmap bitmap = new Bitmap(num + num3 * 2, num2 + num4 * 2);
+			int larghezza = 120;
+			int altezza = 30;
+			int margineX = 2;
+			int margineY = 2;
+			Bitmap bitmap = new Bitmap(larghezza + margineX * 2, altezza + margineY * 2);
 			bitmap.SetResolution(600f, 600f);
-			((DataGridViewImageCell)tmpCells[t - 1]).Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
+			((DataGridViewImageCell)celle[campo - 1]).Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 			Graphics graphics = Graphics.FromImage(bitmap);
 			graphics.FillRectangle(Brushes.White, 0, 0, bitmap.Width, bitmap.Height);
 			graphics.CompositingQuality = CompositingQuality.HighQuality;
@@ -1017,9 +1017,9 @@ namespace LordeLor
 			barCodeCtrl.VertAlign = BarCodeCtrl.AlignType.CENTER;
 			barCodeCtrl.ShowFooter = false;
 			barCodeCtrl.ShowHeader = false;
-			barCodeCtrl.BarCode = rigaTxt[t];
-			barCodeCtrl.stampa_bar_explorer(ref graphics, new PointF(0f, 5f), new SizeF(120f, 26f), new System.Drawing.Font("Arial", 10f), rigaTxt[t], "", Color.Black, Color.Black, "", new System.Drawing.Font("arial", 10f), new System.Drawing.Font("arial", 10f));
-			tmpCells[t - 1].Value = bitmap;
+			barCodeCtrl.BarCode = rigaTxt[campo];
+			barCodeCtrl.stampa_bar_explorer(ref graphics, new PointF(0f, 5f), new SizeF(120f, 26f), new System.Drawing.Font("Arial", 10f), rigaTxt[campo], "", Color.Black, Color.Black, "", new System.Drawing.Font("arial", 10f), new System.Drawing.Font("arial", 10f));
+			celle[campo - 1].Value = bitmap;
 			cellInfo.valore_f = 0f;
 		}
 		/// <summary>
@@ -1030,15 +1030,15 @@ namespace LordeLor
 		{
 			Button button = (Button)sender;
 			TabInfo tabInfo = (TabInfo)button.Tag;
-			int num = -1;
+			int btnSel = -1;
 			this.b_click_hide_show(tabInfo);
-			num = this.b_click_find_btn(num);
+			btnSel = this.b_click_find_btn(btnSel);
 			this.cancellaPulsanti();
 			this.btnGrafico.Enabled = (tabInfo.HasGraph && !tabInfo.GraficoDisabilitato);
 			this.b_click_tab(button);
 			this.b_click_col(tabInfo);
 			this.b_click_set_curdg();
-			this.visualizzaPulsanti(tabInfo.PulsantiColonne, tabInfo.OrdinePulsantiColonne, tabInfo.PulsantiOrdine, tabInfo.PulsantiSubColonne, num);
+			this.visualizzaPulsanti(tabInfo.PulsantiColonne, tabInfo.OrdinePulsantiColonne, tabInfo.PulsantiOrdine, tabInfo.PulsantiSubColonne, btnSel);
 		}
 		private void b_click_hide_show(TabInfo ti)
 		{
@@ -1107,15 +1107,15 @@ namespace LordeLor
 				}
 			}
 		}
-		private void b_click_tab(Button ck)
+		private void b_click_tab(Button pulsante)
 		{
 			for (int i = 0; i < this.list_chk_tab.Count; i++)
 			{
 				this.list_chk_tab[i].BackColor = this.fm.Uc.SfondoFinestra.Colore;
 				this.list_chk_tab[i].ForeColor = Color.Black;
 			}
-			ck.BackColor = this.fm.Uc.SfondoPulsante.Colore;
-			ck.ForeColor = Color.White;
+			pulsante.BackColor = this.fm.Uc.SfondoPulsante.Colore;
+			pulsante.ForeColor = Color.White;
 		}
 		/// <summary>
 		/// Pages before FromPage are drawn and cleared again so that the printer pagination stays
@@ -1126,13 +1126,12 @@ namespace LordeLor
 			// Mono's preview control makes its pages from its paint: DoEvents would start them again inside this page.
 			if (!sottoMono)
 				System.Windows.Forms.Application.DoEvents();
-			bool flag;
-			string str = "";
-			str = this.get_current_button().Text;
+			bool print_other_page;
+			string titoloTab = this.get_current_button().Text;
 			while (true)
 			{
-				this.samePage = this.n.DrawDataGridView(this.currentDg, e.Graphics, this.samePage, this.infoForm.TitleBar + " - " + str + "\r\n" + this.lblInfo.Text);
-				flag = this.samePage;
+				this.samePage = this.n.DrawDataGridView(this.currentDg, e.Graphics, this.samePage, this.infoForm.TitleBar + " - " + titoloTab + "\r\n" + this.lblInfo.Text);
+				print_other_page = this.samePage;
 				if (this.currentPage >= e.PageSettings.PrinterSettings.FromPage || e.PageSettings.PrinterSettings.ToPage == 0)
 				{
 					break;
@@ -1142,10 +1141,10 @@ namespace LordeLor
 			}
 			if (this.currentPage >= e.PageSettings.PrinterSettings.ToPage && e.PageSettings.PrinterSettings.ToPage != 0)
 			{
-				flag = false;
+				print_other_page = false;
 			}
 			this.currentPage++;
-			return flag;
+			return print_other_page;
 		}
 		/// <summary>
 		/// The active tab button is found by its selected colour. Returns null when none is marked.
@@ -1166,8 +1165,7 @@ namespace LordeLor
 			try
 			{
 				Button button = this.get_current_button();
-				FrmTabStat.frmNuovoGraficoDelegate method = new FrmTabStat.frmNuovoGraficoDelegate(this.fm.nuovoGrafico);
-				this.fm.Invoke(method, new object[]
+				this.fm.Invoke(new FrmTabStat.frmNuovoGraficoDelegate(this.fm.nuovoGrafico), new object[]
 				{
 					this.currentDg,
 					this.infoForm.GenSingoloFormInfo((TabInfo)button.Tag)
@@ -1335,16 +1333,16 @@ namespace LordeLor
 		protected override void fakePd_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
 		{
 			TabInfo tabInfo = (TabInfo)this.get_current_button().Tag;
-			string srcInfo;
+			string titoloTab;
 			if (tabInfo != null)
 			{
-				srcInfo = tabInfo.TitoloTab;
+				titoloTab = tabInfo.TitoloTab;
 			}
 			else
 			{
-				srcInfo = "";
+				titoloTab = "";
 			}
-			this.sceltoOrizzontale = this.fakeDataGridViewPrinter.CalcolaOrientamento(this.currentDg, e.Graphics, this.infoForm.TitleBar + " - " + srcInfo + "\r\n" + this.lblInfo.Text);
+			this.sceltoOrizzontale = this.fakeDataGridViewPrinter.CalcolaOrientamento(this.currentDg, e.Graphics, this.infoForm.TitleBar + " - " + titoloTab + "\r\n" + this.lblInfo.Text);
 			e.HasMorePages = false;
 		}
 		protected override void visualizzaColonne()
