@@ -1176,11 +1176,6 @@ namespace LordeLor
 			}
 		}
 		/// <summary>
-		/// Writes every grid to CSV in turn. Each grid has a line of tab titles, a line of column
-		/// headers, then one line per row that starts with the row header. The separator is the
-		/// culture's list separator.
-		/// </summary>
-		/// <summary>
 		/// Whether the CSV export writes column c: with no shown groups the columns marked visible,
 		/// otherwise the shown columns and those of a shown group (gruppi).
 		/// </summary>
@@ -1193,132 +1188,137 @@ namespace LordeLor
 			})[1].Replace("]", ""))));
 		}
 
+		/// <summary>
+		/// Writes every grid to CSV in turn. Each grid has a line of tab titles, a line of column
+		/// headers, then one line per row that starts with the row header. The separator is the
+		/// culture's list separator.
+		/// </summary>
 		protected override void scriviCSV(string filename)
 		{
-			string text = "";
-			List<string> list = new List<string>();
+			string testo = "";
+			List<string> gruppi = new List<string>();
 			TextWriter textWriter = new StreamWriter(filename);
 			Regex regex = new Regex("\\[.*\\]");
 			// The file is closed also when writing fails, so that it is not left locked.
 			try
 			{
-				foreach (string current in this.infoForm.dg_hash.Keys)
+				foreach (string appartenenza in this.infoForm.dg_hash.Keys)
 				{
-					foreach (DataGridViewColumn dataGridViewColumn in this.infoForm.dg_hash[current].Columns)
+					foreach (DataGridViewColumn col in this.infoForm.dg_hash[appartenenza].Columns)
 					{
 						// Collects the "[group]" names of the columns that are shown. Once any exist,
 						// only shown or matching-group columns are exported instead of every column
 						// with ColInfo.visibile.
-						if (dataGridViewColumn.Tag != null && (dataGridViewColumn.Visible || (regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success && list.Contains(dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+						if (col.Tag != null && (col.Visible || (regex.Match(col.HeaderCell.Value.ToString()).Success && gruppi.Contains(col.HeaderCell.Value.ToString().Split(new char[]
 						{
 							'['
-						})[1].Replace("]", "")))) && regex.Match(dataGridViewColumn.HeaderCell.Value.ToString()).Success)
+						})[1].Replace("]", "")))) && regex.Match(col.HeaderCell.Value.ToString()).Success)
 						{
-							string item = dataGridViewColumn.HeaderCell.Value.ToString().Split(new char[]
+							string gruppo = col.HeaderCell.Value.ToString().Split(new char[]
 							{
 								'['
 							})[1].Replace("]", "");
-							if (!list.Contains(item))
+							if (!gruppi.Contains(gruppo))
 							{
-								list.Add(item);
+								gruppi.Add(gruppo);
 							}
 						}
 					}
-					text = text + "\"" + current + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-					foreach (DataGridViewColumn dataGridViewColumn2 in this.infoForm.dg_hash[current].Columns)
+					testo = testo + "\"" + appartenenza + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+					foreach (DataGridViewColumn col in this.infoForm.dg_hash[appartenenza].Columns)
 					{
-						ColInfo colInfo = (ColInfo)dataGridViewColumn2.Tag;
+						ColInfo colInfo = (ColInfo)col.Tag;
 						// The same columns as the header and data lines below.
-						if (colonnaEsportata(dataGridViewColumn2, list, regex))
+						if (colonnaEsportata(col, gruppi, regex))
 						{
-							text = text + "\"" + colInfo.TitoloTab + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+							testo = testo + "\"" + colInfo.TitoloTab + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 						}
 					}
-					text += "\r\n";
-					text = text + "\"\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-					foreach (DataGridViewColumn dataGridViewColumn3 in this.infoForm.dg_hash[current].Columns)
+					testo += "\r\n";
+					testo = testo + "\"\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+					foreach (DataGridViewColumn col in this.infoForm.dg_hash[appartenenza].Columns)
 					{
-						if (colonnaEsportata(dataGridViewColumn3, list, regex))
+						if (colonnaEsportata(col, gruppi, regex))
 						{
-							text = string.Concat(new string[]
+							testo = string.Concat(new string[]
 							{
-								text,
+								testo,
 								"\"",
-								dataGridViewColumn3.HeaderCell.Value.ToString().Replace("\r", "").Replace("\n", " "),
+								col.HeaderCell.Value.ToString().Replace("\r", "").Replace("\n", " "),
 								"\"",
 								CultureInfo.CurrentCulture.TextInfo.ListSeparator
 							});
 						}
 					}
 					// Only the separator after the last header is removed. Data lines keep theirs.
-					text = text.TrimEnd(new char[]
+					testo = testo.TrimEnd(new char[]
 					{
 						CultureInfo.CurrentCulture.TextInfo.ListSeparator[0]
 					});
-					text += "\r\n";
+					testo += "\r\n";
 					try
 					{
-						textWriter.Write(text);
+						textWriter.Write(testo);
 					}
 					catch (Exception ex)
 					{
 						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
-					foreach (DataGridViewRow dataGridViewRow in this.infoForm.dg_hash[current].Rows)
+					foreach (DataGridViewRow riga in this.infoForm.dg_hash[appartenenza].Rows)
 					{
-						DataGridView dataGridView = this.infoForm.dg_hash[current];
-						text = string.Concat(new string[]
+						DataGridView grid = this.infoForm.dg_hash[appartenenza];
+						testo = string.Concat(new string[]
 						{
 							"\"",
-							dataGridViewRow.HeaderCell.Value.ToString(),
+							riga.HeaderCell.Value.ToString(),
 							"\"",
 							CultureInfo.CurrentCulture.TextInfo.ListSeparator
 						});
-						textWriter.Write(text);
-						for (int i = 0; i < dataGridViewRow.Cells.Count; i++)
+						textWriter.Write(testo);
+						for (int i = 0; i < riga.Cells.Count; i++)
 						{
-							DataGridViewCell dataGridViewCell = dataGridViewRow.Cells[i];
-							cellData cellData = (cellData)dataGridViewCell.Tag;
-							if (colonnaEsportata(dataGridView.Columns[i], list, regex))
+							DataGridViewCell cella = riga.Cells[i];
+							cellData cd = (cellData)cella.Tag;
+							if (colonnaEsportata(grid.Columns[i], gruppi, regex))
 							{
 								// A barcode cell's value is a bitmap, so the raw code text is written
 								// instead.
-								if (cellData != null && cellData.Tipo == 'm')
+								if (cd != null && cd.Tipo == 'm')
 								{
-									text = "\"" + cellData.dati_graf.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+									testo = "\"" + cd.dati_graf.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 								}
 								else
 								{
-									text = "\"" + dataGridViewCell.Value.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+									testo = "\"" + cella.Value.ToString() + "\"" + CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 								}
 								try
 								{
-									textWriter.Write(text);
+									textWriter.Write(testo);
 								}
-								catch (Exception ex2)
+								catch (Exception ex)
 								{
-									MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex2.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+									MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								}
 							}
 						}
-						text = "\r\n";
+						testo = "\r\n";
 						try
 						{
-							textWriter.Write(text);
+							textWriter.Write(testo);
 						}
-						catch (Exception ex3)
+						catch (Exception ex)
 						{
-							MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex3.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+							MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						}
 					}
-					text = "\r\n\r\n";
+					testo = "\r\n\r\n";
 					try
 					{
-						textWriter.Write(text);
+						textWriter.Write(testo);
 					}
-					catch (Exception ex4)
+					catch (Exception ex)
 					{
-						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex4.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show("Errore di scrittura file csv.\nDescrizione: " + ex.Message, "Errore scrittura", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
 				}
 			}
