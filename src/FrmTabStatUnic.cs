@@ -1360,9 +1360,9 @@ namespace LordeLor
 			{
 				DataGridView dataGridView = this.currentDg;
 				dataGridView.ClearSelection();
-				foreach (object current in dataGridView.SelectedCells)
+				foreach (object cella in dataGridView.SelectedCells)
 				{
-					((DataGridViewCell)current).Selected = false;
+					((DataGridViewCell)cella).Selected = false;
 				}
 				if (this.celleTrovate != null)
 				{
