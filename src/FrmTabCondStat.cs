@@ -46,9 +46,9 @@ namespace LordeLor
             running = true;
             formSetup();
             lblProgress.Text = "Ricerca dati...";
-            // In SUM mode progress is polled once for the whole search; in RIGHE mode it is polled
+            // In layout mode progress is polled once for the whole search; in righe mode it is polled
             // per tab inside visualizzaTabellaV2.
-            if (progressione == TipoProgressione.SUM)
+            if (progressione == TipoProgressione.layout)
             {
                 visualizzaProgressione();
             }
@@ -132,7 +132,7 @@ namespace LordeLor
             {
                 for (int t = 0; t < numTabs; t++)
                 {
-                    if (progressione == TipoProgressione.RIGHE)
+                    if (progressione == TipoProgressione.righe)
                     {
                         visualizzaProgressione();
                     }

@@ -1098,7 +1098,7 @@ namespace LordeLor
                 running = true;
                 formSetup();
                 lblProgress.Text = "Recupero dati";
-                if (progressione == zentefen.TipoProgressione.PROGRESSIONE_PARZIALE)
+                if (progressione == zentefen.TipoProgressione.layout)
                 {
                     // With partial progression, the server progress is polled before any table is
                     // read.
@@ -1234,7 +1234,7 @@ namespace LordeLor
                 string[][] inf_col_dg;
                 for (int iTab = 0; iTab < numTabs; iTab++)
                 {
-                    if (progressione == zentefen.TipoProgressione.PROGRESSIONE_TABS) visualizzaProgressione();
+                    if (progressione == zentefen.TipoProgressione.righe) visualizzaProgressione();
 
                     string[] inf_gen_tab = leggiTabHeader();
 

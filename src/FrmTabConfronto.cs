@@ -30,7 +30,7 @@ namespace LordeLor
         private System.ComponentModel.IContainer components;
 
         public FrmTabConfronto(win_zentefen cn, Tabelle a, Tabelle b, FormMain fm, FormInfo infoFormA, FormInfo infoFormB, String stringQuery)
-            : base(cn, fm, TipoProgressione.NESSUNA, "Confronto", "", GesData.periodi.CONFRONTO, "", "Confronto" + stringQuery)
+            : base(cn, fm, TipoProgressione.nessuna, "Confronto", "", GesData.periodi.confronto, "", "Confronto" + stringQuery)
         {
             InitializeComponent();
             // Orders the two periods by start date so "prima" is always the earlier one, whichever

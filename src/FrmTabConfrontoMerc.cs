@@ -42,8 +42,8 @@ namespace LordeLor
 
 		public FrmTabConfrontoMerc(win_zentefen cn, Tabelle a, Tabelle b, FormMain fm,
 			FormInfo infoFormA, FormInfo infoFormB, string stringQuery) : 
-		base(cn, fm, ZENTEFEN.zentefen.TipoProgressione.NESSUNA, "Confronto",
-			"", periodi.CONFRONTO, "", "Confronto" + stringQuery)
+		base(cn, fm, ZENTEFEN.zentefen.TipoProgressione.nessuna, "Confronto",
+			"", periodi.confronto, "", "Confronto" + stringQuery)
 		{
 			InitializeComponent();
 

@@ -36,7 +36,7 @@ namespace LordeLor
         public FrmTabConfrontoUnic(ZENTEFEN.WIN.win_zentefen cn, ZENTEFEN.WIN.Tabelle a,
             ZENTEFEN.WIN.Tabelle b, FormMain fm, FormInfo infoFormA,
             FormInfo infoFormB, string stringQuery) : 
-            base(cn, fm, ZENTEFEN.zentefen.TipoProgressione.UndefinedProgression, "Confronto", "",
+            base(cn, fm, ZENTEFEN.zentefen.TipoProgressione.nessuna, "Confronto", "",
             ZENTEFEN.GesData.periodi.NuovaProgressione, "", "Confronto" + stringQuery)
         {
             InitializeComponent();

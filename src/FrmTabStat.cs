@@ -126,7 +126,7 @@ namespace LordeLor
                 running = true;
                 formSetup();
                 lblProgress.Text = "Recupero dati";
-                if (progressione == zentefen.TipoProgressione.PROGRESSIONE_PARZIALE)
+                if (progressione == zentefen.TipoProgressione.layout)
                 {
                     visualizzaProgressione();
                 }
@@ -247,7 +247,7 @@ namespace LordeLor
 
             for (int iTab = 0; iTab < numTabs; iTab++)
             {
-                if (progressione == zentefen.TipoProgressione.PROGRESSIONE_TABS)
+                if (progressione == zentefen.TipoProgressione.righe)
                     visualizzaProgressione();
 
                 // [0] righe, [1] titolo, [2] "1" se confrontabile, [3] grafici "nome:col|...",

@@ -140,7 +140,7 @@ namespace LordeLor
 			{
 				for (int i = 0; i < this.numTabs; i++)
 				{
-					if (this.progressione == zentefen.TipoProgressione.immediata)
+					if (this.progressione == zentefen.TipoProgressione.righe)
 					{
 						this.visualizzaProgressione();
 					}

@@ -16,8 +16,6 @@ namespace ZENTEFEN
             aggiorna_anno = 3,
             tempo_reale = 4,
             confronto = 5,
-            CONFRONTO = confronto,
-            asPeriodoCorrente = confronto,
             Tutto = 6,
             NuovaProgressione = 7,
             RIC_DATA_GIORN_0 = 8

@@ -4,21 +4,13 @@ namespace ZENTEFEN
     {
         /// <summary>
         /// How a reply reports its progress: not at all, once before the tables, or before each
-        /// table. Every group of names stands for one behaviour.
+        /// table.
         /// </summary>
         public enum TipoProgressione
         {
             nessuna = 0,
-            NESSUNA = nessuna,
-            UndefinedProgression = nessuna,
-            asCompare = nessuna,
             layout = 1,
-            SUM = layout,
-            PROGRESSIONE_PARZIALE = layout,
-            righe = 2,
-            RIGHE = righe,
-            PROGRESSIONE_TABS = righe,
-            immediata = righe
+            righe = 2
         }
     }
 
