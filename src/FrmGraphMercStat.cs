@@ -439,7 +439,7 @@ namespace LordeLor
         {
             currentPage = 1;
             samePage = false;
-            n = new DataGridViewPrinter(printDocument1, new Font("Arial", 12, FontStyle.Bold), Color.Black, nome_farmacia);
+            dataGridViewPrinter = new DataGridViewPrinter(printDocument1, new Font("Arial", 12, FontStyle.Bold), Color.Black, nome_farmacia);
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace LordeLor
             bool altraPagina;
             while (true)
             {
-                samePage = n.DrawDataGridView(gridCorrente(), e.Graphics, samePage, infoForm.TitleBar + "\r\n" + TbcMain.SelectedTab.Text + "\r\n" + lblInfo.Text);
+                samePage = dataGridViewPrinter.DrawDataGridView(gridCorrente(), e.Graphics, samePage, infoForm.TitleBar + "\r\n" + TbcMain.SelectedTab.Text + "\r\n" + lblInfo.Text);
                 altraPagina = samePage;
                 if (currentPage >= e.PageSettings.PrinterSettings.FromPage || e.PageSettings.PrinterSettings.ToPage == 0)
                     break;

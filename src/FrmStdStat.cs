@@ -38,7 +38,7 @@ namespace LordeLor
         protected static readonly bool sottoMono = Type.GetType("Mono.Runtime") != null;
 
         #region Variabili stampa
-        protected DataGridViewPrinter n;
+        protected DataGridViewPrinter dataGridViewPrinter;
         protected int currentPage;
         /// <summary>
         /// Riga in testa alle stampe; vuota finche' nessuno la imposta.

@@ -2112,7 +2112,7 @@ namespace LordeLor
             {
                 // Pages before the FromPage setting are drawn and then cleared, so that the
                 // printer advances through the grid. A ToPage of 0 means every page is printed.
-                samePage = n.DrawDataGridView(
+                samePage = dataGridViewPrinter.DrawDataGridView(
                     (DataGridView)TbcMain.SelectedTab.Controls[0], e.Graphics, samePage, infoForm.TitleBar + "\r\n" + TbcMain.SelectedTab.Text + "\r\n" + lblInfo.Text
                     );
 
@@ -2136,7 +2136,7 @@ namespace LordeLor
         {
             currentPage = 1;
             samePage = false;
-            n = new DataGridViewPrinter(printDocument1, new System.Drawing.Font("Arial", 12, FontStyle.Bold), System.Drawing.Color.Black, nome_farmacia);
+            dataGridViewPrinter = new DataGridViewPrinter(printDocument1, new System.Drawing.Font("Arial", 12, FontStyle.Bold), System.Drawing.Color.Black, nome_farmacia);
         }
 
         /// <summary>

@@ -1056,7 +1056,7 @@ namespace LordeLor
             {
                 // Le pagine prima di FromPage si disegnano e si cancellano per avanzare nella
                 // tabella; ToPage 0 vuol dire tutte.
-                samePage = n.DrawDataGridView(
+                samePage = dataGridViewPrinter.DrawDataGridView(
                     (DataGridView)TbcMain.SelectedTab.Controls[0], e.Graphics, samePage, infoForm.TitleBar + "\r\n" + TbcMain.SelectedTab.Text + "\r\n" + lblInfo.Text
                     );
                 print_other_page = samePage;
@@ -1077,7 +1077,7 @@ namespace LordeLor
         {
             currentPage = 1;
             samePage = false;
-            n = new DataGridViewPrinter(printDocument1, new Font("Arial", 12, FontStyle.Bold), Color.Black, nome_farmacia);
+            dataGridViewPrinter = new DataGridViewPrinter(printDocument1, new Font("Arial", 12, FontStyle.Bold), Color.Black, nome_farmacia);
         }
 
         /// <summary>

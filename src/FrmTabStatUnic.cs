@@ -1130,7 +1130,7 @@ namespace LordeLor
 			string titoloTab = this.get_current_button().Text;
 			while (true)
 			{
-				this.samePage = this.n.DrawDataGridView(this.currentDg, e.Graphics, this.samePage, this.infoForm.TitleBar + " - " + titoloTab + "\r\n" + this.lblInfo.Text);
+				this.samePage = this.dataGridViewPrinter.DrawDataGridView(this.currentDg, e.Graphics, this.samePage, this.infoForm.TitleBar + " - " + titoloTab + "\r\n" + this.lblInfo.Text);
 				print_other_page = this.samePage;
 				if (this.currentPage >= e.PageSettings.PrinterSettings.FromPage || e.PageSettings.PrinterSettings.ToPage == 0)
 				{

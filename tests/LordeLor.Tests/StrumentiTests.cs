@@ -263,7 +263,7 @@ namespace LordeLor.Tests
             Premi(f, "btnPrint");
             FormPrintPreview a = p.Attendi<FormPrintPreview>(x => x.Visible);
             Aspetta(() => (int)Pannello.Campo(a, "noOfPages") == 1);
-            List<float> altezze = (List<float>)Pannello.Campo(Pannello.Campo(f, "n"), "rowsHeight");
+            List<float> altezze = (List<float>)Pannello.Campo(Pannello.Campo(f, "dataGridViewPrinter"), "rowsHeight");
             string[] basse = p.Su(f, () => f.LTabelle[0].Grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>()
                 .Where(c => c.Visible && c.Value is System.Drawing.Bitmap && altezze[r.Index] < ((System.Drawing.Bitmap)c.Value).Height + 10)
                 .Select(c => r.HeaderCell.Value + ": " + altezze[r.Index])).ToArray());
